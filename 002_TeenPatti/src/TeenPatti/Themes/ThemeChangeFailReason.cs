@@ -1,0 +1,14 @@
+using P31.Json;
+
+
+namespace TeenPatti.Themes
+{
+    /// <summary>
+    /// Either reason blocks a theme switch; members keep fixed integers.
+    /// </summary>
+    public enum ThemeChangeFailReason
+    {
+        NOT_OWNED_THEME = 0,
+        NOT_AT_TABLE = 1,
+    }
+}
