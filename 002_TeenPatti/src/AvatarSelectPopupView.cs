@@ -73,7 +73,7 @@ public class AvatarSelectPopupView : PopupView
 
         // When the scroll view centres a tile, every tile eases to 0.85 scale and the centred one
         // to 1.2, then the selection follows the centred tile.
-        avatarGrid.GetComponent<UICenterOnChild>().OnCenter += (go) =>
+        avatarGrid.GetComponent<UICenterOnChild>().onCenter += (go) =>
         {
             foreach (Transform child in avatarGrid.transform)
             {

@@ -79,6 +79,7 @@ public class ChatHistoryPopupView : PopupView
 
     private void Awake()
     {
+        base.Awake();
         gameModel = (GameModel)Object.FindObjectOfType(typeof(GameModel));
         gameView = (GameView)Object.FindObjectOfType(typeof(GameView));
         eventDispatcher = (EventDispatcher)Object.FindObjectOfType(typeof(EventDispatcher));

@@ -1,6 +1,5 @@
 using UnityEngine;
 using TeenPatti.Network.Packets;
-using FacebookAPI;
 
 public class ConnectToFacebookPopupView : PopupView
 {

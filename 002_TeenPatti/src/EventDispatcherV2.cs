@@ -19,6 +19,7 @@ using TeenPatti.Purchase;
 using TeenPatti.PushNotification;
 using TeenPatti.Social.Facebook;
 using TeenPatti.Table;
+using TeenPatti.Themes;
 using TeenPatti.Util;
 using Toolbox.Util;
 using Assets.Scripts.Network;
@@ -1224,12 +1225,12 @@ public class EventDispatcherV2 : EventDispatcher {
     }
         
     /// <summary>
-    /// Handles the server's answer to a join-other-game request. On BROUGHT_INTO_GAME the received
+    /// Handles the server's answer to a join-other-game request. On SUCCESS the received
     /// packet is sent back to the server, after confirmation when already on the game screen.
     /// </summary>
     [PacketListener]
     void OnJoinOthersGameResponse(SM_JOIN_OTHER_GAME_RESULT packet) {
-        if (packet.result == JoinOtherGameResult.BROUGHT_INTO_GAME) {
+        if (packet.result == JoinOtherGameResult.SUCCESS) {
             if (GameView.CurrentScreen != "GameScreen") {
                 gameView.DoLoadingScreen();
                 connectionManager.SendPacket(packet);
@@ -1647,7 +1648,7 @@ public class EventDispatcherV2 : EventDispatcher {
     void OnAcceptedGameRequest(SM_ACCEPT_GAME_REQUEST_RESPONSE packet) {
         // Any non-accept response shows an error. Response types without a case show an empty
         // reason.
-        if (packet.response != GameRequestResponseType.ACCEPT) {
+        if (packet.response != GameRequestResponseType.SUCCESS) {
             string reason = string.Empty;
             switch (packet.response) {
                 case GameRequestResponseType.TABLE_FULL:
@@ -2794,7 +2795,7 @@ public class EventDispatcherV2 : EventDispatcher {
 
     [PacketListener]
     private void OnThemePurchased(SM_THEME_PURCHASE_RESULT packet) {
-        if (packet.result == ThemePurchaseResult.SUCCESS && OnThemePurchasedEvent != null) {
+        if (packet.result == ThemePurchaseResult.SUCCESSS && OnThemePurchasedEvent != null) {
             OnThemePurchasedEvent(packet.themeId);
         }
     }

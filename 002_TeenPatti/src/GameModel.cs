@@ -11,7 +11,7 @@ public class GameModel : MonoBehaviour
 
 	public PlayerModel ThisPlayer = new PlayerModel();
 	public TableModel Table = null;
-    public TeenPattiGameType GameType = null;
+    public TeenPattiGameType GameType;
     
     public string AvatarBaseUrl = string.Empty;
     public Dictionary<string, PurchaseConfigPacketData> AllProducts = new Dictionary<string, PurchaseConfigPacketData>();
@@ -105,7 +105,7 @@ public class GameModel : MonoBehaviour
             // The all-packs sale itself is kept too, after the per-pack copies.
             this.Sales.Add( sale );
         }
-        else if (sale.saleType == SaleType.SINGLE_PRODUCT) 
+        else if (sale.saleType == SaleType.PRODUCT_ID) 
         {
             this.Sales.RemoveAll( x => x.productId == sale.productId );
             this.Sales.Add( sale );

@@ -42,7 +42,7 @@ public class GameNotificationPopupView : MonoBehaviour
 	/// While a pop-up is showing, the call is queued and replayed after the current one closes,
 	/// keeping arrival order.
 	/// </summary>
-	public void ShowNotification( string title, string message, NotificationStyle style, ClientActionLinkInfo link )
+	public void ShowNotification( string title, string message, NotificationStyle style = NotificationStyle.NORMAL, ClientActionLinkInfo link = null )
 	{
 		if (this.isShowingMessage) {
 			this.queuedActions.Add( () => { ShowNotification(title, message, style, link); } );

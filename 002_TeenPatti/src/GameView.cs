@@ -769,7 +769,7 @@ public class GameView : MonoBehaviour {
 		});
 	}
 
-    public void ShowGenericErrorFor(string title, string message, float time, bool isShowSpinner = false, System.Action callback = null)
+    public void ShowGenericErrorFor(string title, string message, float time = 5f, bool isShowSpinner = false, System.Action callback = null)
     {
 
         QueuePopup(typeof(ErrorPopupView), () =>
@@ -1073,10 +1073,10 @@ public class GameView : MonoBehaviour {
 						}
 					}
 
-					if (saleIndex > -1 && this.gameModel.Sales [saleIndex].saleType == SaleType.DOUBLE_CHIPS) {
+					if (saleIndex > -1 && this.gameModel.Sales [saleIndex].saleType == SaleType.PRODUCT_ID) {
 						SetCurrentSaleData (this.gameModel.Sales [saleIndex]);
 						var purchaseConfigPacketData = GetPurchaseConfigFromProductId (this.gameModel.Sales [saleIndex].productId);
-						// A double-chips sale whose product is missing from the purchase
+						// A single-product sale whose product is missing from the purchase
 						// configuration still becomes the current sale, but no popup opens and the
 						// shown flag stays false.
 						if (purchaseConfigPacketData != null) {
@@ -1112,7 +1112,7 @@ public class GameView : MonoBehaviour {
 						}
 					}
 
-					if (saleIndex > -1 && this.gameModel.Sales [saleIndex].saleType == SaleType.DOUBLE_CHIPS) {
+					if (saleIndex > -1 && this.gameModel.Sales [saleIndex].saleType == SaleType.PRODUCT_ID) {
 						SetCurrentSaleData (this.gameModel.Sales [saleIndex]);
 						var purchaseConfigPacketData = GetPurchaseConfigFromProductId (this.gameModel.Sales [saleIndex].productId);
 						if (purchaseConfigPacketData != null) {

@@ -110,8 +110,8 @@ public class GiftShopPopupView : PopupView
 			if (gift.RequiredLevel <= gameModel.ThisPlayer.Level)
 			{
 				newGift.Group_Locked.SetActive(false);
-				newGift.Label_Price.text = string.Format("{0}{1}", newGift.Gift.CostType == CostType.CHIP ? "[-Chip-]" : "[-Gold-]", newGift.Gift.Cost);
-				newGift.Label_Price.effectColor = newGift.Gift.CostType == CostType.CHIP ? NGUIHelper.RbgColorNormalised(40, 63, 174) : NGUIHelper.RbgColorNormalised(163, 131, 73);
+				newGift.Label_Price.text = string.Format("{0}{1}", newGift.Gift.CostType == CostType.CHIPS ? "[-Chip-]" : "[-Gold-]", newGift.Gift.Cost);
+				newGift.Label_Price.effectColor = newGift.Gift.CostType == CostType.CHIPS ? NGUIHelper.RbgColorNormalised(40, 63, 174) : NGUIHelper.RbgColorNormalised(163, 131, 73);
 			}
 			else
 			{
@@ -220,7 +220,7 @@ public class GiftShopPopupView : PopupView
 			{
 				gameView.ShowGenericError("Level too Low", "Sorry, you don't have the required level to purchase this gift");
 			}
-			else if ((giftData.CostType == CostType.CHIP && gameModel.ThisPlayer.PlayerInfo.chips >= giftCost)||
+			else if ((giftData.CostType == CostType.CHIPS && gameModel.ThisPlayer.PlayerInfo.chips >= giftCost)||
 				(giftData.CostType == CostType.GOLD && gameModel.ThisPlayer.Gold >= giftCost))
 			{
 				// Sends to the seat of the player whose profile is shown. Show() hides this button
@@ -231,7 +231,7 @@ public class GiftShopPopupView : PopupView
 			}
 			else
 			{
-				gameView.ShowGenericErrorFor("Insufficient Funds!", string.Format("Sorry, you don't have enough {0} to send the gift.", giftData.CostType == CostType.CHIP ? "chips" : "gold"));
+				gameView.ShowGenericErrorFor("Insufficient Funds!", string.Format("Sorry, you don't have enough {0} to send the gift.", giftData.CostType == CostType.CHIPS ? "chips" : "gold"));
 			}
 		};
 
@@ -244,7 +244,7 @@ public class GiftShopPopupView : PopupView
 			{
 				gameView.ShowGenericError("Level too Low", "Sorry, you don't have the required level to purchase this gift");
 			}
-			else if ((giftData.CostType == CostType.CHIP && gameModel.ThisPlayer.PlayerInfo.chips >= giftCost)||
+			else if ((giftData.CostType == CostType.CHIPS && gameModel.ThisPlayer.PlayerInfo.chips >= giftCost)||
 				(giftData.CostType == CostType.GOLD && gameModel.ThisPlayer.Gold >= giftCost))
 			{
 				eventDispatcher.SendGiftToSeats(giftId, new []{ gameModel.ThisPlayer.SeatId });
@@ -253,7 +253,7 @@ public class GiftShopPopupView : PopupView
 			}
 			else
 			{
-				gameView.ShowGenericErrorFor("Insufficient Funds!", string.Format("Sorry, you don't have enough {0} to send the gift.", giftData.CostType == CostType.CHIP ? "chips" : "gold"));
+				gameView.ShowGenericErrorFor("Insufficient Funds!", string.Format("Sorry, you don't have enough {0} to send the gift.", giftData.CostType == CostType.CHIPS ? "chips" : "gold"));
 			}
 		};
 
@@ -273,7 +273,7 @@ public class GiftShopPopupView : PopupView
 			{
 				gameView.ShowGenericError("Level too Low", "Sorry, you don't have the required level to purchase this gift");
 			}
-			else if ((giftData.CostType == CostType.CHIP && gameModel.ThisPlayer.PlayerInfo.chips >= giftCost)||
+			else if ((giftData.CostType == CostType.CHIPS && gameModel.ThisPlayer.PlayerInfo.chips >= giftCost)||
 				(giftData.CostType == CostType.GOLD && gameModel.ThisPlayer.Gold >= giftCost))
 			{
 				eventDispatcher.SendGiftToSeats(giftId, seatIds.ToArray());
@@ -282,7 +282,7 @@ public class GiftShopPopupView : PopupView
 			}
 			else
 			{
-				gameView.ShowGenericErrorFor("Insufficient Funds!", string.Format("Sorry, you don't have enough {0} to send the gift.", giftData.CostType == CostType.CHIP ? "chips" : "gold"));
+				gameView.ShowGenericErrorFor("Insufficient Funds!", string.Format("Sorry, you don't have enough {0} to send the gift.", giftData.CostType == CostType.CHIPS ? "chips" : "gold"));
 			}
 		};
 	}
@@ -408,7 +408,7 @@ public class GiftShopPopupView : PopupView
 			Group_Locked = giftGo.transform.FindChild("Group_Locked").gameObject;
 			Label_LockedLevel = giftGo.transform.FindChild("Group_Locked/Label_LockedLevel").GetComponent<UILabel>();
 			// The unlocked branch of PopulateGiftsCo overwrites this text.
-			Label_Price.text = string.Format("{0}{1:n0}", gift.CostType == CostType.CHIP ? "[-Chip-] " : "[-Gold-]", gift.Cost);
+			Label_Price.text = string.Format("{0}{1:n0}", gift.CostType == CostType.CHIPS ? "[-Chip-] " : "[-Gold-]", gift.Cost);
 			Id = gift.Id;
 		}
 

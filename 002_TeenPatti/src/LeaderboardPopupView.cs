@@ -15,7 +15,7 @@ public class LeaderboardPopupView : PopupView
 	{
 		public string Name;
 		public ButtonEventHandler Button;
-		public ChangeButtonGraphics ButtonGraphics;
+		public StateButtonHandler ButtonGraphics;
 		public LeaderBoardType LeaderBoardType;
 	}
 
@@ -79,17 +79,17 @@ public class LeaderboardPopupView : PopupView
 
 	private void HighlightTabButton(int buttonNum)
 	{
-		// Exactly one tab gets graphic state 1 and all others state 0; an index outside the array
+		// Exactly one tab is shown pressed and all others unpressed; an index outside the array
 		// highlights none.
 		for (int tab = 0; tab < leaderboardTabs.Length; tab++)
 		{
 			if (buttonNum == tab)
 			{
-				leaderboardTabs[tab].ButtonGraphics.ChangeTo(1);
+				leaderboardTabs[tab].ButtonGraphics.SetState(true);
 			}
 			else
 			{
-				leaderboardTabs[tab].ButtonGraphics.ChangeTo(0);
+				leaderboardTabs[tab].ButtonGraphics.SetState(false);
 			}
 		}
 	}

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using GA.API;
 using BranoVex;
 using BranoVex.Util;
 using TeenPatti;
@@ -658,24 +657,18 @@ public class PlayNowScreenView : MonoBehaviour
         }
         else
         {
-            if (gameModel != null && gameModel.ThisPlayer != null && gameModel.ThisPlayer.playerStats != null)
+            // This range differs from the 5 to 49 band used in ReorderMiddleButtons. Players
+            // at 5 games or at 50 games get a different answer here than there.
+            if (gameModel != null && gameModel.ThisPlayer != null && gameModel.ThisPlayer.playerStats != null
+                && (gameModel.ThisPlayer.playerStats.gamesPlayed < 6 || gameModel.ThisPlayer.playerStats.gamesPlayed > 50))
             {
-                // This range differs from the 5 to 49 band used in ReorderMiddleButtons. Players
-                // at 5 games or at 50 games get a different answer here than there.
-                if (gameModel.ThisPlayer.playerStats.gamesPlayed < 6 || gameModel.ThisPlayer.playerStats.gamesPlayed > 50)
+                if (this.button_connectToFb.gameObject.activeSelf)
                 {
-                    if (this.button_connectToFb.gameObject.activeSelf)
-                    {
-                        this.button_connectToFb.gameObject.SetActive(false);
-                        this.middleButtonsGrid.Reposition();
-                    }
-
-                    // Returning early skips the cancel timer, the chip display and the profile
-                    // image for this frame.
-                    return;
+                    this.button_connectToFb.gameObject.SetActive(false);
+                    this.middleButtonsGrid.Reposition();
                 }
             }
-            if (!this.button_connectToFb.gameObject.activeSelf)
+            else if (!this.button_connectToFb.gameObject.activeSelf)
             {
                 this.button_connectToFb.gameObject.SetActive(true);
                 this.middleButtonsGrid.Reposition();
@@ -881,7 +874,7 @@ public class PlayNowScreenView : MonoBehaviour
                 GameView.Instance.AudioPlayer.StopThemeMusic();
                 this.hasPlayedGame = true;
 
-                Design.NewEvent("Clicked_Play_Game: QUICK_PLAY");
+                GA.API.Design.NewEvent("Clicked_Play_Game: QUICK_PLAY");
                 LocalyticsManager.TagEvent("Clicked_Play_Game", "Type", "QUICK_PLAY");
             }
         };
@@ -896,7 +889,7 @@ public class PlayNowScreenView : MonoBehaviour
         {
             this.tapjoyService.ShowOfferWall();
 
-            Design.NewEvent("Showing_Tapjoy_Offers");
+            GA.API.Design.NewEvent("Showing_Tapjoy_Offers");
             LocalyticsManager.TagEvent("Showing_Tapjoy_Offers");
         };
 
@@ -913,7 +906,7 @@ public class PlayNowScreenView : MonoBehaviour
                 GameView.Instance.AudioPlayer.StopThemeMusic();
                 this.hasPlayedGame = true;
 
-                Design.NewEvent("Clicked_Play_Game: HIGH_LIMIT");
+                GA.API.Design.NewEvent("Clicked_Play_Game: HIGH_LIMIT");
                 LocalyticsManager.TagEvent("Clicked_Play_Game", "Type", "HIGH_LIMIT");
             }
         };
@@ -927,7 +920,7 @@ public class PlayNowScreenView : MonoBehaviour
                 GameView.Instance.AudioPlayer.StopThemeMusic();
                 this.hasPlayedGame = true;
 
-                Design.NewEvent("Clicked_Play_Game: " + TeenPatti.Game.TeenPattiGameType.BEST_OF_FOUR.ToString());
+                GA.API.Design.NewEvent("Clicked_Play_Game: " + TeenPatti.Game.TeenPattiGameType.BEST_OF_FOUR.ToString());
                 LocalyticsManager.TagEvent("Clicked_Play_Game", "Type", TeenPatti.Game.TeenPattiGameType.BEST_OF_FOUR.ToString());
             }
         };
@@ -941,7 +934,7 @@ public class PlayNowScreenView : MonoBehaviour
                 GameView.Instance.AudioPlayer.StopThemeMusic();
                 this.hasPlayedGame = true;
 
-                Design.NewEvent("Clicked_Play_Game: " + TeenPatti.Game.TeenPattiGameType.IMAGINE_ONE.ToString());
+                GA.API.Design.NewEvent("Clicked_Play_Game: " + TeenPatti.Game.TeenPattiGameType.IMAGINE_ONE.ToString());
                 LocalyticsManager.TagEvent("Clicked_Play_Game", "Type", TeenPatti.Game.TeenPattiGameType.IMAGINE_ONE.ToString());
             }
         };
@@ -955,7 +948,7 @@ public class PlayNowScreenView : MonoBehaviour
                 GameView.Instance.AudioPlayer.StopThemeMusic();
                 this.hasPlayedGame = true;
 
-                Design.NewEvent("Clicked_Play_Game: " + TeenPatti.Game.TeenPattiGameType.MUFLIS.ToString());
+                GA.API.Design.NewEvent("Clicked_Play_Game: " + TeenPatti.Game.TeenPattiGameType.MUFLIS.ToString());
                 LocalyticsManager.TagEvent("Clicked_Play_Game", "Type", TeenPatti.Game.TeenPattiGameType.MUFLIS.ToString());
             }
         };
@@ -969,7 +962,7 @@ public class PlayNowScreenView : MonoBehaviour
                 GameView.Instance.AudioPlayer.StopThemeMusic();
                 this.hasPlayedGame = true;
 
-                Design.NewEvent("Clicked_Play_Game: " + TeenPatti.Game.TeenPattiGameType.ROYAL_TEENPATTI.ToString());
+                GA.API.Design.NewEvent("Clicked_Play_Game: " + TeenPatti.Game.TeenPattiGameType.ROYAL_TEENPATTI.ToString());
                 LocalyticsManager.TagEvent("Clicked_Play_Game", "Type", TeenPatti.Game.TeenPattiGameType.ROYAL_TEENPATTI.ToString());
             }
         };
@@ -985,7 +978,7 @@ public class PlayNowScreenView : MonoBehaviour
                 GameView.Instance.AudioPlayer.StopThemeMusic();
                 this.hasPlayedGame = true;
 
-                Design.NewEvent("Clicked_Play_Game: " + TeenPatti.Game.TeenPattiGameType.TEENPATTI.ToString());
+                GA.API.Design.NewEvent("Clicked_Play_Game: " + TeenPatti.Game.TeenPattiGameType.TEENPATTI.ToString());
                 LocalyticsManager.TagEvent("Clicked_Play_Game", "Type", TeenPatti.Game.TeenPattiGameType.TEENPATTI.ToString());
             }
         };
@@ -1006,7 +999,7 @@ public class PlayNowScreenView : MonoBehaviour
         {
             this.gameView.ShowProfilePopup(this.gameModel.ThisPlayer.PlayerInfo.uniqueId);
 
-            Design.NewEvent("Show_Profile_Popup");
+            GA.API.Design.NewEvent("Show_Profile_Popup");
             LocalyticsManager.TagEvent("Show_Profile_Popup");
         };
         this.button_inviteFriends.Clicked += () =>

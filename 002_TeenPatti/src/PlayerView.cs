@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
-using DealCards;
-using EventDispatch;
+using static DealCards;
 using Holoville.HOTween;
 using UnityEngine;
 

@@ -69,10 +69,10 @@ public class PrivateTablePopupView : PopupView {
         this.createButton.Clicked += () => 
         {
             // Royal is checked after fair deal, so it wins if both toggles are on.
-            PrivateTableType pType = PrivateTableType.REGULAR;
+            PrivateTableType pType = PrivateTableType.NORMAL;
             if (this.toggle_fairDeal.value)
             {
-                pType = PrivateTableType.FAIR;
+                pType = PrivateTableType.FAIR_DEAL;
             }
 
             if (this.toggle_royalTable.value)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TeenPatti.Game.Events;
 using TeenPatti.Network.Packets;
 
 /// <summary>

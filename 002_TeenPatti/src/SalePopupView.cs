@@ -41,9 +41,9 @@ public class SalePopupView : PopupView {
 			Hide();
 		};
 		button_buyNow.Clicked += () => {
-			// First-purchase sales buy the single product directly; other sales open the chips or
+			// Single-product sales buy the product directly; other sales open the chips or
 			// gold shop, any non-chips type mapping to gold.
-			if (GameView.CurrentSaleData.saleType == SaleType.FIRST_PURCHASE) {
+			if (GameView.CurrentSaleData.saleType == SaleType.PRODUCT_ID) {
 				mobilePurchaseService.PurchaseProduct(GameView.CurrentSaleData.productId);
 			} else {
 				gameView.ShowBuyChipsPopup(GameView.CurrentSaleData.saleType == SaleType.ALL_CHIPS_PACKS ? "buychips" : "buygold", "Sale");

@@ -77,6 +77,7 @@ public class SitNGoWaitingPopupView : PopupView
 
     private void Awake()
     {
+        base.Awake();
         tapjoyService = FindObjectOfType<TapjoyService>();
         eventDispatcher = FindObjectOfType<EventDispatcher>();
         gameView = FindObjectOfType<GameView>();

@@ -1,4 +1,5 @@
 using System;
+using TeenPatti.Network.Packets;
 using Toolbox.Util;
 using UnityEngine;
 

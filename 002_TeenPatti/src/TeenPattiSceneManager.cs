@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GA.API;
-using Localytics;
 using TeenPatti;
 using TeenPatti.BuyChips;
 using TeenPatti.Friends;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
 using TeenPatti.Network.Packets;
-using DealCards;
+using static DealCards;
 
 public class ThisPlayerView : MonoBehaviour, PlayerViewBase {
 	PlayerModel _playerModel;

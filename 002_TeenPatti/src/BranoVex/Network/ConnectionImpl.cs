@@ -6,7 +6,6 @@ namespace BranoVex.Network {
     using System.Net;
     using BranoVex.Network.Exceptions;
     using BranoVex.Network.Crypto;
-    using UnityEngine;
     using MilaDex.Toolbox.Util;
 
     public class ConnectionImpl : Connection{

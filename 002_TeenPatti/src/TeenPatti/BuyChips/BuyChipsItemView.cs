@@ -1,6 +1,5 @@
 using System;
 using TeenPatti.Purchase;
-using TeenPatti.Stats;
 using UnityEngine;
 
 namespace TeenPatti.BuyChips

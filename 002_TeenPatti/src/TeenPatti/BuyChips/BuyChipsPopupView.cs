@@ -5,7 +5,6 @@ using System.Linq;
 using TeenPatti.Game;
 using TeenPatti.Network.Packets;
 using TeenPatti.Purchase;
-using TeenPatti.Stats;
 using TeenPatti.Tapjoy;
 using UnityEngine;
 
@@ -96,8 +95,8 @@ namespace TeenPatti.BuyChips
 
 			foreach (KeyValuePair<string, PurchaseConfigPacketData> product in gameModel.AllProducts)
 			{
-				// Anything that is not Currency counts as a gold pack.
-				if (product.Value.productType == ProductType.Currency)
+				// Anything that is not CHIPS counts as a gold pack.
+				if (product.Value.productType == ProductType.CHIPS)
 				{
 					chipPacks.Add(product.Value);
 				}
@@ -172,7 +171,7 @@ namespace TeenPatti.BuyChips
 
 			foreach (KeyValuePair<string, PurchaseConfigPacketData> product in gameModel.AllProducts)
 			{
-				if (product.Value.productType == ProductType.Currency)
+				if (product.Value.productType == ProductType.CHIPS)
 				{
 					chipPacks.Add(product.Value);
 				}

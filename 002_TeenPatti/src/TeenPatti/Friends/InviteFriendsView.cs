@@ -1,12 +1,8 @@
-using BranoVex.Logging;
-using Stopwatch = BranoVex.Profiling.Stopwatch;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using TeenPatti.Analytics;
 using UnityEngine;
-using Logger = BranoVex.Logging.Logger;
 using TeenPatti.Network.Packets;
 namespace TeenPatti.Friends{
 /// <summary>

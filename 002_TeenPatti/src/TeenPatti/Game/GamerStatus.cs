@@ -13,6 +13,7 @@ namespace TeenPatti.Game
 		TIMED_OUT,
 		ALL_IN,
 		WAITING,
-		SHOW
+		SHOW,
+		INACTIVE
 	}
 }

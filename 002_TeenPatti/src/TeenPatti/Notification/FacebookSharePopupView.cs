@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using TeenPatti;
 using TeenPatti.Network.Packets;
 
-using com.shephertz.app42.paas.sdk.csharp.social;
-using TeenPatti.Common;
 using TeenPatti.Network;
 using TeenPatti.StaticData;
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Uniject;
-using Prime31;
 using TeenPatti;
 using TeenPatti.Network.Packets;
 using TeenPatti.Player;

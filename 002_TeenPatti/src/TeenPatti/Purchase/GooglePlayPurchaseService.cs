@@ -162,7 +162,7 @@ namespace TeenPatti.Purchase {
 			IAP.init(GOOGLE_PRIVATE_KEY);
 			
 			Helper.ExecuteAfter(1f, delegate() {
-				IAP.requestProductData(PRODUCT_IDS.ToArray(), PRODUCT_IDS.ToArray());
+				IAP.requestProductData(PRODUCT_IDS.ToArray(), PRODUCT_IDS.ToArray(), null);
 			});
 			
 		}

@@ -1,8 +1,8 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using Uniject;
 using System.Linq;
+using com.adjust.sdk;
 using Prime31;
 using TeenPatti;
 using TeenPatti.Network.Packets;

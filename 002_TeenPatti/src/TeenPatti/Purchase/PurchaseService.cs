@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using TeenPatti.Network.Packets;
 using UnityEngine;
-using Assets.Scripts.UI;
 using Assets.Scripts.Network;
 
 namespace TeenPatti.Purchase {

@@ -1,4 +1,3 @@
-using P31.Json;
 
 
 namespace TeenPatti.Table
@@ -12,5 +11,6 @@ namespace TeenPatti.Table
         PLAYING_GAME = 0,
         STARTING_GAME = 1,
         WAITING_FOR_PLAYERS = 2,
+        GAME_OVER = 3,
     }
 }

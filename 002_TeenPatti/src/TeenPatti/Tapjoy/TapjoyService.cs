@@ -1,6 +1,4 @@
 using System.Collections;
-using GA.API;
-using Localytics;
 using UnityEngine;
 using TeenPatti.Util;
 
@@ -90,7 +88,7 @@ namespace TeenPatti.Tapjoy
         {
             if (!offerWallIsVisible)
             {
-                Design.NewEvent("Viewed_Tapjoy");
+                GA.API.Design.NewEvent("Viewed_Tapjoy");
                 LocalyticsManager.TagEvent("Viewed_Tapjoy");
                 TapjoyPlugin.ShowOffers();
                 // Set right after requesting the wall, so the guard also holds while it is

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using BranoVex.Toolbox.Event;
 using TeenPatti.Network.Packets;
 using Toolbox.Unity;
 using Object = UnityEngine.Object;

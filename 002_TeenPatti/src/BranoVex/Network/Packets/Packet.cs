@@ -29,12 +29,18 @@ namespace BranoVex.Network.Packets
         }
 
         /// <summary>
-        /// Writes the id before the data, matching the read order in APacketFactory.CreatePacket.
+        /// Writes the id before the data, matching the read order in APacketFactory.CreatePacket,
+        /// then fills the two-byte length slot every caller writes just before a nested packet.
         /// </summary>
         public void WritePacketBody(IProtocol protocol, ByteBuffer buffer, IPacketFactory pf)
         {
+            int start = buffer.Position;
             protocol.WritePacketId(buffer, PacketId.Id);
             WritePacketData(protocol, buffer, pf);
+            int end = buffer.Position;
+            buffer.position(start - 2);
+            protocol.WriteShort(buffer, end - start);
+            buffer.position(end);
         }
 
         protected abstract void ReadPacketData(IProtocol protocol, ByteBuffer buffer, IPacketFactory pf);

@@ -20,7 +20,7 @@ namespace TeenPatti.Network.Packets {
 
 		protected override void ReadPacketData(BranoVex.Network.IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, BranoVex.Network.Packets.IPacketFactory pf) {
 			// The device type is written as a byte, so its values must fit in 0 to 255.
-			deviceType = (TeenPatti.Config.DeviceType) protocol.ReadEnum(buffer, typeof(TeenPatti.Config.DeviceType));
+			deviceType = (TeenPatti.Network.DeviceType) protocol.ReadEnum(buffer, typeof(TeenPatti.Network.DeviceType));
 			deviceId = protocol.ReadString(buffer);
 			resumingGame = protocol.ReadBool(buffer);
 			adKey = protocol.ReadString(buffer);
@@ -31,7 +31,7 @@ namespace TeenPatti.Network.Packets {
 			// The common version and source come last, after the older fields.
 			clientCommonVersion = protocol.ReadInt(buffer);
 			// The source is also sent as one byte, so it is limited to 0 to 255.
-			source = (TeenPatti.Config.ClientSource) protocol.ReadEnum(buffer, typeof(TeenPatti.Config.ClientSource));
+			source = (TeenPatti.Network.ClientSource) protocol.ReadEnum(buffer, typeof(TeenPatti.Network.ClientSource));
 
 		}
 

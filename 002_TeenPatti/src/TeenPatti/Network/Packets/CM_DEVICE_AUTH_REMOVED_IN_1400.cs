@@ -16,7 +16,7 @@ namespace TeenPatti.Network.Packets {
 
 		protected override void ReadPacketData(BranoVex.Network.IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, BranoVex.Network.Packets.IPacketFactory pf) {
 			// The device type is one byte on the wire, so its values must fit in 0 to 255.
-			deviceType = (TeenPatti.Config.DeviceType) protocol.ReadEnum(buffer, typeof(TeenPatti.Config.DeviceType));
+			deviceType = (TeenPatti.Network.DeviceType) protocol.ReadEnum(buffer, typeof(TeenPatti.Network.DeviceType));
 			deviceId = protocol.ReadString(buffer);
 			resumingGame = protocol.ReadBool(buffer);
 			adKey = protocol.ReadString(buffer);

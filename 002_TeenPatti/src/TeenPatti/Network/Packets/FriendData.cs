@@ -40,8 +40,7 @@ public class FriendData : Packet, IFriendInfo {
 		protocol.WriteLong(buffer, this.friendFacebookId);
 		protocol.WriteString(buffer, this.friendUserName);
 		protocol.WriteBool(buffer, this.online);
-        // Writes zero as the length, so a reader of this output would seek back to the stats start
-        // and read friendLevel from there.
+        // Length slot; WritePacketBody fills it with the nested size.
         protocol.WriteShort(buffer, 0);
         this.friendDataStats.SetPacketId(pf.GetPacketId(this.friendDataStats));
         this.friendDataStats.WritePacketBody(protocol, buffer, pf);

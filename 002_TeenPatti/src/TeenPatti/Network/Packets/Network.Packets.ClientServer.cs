@@ -363,9 +363,7 @@ namespace TeenPatti.Network.Packets
 			protocol.WriteShort(buffer, this.daysBonus.Length);
 			for (int i = 0; i < this.daysBonus.Length; i++)
 			{
-				// The length prefix is written as 0 and never patched here, so a reader using the
-				// skip logic above would jump back to the start of the entry; any rewrite of the
-				// length must happen outside this method.
+				// Length slot; WritePacketBody fills it with the nested size.
 				protocol.WriteShort(buffer, 0);
 				// The nested packet carries its own id so the reading side's factory can pick the
 				// type; WritePacketBody then writes that id with the body.
@@ -426,8 +424,7 @@ namespace TeenPatti.Network.Packets
 
 		protected override void WritePacketData(IProtocol protocol, ByteBuffer buffer, IPacketFactory pf)
 		{
-			// Length written as 0 with the same placeholder rule as DailyRewardConfigPacketData;
-			// config must not be null.
+			// Length slot; WritePacketBody fills it with the nested size; config must not be null.
 			protocol.WriteShort(buffer, 0);
 			this.config.SetPacketId(pf.GetPacketId(this.config));
 			this.config.WritePacketBody(protocol, buffer, pf);
@@ -539,7 +536,7 @@ namespace TeenPatti.Network.Packets
 		protected override void WritePacketData(IProtocol protocol, ByteBuffer buffer, IPacketFactory pf)
 		{
 			protocol.WriteInt(buffer, this.gamesPlayed);
-			// Placeholder length of 0 as in the other nested writes; biggestHand must not be null.
+			// Length slot; WritePacketBody fills it with the nested size; biggestHand must not be null.
 			protocol.WriteShort(buffer, 0);
 			this.biggestHand.SetPacketId(pf.GetPacketId(this.biggestHand));
 			this.biggestHand.WritePacketBody(protocol, buffer, pf);

@@ -41,38 +41,37 @@ public class TableSeatPacketData : Packet {
         // offset 40 resumes reading at 52.
         int playerInfoLength = (int) protocol.ReadShort(buffer);
         int playerInfoOffset = (int) buffer.Position;
-        // The factory is passed a null type, so the concrete class comes from the packet id inside
-        // the nested body; the cast fails if the id maps to a different class.
-        playerInfo = (PlayerInfoPacketData) ((PlayerInfoPacketData) pf.CreatePacket(buffer, (System.Type) null));
+        // The factory is passed no crypt context; the concrete class comes from the packet id inside
+        // the nested body, and the cast fails if the id maps to a different class.
+        playerInfo = (PlayerInfoPacketData) ((PlayerInfoPacketData) pf.CreatePacket(buffer, null));
         buffer.position((int) (playerInfoOffset + playerInfoLength));
         int playerStatsLength = (int) protocol.ReadShort(buffer);
         int playerStatsOffset = (int) buffer.Position;
-        playerStats = (PublicPlayerStats) ((PublicPlayerStats) pf.CreatePacket(buffer, (System.Type) null));
+        playerStats = (PublicPlayerStats) ((PublicPlayerStats) pf.CreatePacket(buffer, null));
         buffer.position((int) (playerStatsOffset + playerStatsLength));
         facebookUserId = (long) protocol.ReadLong(buffer);
         int giftLength = (int) protocol.ReadShort(buffer);
         int giftOffset = (int) buffer.Position;
-        gift = (GiftPacketData) ((GiftPacketData) pf.CreatePacket(buffer, (System.Type) null));
+        gift = (GiftPacketData) ((GiftPacketData) pf.CreatePacket(buffer, null));
         buffer.position((int) (giftOffset + giftLength));
         previousGameWinner = (bool) protocol.ReadBool(buffer);
     }
     protected override void WritePacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
         protocol.WriteByte(buffer, (byte) seatIndex);
         protocol.WriteString(buffer, (System.String) displayName);
-        // A placeholder length of 0 is written before each nested packet; the reader seeks to
-        // offset + this length, so unless the framework back-fills it after the body is written, a
-        // reader would land at the start of the nested body instead of after it.
+        // A placeholder length of 0 is written before each nested packet; WritePacketBody fills it
+        // after the body is written, so the reader's seek to offset + this length lands after it.
         protocol.WriteShort(buffer, (int) 0);
         // The nested packet's id is taken from the factory before its body is written, so the
         // reader's CreatePacket can pick the matching class.
-        playerInfo.SetPacketId((byte) pf.GetPacketId(playerInfo));
+        playerInfo.SetPacketId(pf.GetPacketId(playerInfo));
         playerInfo.WritePacketBody(protocol, buffer, pf);
         protocol.WriteShort(buffer, (int) 0);
-        playerStats.SetPacketId((byte) pf.GetPacketId(playerStats));
+        playerStats.SetPacketId(pf.GetPacketId(playerStats));
         playerStats.WritePacketBody(protocol, buffer, pf);
         protocol.WriteLong(buffer, (long) facebookUserId);
         protocol.WriteShort(buffer, (int) 0);
-        gift.SetPacketId((byte) pf.GetPacketId(gift));
+        gift.SetPacketId(pf.GetPacketId(gift));
         gift.WritePacketBody(protocol, buffer, pf);
         protocol.WriteBool(buffer, (bool) previousGameWinner);
     }
@@ -175,13 +174,13 @@ public class SeatHand : Packet {
         seat = (byte) protocol.ReadByte(buffer);
         int handLength = (int) protocol.ReadShort(buffer);
         int handOffset = (int) buffer.Position;
-        hand = (TeenpattiHand) ((TeenpattiHand) pf.CreatePacket(buffer, (System.Type) null));
+        hand = (TeenpattiHand) ((TeenpattiHand) pf.CreatePacket(buffer, null));
         buffer.position((int) (handOffset + handLength));
     }
     protected override void WritePacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
         protocol.WriteByte(buffer, (byte) seat);
         protocol.WriteShort(buffer, (int) 0);
-        hand.SetPacketId((byte) pf.GetPacketId(hand));
+        hand.SetPacketId(pf.GetPacketId(hand));
         hand.WritePacketBody(protocol, buffer, pf);
     }
 }
@@ -392,7 +391,7 @@ public class SM_BET : Packet {
         for(int potActions_i = (int) 0; potActions_i < potActions.Length; potActions_i++) {
             int potActionsLength = (int) protocol.ReadShort(buffer);
             int potActionsOffset = (int) buffer.Position;
-            potActions[potActions_i] = (PotAction) ((PotAction) pf.CreatePacket(buffer, (System.Type) null));
+            potActions[potActions_i] = (PotAction) ((PotAction) pf.CreatePacket(buffer, null));
             buffer.position((int) (potActionsOffset + potActionsLength));
         }
     }
@@ -407,7 +406,7 @@ public class SM_BET : Packet {
             // Each array element gets its own placeholder length, matching the per-element length
             // the reader expects.
             protocol.WriteShort(buffer, (int) 0);
-            potActions[potActions_i].SetPacketId((byte) pf.GetPacketId(potActions[potActions_i]));
+            potActions[potActions_i].SetPacketId(pf.GetPacketId(potActions[potActions_i]));
             potActions[potActions_i].WritePacketBody(protocol, buffer, pf);
         }
     }
@@ -423,7 +422,7 @@ public class SM_CREATE_BOOT : Packet {
         for(int potActions_i = (int) 0; potActions_i < potActions.Length; potActions_i++) {
             int potActionsLength = (int) protocol.ReadShort(buffer);
             int potActionsOffset = (int) buffer.Position;
-            potActions[potActions_i] = (PotAction) ((PotAction) pf.CreatePacket(buffer, (System.Type) null));
+            potActions[potActions_i] = (PotAction) ((PotAction) pf.CreatePacket(buffer, null));
             buffer.position((int) (potActionsOffset + potActionsLength));
         }
     }
@@ -432,7 +431,7 @@ public class SM_CREATE_BOOT : Packet {
         protocol.WriteShort(buffer, (int) potActions.Length);
         for(int potActions_i = (int) 0; potActions_i < potActions.Length; potActions_i++) {
             protocol.WriteShort(buffer, (int) 0);
-            potActions[potActions_i].SetPacketId((byte) pf.GetPacketId(potActions[potActions_i]));
+            potActions[potActions_i].SetPacketId(pf.GetPacketId(potActions[potActions_i]));
             potActions[potActions_i].WritePacketBody(protocol, buffer, pf);
         }
     }
@@ -457,7 +456,7 @@ public class SM_EXECUTE_POT_ACTIONS : Packet {
         for(int potActions_i = (int) 0; potActions_i < potActions.Length; potActions_i++) {
             int potActionsLength = (int) protocol.ReadShort(buffer);
             int potActionsOffset = (int) buffer.Position;
-            potActions[potActions_i] = (PotAction) ((PotAction) pf.CreatePacket(buffer, (System.Type) null));
+            potActions[potActions_i] = (PotAction) ((PotAction) pf.CreatePacket(buffer, null));
             buffer.position((int) (potActionsOffset + potActionsLength));
         }
     }
@@ -465,7 +464,7 @@ public class SM_EXECUTE_POT_ACTIONS : Packet {
         protocol.WriteShort(buffer, (int) potActions.Length);
         for(int potActions_i = (int) 0; potActions_i < potActions.Length; potActions_i++) {
             protocol.WriteShort(buffer, (int) 0);
-            potActions[potActions_i].SetPacketId((byte) pf.GetPacketId(potActions[potActions_i]));
+            potActions[potActions_i].SetPacketId(pf.GetPacketId(potActions[potActions_i]));
             potActions[potActions_i].WritePacketBody(protocol, buffer, pf);
         }
     }
@@ -512,7 +511,7 @@ public class SM_FULL_GAME_STATE : Packet {
         for(int gamers_i = (int) 0; gamers_i < gamers.Length; gamers_i++) {
             int gamersLength = (int) protocol.ReadShort(buffer);
             int gamersOffset = (int) buffer.Position;
-            gamers[gamers_i] = (GamerInfo) ((GamerInfo) pf.CreatePacket(buffer, (System.Type) null));
+            gamers[gamers_i] = (GamerInfo) ((GamerInfo) pf.CreatePacket(buffer, null));
             buffer.position((int) (gamersOffset + gamersLength));
         }
         currentGamerSeat = (byte) protocol.ReadByte(buffer);
@@ -526,7 +525,7 @@ public class SM_FULL_GAME_STATE : Packet {
         // whatever that subclass wrote.
         int sideShowLength = (int) protocol.ReadShort(buffer);
         int sideShowOffset = (int) buffer.Position;
-        sideShow = (SideShowData) ((SideShowData) pf.CreatePacket(buffer, (System.Type) null));
+        sideShow = (SideShowData) ((SideShowData) pf.CreatePacket(buffer, null));
         buffer.position((int) (sideShowOffset + sideShowLength));
         timeOutDelay = (long) protocol.ReadLong(buffer);
         gameType = (TeenPatti.Game.TeenPattiGameType) protocol.ReadEnum(buffer, typeof(TeenPatti.Game.TeenPattiGameType));
@@ -535,7 +534,7 @@ public class SM_FULL_GAME_STATE : Packet {
         for(int pots_i = (int) 0; pots_i < pots.Length; pots_i++) {
             int potsLength = (int) protocol.ReadShort(buffer);
             int potsOffset = (int) buffer.Position;
-            pots[pots_i] = (PotInfo) ((PotInfo) pf.CreatePacket(buffer, (System.Type) null));
+            pots[pots_i] = (PotInfo) ((PotInfo) pf.CreatePacket(buffer, null));
             buffer.position((int) (potsOffset + potsLength));
         }
     }
@@ -545,7 +544,7 @@ public class SM_FULL_GAME_STATE : Packet {
         protocol.WriteShort(buffer, (int) gamers.Length);
         for(int gamers_i = (int) 0; gamers_i < gamers.Length; gamers_i++) {
             protocol.WriteShort(buffer, (int) 0);
-            gamers[gamers_i].SetPacketId((byte) pf.GetPacketId(gamers[gamers_i]));
+            gamers[gamers_i].SetPacketId(pf.GetPacketId(gamers[gamers_i]));
             gamers[gamers_i].WritePacketBody(protocol, buffer, pf);
         }
         protocol.WriteByte(buffer, (byte) currentGamerSeat);
@@ -557,7 +556,7 @@ public class SM_FULL_GAME_STATE : Packet {
         protocol.WriteShort(buffer, (int) 0);
         // sideShow must not be null here; the base SideShowData with an empty body is what to send
         // when no side show is active.
-        sideShow.SetPacketId((byte) pf.GetPacketId(sideShow));
+        sideShow.SetPacketId(pf.GetPacketId(sideShow));
         sideShow.WritePacketBody(protocol, buffer, pf);
         protocol.WriteLong(buffer, (long) timeOutDelay);
         protocol.WriteByte(buffer, (byte) gameType);
@@ -565,7 +564,7 @@ public class SM_FULL_GAME_STATE : Packet {
         protocol.WriteShort(buffer, (int) pots.Length);
         for(int pots_i = (int) 0; pots_i < pots.Length; pots_i++) {
             protocol.WriteShort(buffer, (int) 0);
-            pots[pots_i].SetPacketId((byte) pf.GetPacketId(pots[pots_i]));
+            pots[pots_i].SetPacketId(pf.GetPacketId(pots[pots_i]));
             pots[pots_i].WritePacketBody(protocol, buffer, pf);
         }
     }

@@ -21,8 +21,7 @@ namespace TeenPatti.Network.Packets {
 		protected override void WritePacketData(BranoVex.Network.IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, BranoVex.Network.Packets.IPacketFactory pf) {
 			protocol.WriteShort(buffer, avatars.Length);
 			for(int i=0; i<avatars.Length; i++) {
-				// The writer puts 0 as the length placeholder, so the reader's skip only lands
-				// correctly if this value is filled in elsewhere.
+				// Length slot; WritePacketBody fills it with the nested size.
 				protocol.WriteShort(buffer, 0);
 				avatars[i].SetPacketId(pf.GetPacketId(avatars[i]));
 				avatars[i].WritePacketBody(protocol, buffer, pf);

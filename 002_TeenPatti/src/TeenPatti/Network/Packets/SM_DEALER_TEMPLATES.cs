@@ -26,8 +26,7 @@ namespace TeenPatti.Network.Packets {
 		protected override void WritePacketData(BranoVex.Network.IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, BranoVex.Network.Packets.IPacketFactory pf) {
 			protocol.WriteShort(buffer, dealers.Length);
 			for(int i=0; i<dealers.Length; i++) {
-				// A 0 placeholder is written as the length; a reader relying on it would land back
-				// at the record start.
+				// Length slot; WritePacketBody fills it with the nested size.
 				protocol.WriteShort(buffer, 0);
 				dealers[i].SetPacketId(pf.GetPacketId(dealers[i]));
 				dealers[i].WritePacketBody(protocol, buffer, pf);

@@ -17,7 +17,7 @@ namespace TeenPatti.Network.Packets {
 		}
 
 		protected override void WritePacketData(BranoVex.Network.IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, BranoVex.Network.Packets.IPacketFactory pf) {
-			// The length is written as a 0 placeholder, and friendData must be non-null.
+			// Length slot; WritePacketBody fills it with the nested size; friendData must be non-null.
 			protocol.WriteShort(buffer, 0);
 			friendData.SetPacketId(pf.GetPacketId(friendData));
 			friendData.WritePacketBody(protocol, buffer, pf);

@@ -16,7 +16,7 @@ namespace TeenPatti.Network.Packets {
 		}
 
 		protected override void WritePacketData(BranoVex.Network.IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, BranoVex.Network.Packets.IPacketFactory pf) {
-			// A 0 length placeholder is written; inviterData must not be null.
+			// Length slot; WritePacketBody fills it with the nested size; inviterData must not be null.
 			protocol.WriteShort(buffer, 0);
 			inviterData.SetPacketId(pf.GetPacketId(inviterData));
 			inviterData.WritePacketBody(protocol, buffer, pf);

@@ -23,7 +23,7 @@ namespace TeenPatti.Network.Packets {
 		protected override void WritePacketData(BranoVex.Network.IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, BranoVex.Network.Packets.IPacketFactory pf) {
 			protocol.WriteShort(buffer, pendingRequests.Length);
 			for(int i=0; i<pendingRequests.Length; i++) {
-				// A 0 length placeholder is written; the reader's skip needs the real size.
+				// Length slot; WritePacketBody fills it with the nested size.
 				protocol.WriteShort(buffer, 0);
 				pendingRequests[i].SetPacketId(pf.GetPacketId(pendingRequests[i]));
 				pendingRequests[i].WritePacketBody(protocol, buffer, pf);

@@ -5,7 +5,6 @@ using UnityEngine;
 using TeenPatti;
 using TeenPatti.Notification;
 using TeenPatti.Game;
-using TeenPatti.Guild;
 
 namespace TeenPatti.Network.Packets {
 	/// <summary>

@@ -28,8 +28,7 @@ namespace TeenPatti.Network.Packets {
 		protected override void WritePacketData(BranoVex.Network.IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, BranoVex.Network.Packets.IPacketFactory pf) {
 			protocol.WriteShort(buffer, gifts.Length);
 			for(int i=0; i<gifts.Length; i++) {
-				// A 0 length placeholder is written; the reader's skip depends on the real length
-				// being stored here.
+				// Length slot; WritePacketBody fills it with the nested size.
 				protocol.WriteShort(buffer, 0);
 				gifts[i].SetPacketId(pf.GetPacketId(gifts[i]));
 				gifts[i].WritePacketBody(protocol, buffer, pf);

@@ -35,8 +35,7 @@ namespace TeenPatti.Network.Packets {
 
 			protocol.WriteShort(buffer, Levels.Length);
 			for(int i=0; i<Levels.Length; i++) {
-				// The length is written as 0 here; the skip on read is only correct once the real
-				// length is stored.
+				// Length slot; WritePacketBody fills it with the nested size.
 				protocol.WriteShort(buffer, 0);
 				Levels[i].SetPacketId(pf.GetPacketId(Levels[i]));
 				Levels[i].WritePacketBody(protocol, buffer, pf);

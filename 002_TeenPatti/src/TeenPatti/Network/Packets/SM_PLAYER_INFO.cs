@@ -38,8 +38,7 @@ namespace TeenPatti.Network.Packets
 
 		protected override void WritePacketData(IProtocol protocol, ByteBuffer buffer, IPacketFactory pf)
 		{
-			// The writer puts 0 where the reader expects the nested length, so both sides must
-			// agree on that prefix.
+			// Length slot; WritePacketBody fills it with the nested size.
 			protocol.WriteShort(buffer, 0);
 			this.info.SetPacketId(pf.GetPacketId(this.info));
 			this.info.WritePacketBody(protocol, buffer, pf);

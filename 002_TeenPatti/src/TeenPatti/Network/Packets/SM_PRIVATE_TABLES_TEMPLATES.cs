@@ -37,8 +37,7 @@ namespace TeenPatti.Network.Packets
             protocol.WriteShort(buffer, tables.Length);
             for (int i = 0; i < tables.Length; i++)
             {
-                // The length slot is written as zero; the reader skips by this value, so it must
-                // match the entry body for a round trip.
+                // Length slot; WritePacketBody fills it with the nested size.
                 protocol.WriteShort(buffer, 0);
                 tables[i].SetPacketId(pf.GetPacketId(tables[i]));
                 tables[i].WritePacketBody(protocol, buffer, pf);

@@ -4,7 +4,6 @@ using BranoVex.Network.Packets;
 using UnityEngine;
 using TeenPatti;
 using TeenPatti.Notification;
-using TeenPatti.Commercials;
 using TeenPatti.Leaderboard;
 
 namespace TeenPatti.Network.Packets {

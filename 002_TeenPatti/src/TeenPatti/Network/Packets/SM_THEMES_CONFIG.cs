@@ -26,8 +26,7 @@ namespace TeenPatti.Network.Packets {
 		protected override void WritePacketData(BranoVex.Network.IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, BranoVex.Network.Packets.IPacketFactory pf) {
 			protocol.WriteShort(buffer, themes.Length);
 			for(int i=0; i<themes.Length; i++) {
-				// The 0 length placeholder must be replaced by the true record size for reads to
-				// skip correctly.
+				// Length slot; WritePacketBody fills it with the nested size.
 				protocol.WriteShort(buffer, 0);
 				themes[i].SetPacketId(pf.GetPacketId(themes[i]));
 				themes[i].WritePacketBody(protocol, buffer, pf);

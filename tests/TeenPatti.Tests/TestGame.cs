@@ -1,0 +1,59 @@
+// Starts the game the way host/ does, against the stand-in game server run in the test on a free
+// loopback port, and pumps the engine's frames with a bounded real-time wait.
+using System;
+using System.Diagnostics;
+using System.Threading;
+using Assets.Scripts.Network;
+using Host;
+using UnityEngine;
+
+namespace TeenPatti.Tests
+{
+	public sealed class TestGame : IDisposable
+	{
+		public readonly GameServer.Server Server = new GameServer.Server();
+
+		/// <param name="configure">Settings for the server before it starts.</param>
+		public TestGame(Action<GameServer.Server> configure = null)
+		{
+			Engine.Reset(true);
+			// A new process starts with the game's statics at their defaults.
+			TeenPattiSceneManager.ScreensLoaded = false;
+			TeenPattiSceneManager.ScreenLoadinProgress = 0;
+			EventDispatcherV2.HasConnectedBefore = false;
+			EventDispatcherV2.LoggedInWithFacebook = false;
+			LoginScreenView.HasConnectedToServer = false;
+			PlayNowScreenView.IsLoggedInWithFacebook = false;
+			GameView.CurrentScreen = null;
+			if (configure != null)
+			{
+				configure(Server);
+			}
+			Server.Start(0);
+			Boot.Start("127.0.0.1", Server.Port);
+		}
+
+		/// <summary>Runs frames until condition holds or the real-time limit passes.</summary>
+		public bool RunUntil(Func<bool> condition, double seconds = 20)
+		{
+			Stopwatch watch = Stopwatch.StartNew();
+			while (watch.Elapsed.TotalSeconds < seconds)
+			{
+				Engine.Frame();
+				if (condition())
+				{
+					return true;
+				}
+				Thread.Sleep(2);
+			}
+			return false;
+		}
+
+		public void Dispose()
+		{
+			ConnectionManager.instance.CloseConnection();
+			Server.Stop();
+			Engine.Reset(true);
+		}
+	}
+}
