@@ -73,7 +73,8 @@ namespace BranoVex.Toolbox.Network
                     BranoVex.Network.ReadStateObject readStateObject = new BranoVex.Network.ReadStateObject();
                     var readBuffer = readStateObject.ReadBuffer;
                     // The first receive fills the buffer from index 0, as the new ReadStateObject
-                    // has limit 0.
+                    // has limit 0. Its callback reads active and may run before this method ends.
+                    active = true;
                     socket.BeginReceive(readBuffer.array(), 0, readBuffer.Capacity, SocketFlags.None, ReceiveCallback, readStateObject);
                 }
                 else
