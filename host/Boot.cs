@@ -5,6 +5,7 @@
 using Assets.Scripts.Network;
 using TeenPatti.BuyChips;
 using TeenPatti.Friends;
+using TeenPatti.Leaderboard;
 using TeenPatti.Network;
 using TeenPatti.Notification;
 using TeenPatti.Purchase;
@@ -85,24 +86,25 @@ namespace Host
 				"ProfileWidgetChipsLabel", "ProfileWidgetGoldLabel", "Sprite_PlayNowLevelProgressFg", "Label_PlayNowLevel");
 			Engine.RegisterScene(TeenPattiSceneManager.SCREEN_GAME, BuildGameScreen);
 			View<ProfilePopupView>(TeenPattiSceneManager.POPUP_PROFILE);
-			View<LeaderboardPopupView>(TeenPattiSceneManager.POPUP_LEADERBOARD);
+			Engine.RegisterScene(TeenPattiSceneManager.POPUP_LEADERBOARD, BuildLeaderboard);
 			View<GiftShopPopupView>(TeenPattiSceneManager.POPUP_GIFTSHOP);
 			View<TipDealerPopupView>(TeenPattiSceneManager.POPUP_TIP_DEALER);
 			View<ChangeThemePopupView>(TeenPattiSceneManager.POPUP_CHANGE_THEME);
 			View<DailyBonusPromptPopupView>(TeenPattiSceneManager.POPUP_DAILY_LOGIN);
-			View<AvatarSelectPopupView>(TeenPattiSceneManager.POPUP_AVATAR_SELECT);
+			View<AvatarSelectPopupView>(TeenPattiSceneManager.POPUP_AVATAR_SELECT, "AvatarScreenForeground/AvatarScrollView/Grid/Avatar0",
+				"AvatarScreenForeground/AvatarScrollView/Grid/Avatar1", "AvatarScreenForeground/AvatarScrollView/Grid/Avatar2", "AvatarScreenForeground/AvatarScrollView/Grid/Avatar3");
 			View<LevelUpPopupView>(TeenPattiSceneManager.POPUP_LEVEL_UP);
 			View<TableInfoPopupView>(TeenPattiSceneManager.POPUP_TABLE_INFO);
-			View<HowToPlayPopupView>(TeenPattiSceneManager.POPUP_HOW_TO_PLAY);
+			Engine.RegisterScene(TeenPattiSceneManager.POPUP_HOW_TO_PLAY, BuildHowToPlay);
 			View<SettingsPopupView>(TeenPattiSceneManager.POPUP_SETTINGS);
 			View<RatePopupView>(TeenPattiSceneManager.POPUP_RATE);
 			View<BuyChipsPopupView>(TeenPattiSceneManager.POPUP_BUY_CHIPS);
 			View<HandRankingsPopupView>(TeenPattiSceneManager.POPUP_HAND_RANKINGS);
 			View<SalePopupView>(TeenPattiSceneManager.POPUP_SALE);
-			View<FacebookSharePopupView>(TeenPattiSceneManager.POPUP_FACEBOOK_SHARE);
+			Engine.RegisterScene(TeenPattiSceneManager.POPUP_FACEBOOK_SHARE, BuildFacebookShare);
 			View<InsufficientFundsPopupView>(TeenPattiSceneManager.POPUP_INSUFFICIENT_FUNDS);
 			View<ConnectToFacebookPopupView>(TeenPattiSceneManager.POPUP_FACEBOOK_CONNECT);
-			View<InviteFriendsView>(TeenPattiSceneManager.POPUP_IVITE_FRIENDS);
+			Engine.RegisterScene(TeenPattiSceneManager.POPUP_IVITE_FRIENDS, BuildInviteFriends);
 			View<DisconnectedPopupView>(TeenPattiSceneManager.POPUP_DISCONNECTED);
 			View<ErrorPopupView>(TeenPattiSceneManager.POPUP_ERROR);
 			View<InformationPopupView>(TeenPattiSceneManager.POPUP_INFORMATION);
@@ -111,12 +113,13 @@ namespace Host
 			View<FbScreenshotView>(TeenPattiSceneManager.POPUP_FB_SCREENSHOT);
 			View<PrivateTablePopupView>(TeenPattiSceneManager.POPUP_PRIVATE_TABLE);
 			View<GenericPopupView>(TeenPattiSceneManager.POPUP_GENERIC_POPUP);
-			View<SweepStakesPopupView>(TeenPattiSceneManager.POPUP_SWEEP_STAKES);
+			Engine.RegisterScene(TeenPattiSceneManager.POPUP_SWEEP_STAKES, BuildSweepStakes);
 			View<SweepStakesInfoPopupView>(TeenPattiSceneManager.POPUP_SWEEP_STAKES_INFO);
-			View<SweepStakesRankingPopupView>(TeenPattiSceneManager.POPUP_SWEEP_STAKES_RANKING);
+			Engine.RegisterScene(TeenPattiSceneManager.POPUP_SWEEP_STAKES_RANKING, BuildSweepStakesRanking);
 			View<InviteFriendsMiscPopup>(TeenPattiSceneManager.POPUP_INVITE_FRIENDS_MISC);
 			View<SitNGoPopupView>(TeenPattiSceneManager.POPUP_SIT_N_GO);
-			View<SitNGoWaitingPopupView>(TeenPattiSceneManager.POPUP_SIT_N_GO_WAITING);
+			View<SitNGoWaitingPopupView>(TeenPattiSceneManager.POPUP_SIT_N_GO_WAITING, "Group_Players/Player0", "Group_Players/Player1", "Group_Players/Player2",
+				"Group_Players/Player3", "Group_Players/Player4");
 		}
 
 		/// <summary>A scene holding its camera and the view on an object named after the scene,
@@ -152,6 +155,119 @@ namespace Host
 			Child(view, "CenterPotChipStack").AddComponent<CenterChipStack>();
 			Child(view, "DealerPotChipStack").AddComponent<ChipStack>();
 			view.AddComponent<GameScreenView>();
+		}
+
+		/// <summary>The how-to-play popup with the buttons it finds by name, its tab selector, the
+		/// selector's actions and a tab per group (the tab names are inspector values).</summary>
+		private static void BuildHowToPlay(GameObject root)
+		{
+			GameObject view = SceneView(root, TeenPattiSceneManager.POPUP_HOW_TO_PLAY);
+			foreach (string button in new[] { "HowToPlayBackButton", "HowToPlayBackToTopButton", "HowToPlayBackToTopButton1" })
+			{
+				Child(view, button);
+			}
+			GameObject selector = Child(view, "HowToPlayScrollView/Group_TabSelector");
+			selector.AddComponent<NGUITabSelector>();
+			selector.AddComponent<HowToPlayTabActions>();
+			foreach (string tab in new[] { "handrankings", "basics", "variations" })
+			{
+				Child(selector, "Tab_" + tab).AddComponent<NGUITab>().Name = tab;
+			}
+			view.AddComponent<HowToPlayPopupView>();
+		}
+
+		/// <summary>The friends popup with its pool of rows under the grid, each row wired to its
+		/// own buttons.</summary>
+		private static void BuildInviteFriends(GameObject root)
+		{
+			GameObject view = SceneView(root, TeenPattiSceneManager.POPUP_IVITE_FRIENDS);
+			for (int i = 0; i < 5; i++)
+			{
+				GameObject row = Child(view, "Group_PlayWithFriends/ScrollView/Grid/Friend" + i);
+				FriendItemView item = row.AddComponent<FriendItemView>();
+				item.Button_join = Child(row, "Group_Join/Button_Join").AddComponent<ButtonEventHandler>();
+				item.Button_invite = Child(row, "Group_Invite/Button_Invite").AddComponent<ButtonEventHandler>();
+				item.Button_info = Child(row, "Group_ActionButtons/Button_Info").AddComponent<ButtonEventHandler>();
+				item.Button_remove = Child(row, "Group_ActionButtons/Button_Remove").AddComponent<ButtonEventHandler>();
+			}
+			view.AddComponent<InviteFriendsView>();
+		}
+
+		/// <summary>The leaderboard popup with a tab per board (names, types and tab sprites are
+		/// inspector values; tab 0 is shown first) and its rows.</summary>
+		private static void BuildLeaderboard(GameObject root)
+		{
+			GameObject view = SceneView(root, TeenPattiSceneManager.POPUP_LEADERBOARD);
+			LeaderboardPopupView leaderboard = view.AddComponent<LeaderboardPopupView>();
+			leaderboard.closeButton = Child(view, "Button_Close").AddComponent<ButtonEventHandler>();
+			leaderboard.ThisPlayerEntry = Child(view, "ThisPlayerEntry").AddComponent<LeaderboardRow>();
+			string[] names = { "Total Chips", "Biggest Pot Won", "Pots Won" };
+			LeaderBoardType[] types = { LeaderBoardType.TOTAL_POINTS, LeaderBoardType.BIGGEST_POT_WON, LeaderBoardType.POTS_WON };
+			leaderboard.leaderboardTabs = new LeaderboardPopupView.TabInfo[names.Length];
+			for (int i = 0; i < names.Length; i++)
+			{
+				GameObject tab = Child(view, "Tabs/Tab" + i);
+				StateButtonHandler graphics = tab.AddComponent<StateButtonHandler>();
+				graphics.pressedSpriteName = "TabPressed";
+				graphics.unpressedSpriteName = "TabUnpressed";
+				leaderboard.leaderboardTabs[i] = new LeaderboardPopupView.TabInfo { Name = names[i], Button = tab.AddComponent<ButtonEventHandler>(), ButtonGraphics = graphics, LeaderBoardType = types[i] };
+			}
+			leaderboard.Rows = new LeaderboardRow[10];
+			for (int i = 0; i < leaderboard.Rows.Length; i++)
+			{
+				leaderboard.Rows[i] = Child(view, "PlayerListScrollView/Grid/Row" + i).AddComponent<LeaderboardRow>();
+			}
+		}
+
+		/// <summary>The sweepstakes ranking popup with its rows and the player's own row.</summary>
+		private static void BuildSweepStakesRanking(GameObject root)
+		{
+			GameObject view = SceneView(root, TeenPattiSceneManager.POPUP_SWEEP_STAKES_RANKING);
+			SweepStakesRankingPopupView ranking = view.AddComponent<SweepStakesRankingPopupView>();
+			ranking.closeButton = Child(view, "Button_Close").AddComponent<ButtonEventHandler>();
+			ranking.ThisPlayerEntry = Child(view, "ThisPlayerRow").AddComponent<SweepStakesRankingView>();
+			ranking.Rows = new SweepStakesRankingView[5];
+			for (int i = 0; i < ranking.Rows.Length; i++)
+			{
+				ranking.Rows[i] = Child(view, "PlayerListScrollView/Grid/Row" + i).AddComponent<SweepStakesRankingView>();
+			}
+		}
+
+		/// <summary>The reward popup with an image per reward type (the types are inspector values).
+		/// The popup takes every child with an image as one, so its other children are plain objects
+		/// and its buttons sit in its main group.</summary>
+		private static void BuildFacebookShare(GameObject root)
+		{
+			GameObject view = SceneView(root, TeenPattiSceneManager.POPUP_FACEBOOK_SHARE);
+			foreach (GameRewardType type in System.Enum.GetValues(typeof(GameRewardType)))
+			{
+				Part(view, "Image_" + type).AddComponent<FacebookSharePopupImage>().ImageType = type;
+			}
+			Part(view, "Cards").AddComponent<CardView>();
+			Part(view, "Group_Main");
+			Part(view, "Group_SngResult");
+			FacebookSharePopupView share = view.AddComponent<FacebookSharePopupView>();
+			share.ClosePopupButton = Child(view, "Group_Main/Button_Close").AddComponent<ButtonEventHandler>();
+			share.button_share = Child(view, "Group_Main/Button_Share").AddComponent<ButtonEventHandler>();
+		}
+
+		/// <summary>A plain child object: unlike a blank, it does not take on the components looked up on it.</summary>
+		private static GameObject Part(GameObject parent, string name)
+		{
+			GameObject part = new GameObject(name);
+			part.transform.parent = parent.transform;
+			return part;
+		}
+
+		/// <summary>The sweepstakes popup with the current contest's card and the card's buttons.</summary>
+		private static void BuildSweepStakes(GameObject root)
+		{
+			GameObject view = SceneView(root, TeenPattiSceneManager.POPUP_SWEEP_STAKES);
+			GameObject card = Child(view, "Group_CurrentPromotion");
+			SweepStakesPromotionView promotion = card.AddComponent<SweepStakesPromotionView>();
+			promotion.Button_Info = Child(card, "Group_Success/Button_Info").AddComponent<ButtonEventHandler>();
+			promotion.Button_Rankings = Child(card, "Group_Success/Button_Rankings").AddComponent<ButtonEventHandler>();
+			view.AddComponent<SweepStakesPopupView>();
 		}
 
 		/// <summary>The scene's camera and its view object (the engine wakes the scene once built).</summary>

@@ -197,9 +197,9 @@ public class EventDispatcherV2 : EventDispatcher {
         gameView = FindObjectOfType<GameView>();
         gameController = FindObjectOfType<GameController>();
         sceneManager = FindObjectOfType<TeenPattiSceneManager>();
-        reconnectionController = FindObjectOfType<ReconnectionController>();
         // Created here rather than found, so each dispatcher owns its own connection object.
         connectionManager = new GameObject("ConnectionManager").AddComponent<ConnectionManager>();
+        reconnectionController = FindObjectOfType<ReconnectionController>();
         androidService = FindObjectOfType<AndroidGcmRegistrationService>();
         iosService = FindObjectOfType<IosCommonsPluginService>();
         purchaseServiceSpawner = FindObjectOfType<PurchaseServiceSpawner>();
@@ -493,6 +493,7 @@ public class EventDispatcherV2 : EventDispatcher {
 
     public override void RatedApp()
     {
+        connectionManager.SendPacket(new CM_RATED_APP());
     }
 
     public override void ChangeDealer(int dealerId) {
@@ -1524,6 +1525,12 @@ public class EventDispatcherV2 : EventDispatcher {
     [PacketListener]
     void OnUnlockedSaleFailed(SM_SALE_UNLOCK_FAILED packet) {
         gameView.ShowGenericError("Invalid Code", "Sorry, the code you entered is invalid, already used or sale has ended.");
+    }
+    
+    [PacketListener]
+    void OnSaleRemoved(SM_REMOVE_SALE packet) {
+        gameModel.Sales.RemoveAll(sale => sale.saleId == packet.saleId);
+        gameView.HideSalePopup();
     }
     
     [PacketListener]

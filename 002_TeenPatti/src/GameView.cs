@@ -75,9 +75,9 @@ public class GameView : MonoBehaviour {
     public void SetCurrentSaleData(SalePacketData data)
     {
         currentSale = data;
-        // The end time is stored as an absolute point on the realtime clock. For example, a sale
-        // with 600 seconds left set at realtime 100 ends at 700.
-        saleEndTime = Time.realtimeSinceStartup + data.timeToEndInSeconds;
+        // The sale's end is already an absolute point on the realtime clock
+        // (GameModel.AddSaleToSaleData made it so when the sale arrived).
+        saleEndTime = data.timeToEndInSeconds;
     }
 
 	int _currentHighestDepth = 200;

@@ -44,11 +44,14 @@ namespace GameServer
 		{
 			Player player = Players.ForDevice(auth.deviceId);
 			session.Player = player;
+			session.ResumingGame = auth.resumingGame;
 			Log("[server] device " + auth.deviceId + " logs in as " + player.Name + " (" + player.Chips + " chips)");
 			SendTemplates(session);
-			session.Send(new SM_CONFIG { nonLimitTables = true, privateTablesEnabled = true, sweepstakesTileText = "" });
+			session.Send(new SM_CONFIG { nonLimitTables = true, privateTablesEnabled = true, nonLimitPrivateTables = true, sng = SngEnabled, sweepstakesTileEnabled = true, sweepstakesTileText = "" });
 			SendPlayerInfo(session);
 			session.Send(new SM_AUTH_RESPONSE { authResponse = AuthResponse.SUCCESS, gameState = GameState.LOBBY });
+			SendFriends(session);
+			SendLobbyOffers(session);
 		}
 
 		private void SendTemplates(Session session)
@@ -59,23 +62,24 @@ namespace GameServer
 				levels[i] = new LevelTemplatePacketData { Level = i + 1, Exp = i * 1000L, Name = "Level " + (i + 1), ChipsBonus = (i + 1) * 1000 };
 			}
 			session.Send(new SM_LEVEL_TEMPLATES { MaxLevel = MaxLevel, Levels = levels });
-			session.Send(new SM_AVATARS_CONFIG { avatars = new[] {
+			session.Send(new SM_AVATARS_CONFIG { avatars = AvatarTemplates = new[] {
 				new AvatarPacketData { id = 1, gender = Gender.MALE, nickName = "Raju", requiredLevel = 1, costType = CostType.CHIPS, purchased = true, displayOrder = 1, version = 1 },
 				new AvatarPacketData { id = 2, gender = Gender.FEMALE, nickName = "Meera", requiredLevel = 1, costType = CostType.CHIPS, purchased = true, displayOrder = 2, version = 1 },
 				new AvatarPacketData { id = 3, gender = Gender.MALE, nickName = "Vikram", requiredLevel = 3, cost = 20, costType = CostType.GOLD, displayOrder = 3, version = 1 } } });
-			session.Send(new SM_THEMES_CONFIG { themes = new[] {
+			session.Send(new SM_THEMES_CONFIG { themes = ThemeTemplates = new[] {
 				new ThemePacketData { id = 1, name = "Classic", requiredLevel = 1, costType = CostType.CHIPS, purchased = true, version = 1 },
 				new ThemePacketData { id = 2, name = "Royal", requiredLevel = 2, cost = 50, costType = CostType.GOLD, version = 1 } } });
-			session.Send(new SM_GIFT_TEMPLATES { gifts = new[] {
+			session.Send(new SM_GIFT_TEMPLATES { gifts = GiftTemplates = new[] {
 				new GiftTemplatePacketData { Id = 1, Name = "Tea", RequiredLevel = 1, Cost = 100, CostType = CostType.CHIPS, GiftCategory = GiftCategory.DRINK, DisplayOrder = 1, Version = 1 },
 				new GiftTemplatePacketData { Id = 2, Name = "Samosa", RequiredLevel = 1, Cost = 200, CostType = CostType.CHIPS, GiftCategory = GiftCategory.FOOD, Featured = true, DisplayOrder = 2, Version = 1 },
 				new GiftTemplatePacketData { Id = 3, Name = "Rose", RequiredLevel = 2, Cost = 5, CostType = CostType.GOLD, GiftCategory = GiftCategory.MISC, DisplayOrder = 3, Version = 1 } } });
-			session.Send(new SM_DEALER_TEMPLATES { dealers = new[] {
+			session.Send(new SM_DEALER_TEMPLATES { dealers = DealerTemplates = new[] {
 				new DealerTemplatePacketData { Id = 1, Name = "Priya", CostType = CostType.CHIPS, DisplayOrder = 1, Version = 1 },
 				new DealerTemplatePacketData { Id = 2, Name = "Anjali", Cost = 10, CostType = CostType.GOLD, DisplayOrder = 2, Version = 1 } } });
-			session.Send(new SM_PRIVATE_TABLES_TEMPLATES { tables = new[] {
+			session.Send(new SM_PRIVATE_TABLES_TEMPLATES { tables = PrivateTableTemplates = new[] {
 				new PrivateTablePacketData { Id = 1, Boot = 100, MinBet = 100, MaxBet = 12800, PotLimit = 102400, BlindRounds = 4 },
 				new PrivateTablePacketData { Id = 2, Boot = 1000, MinBet = 1000, MaxBet = 128000, PotLimit = 1024000, BlindRounds = 4 } } });
+			session.Send(new SM_SNG_TEMPLATES { templates = SngTemplates });
 			session.Send(new SM_PURCHASES_CONFIGURATION { purchaseConfiguration = new[] {
 				new PurchaseConfigPacketData { productId = "chips_50000", count = 50000, productType = ProductType.CHIPS, name = "50,000 Chips", displayOrder = 1, countMod = 1f, priceToDisplay = "$0.99", priceValue = 0.99f, currency = "USD", marketType = MarketType.GOOGLE_APP_STORE },
 				new PurchaseConfigPacketData { productId = "gold_50", count = 50, productType = ProductType.GOLD, name = "50 Gold", displayOrder = 2, countMod = 1f, priceToDisplay = "$1.99", priceValue = 1.99f, currency = "USD", marketType = MarketType.GOOGLE_APP_STORE } } });

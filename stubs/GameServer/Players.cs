@@ -15,6 +15,7 @@ namespace GameServer
 		public long Exp;
 		public int GamesPlayed;
 		public int PotsWon;
+		public long BiggestPot;
 		public long RegistrationDate;
 	}
 
@@ -25,6 +26,11 @@ namespace GameServer
 
 		private readonly Dictionary<string, Player> byDevice = new Dictionary<string, Player>();
 		private long nextId = 1001;
+
+		public IEnumerable<Player> All
+		{
+			get { return byDevice.Values; }
+		}
 
 		/// <summary>The device's player, or null before its first login.</summary>
 		public Player Find(string deviceId)

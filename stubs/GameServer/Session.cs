@@ -14,6 +14,8 @@ namespace GameServer
 	{
 		/// <summary>The player this client logged in as; null before CM_DEVICE_AUTH.</summary>
 		public Player Player;
+		/// <summary>Whether the client's login asked to resume its game (a reconnect soon after a drop).</summary>
+		public bool ResumingGame;
 
 		private readonly Server server;
 		private readonly TcpClient client;

@@ -151,11 +151,10 @@ namespace UnityEngine
 				Transform t = g.transform.Find(parts[1]);
 				if (t != null && t.go.activeInHierarchy) return t.go;
 			}
-			// A scene script that looks up an object its scene lacks gets a blank in its scene.
+			// A scene script that looks up an object its scene lacks gets a blank under its own object,
+			// which stays when the screen moves its view out of the scene's root.
 			if (Engine.current == null || !Engine.current.go.IsScene) return null;
-			Transform root = Engine.current.transform;
-			while (root.parentT != null) root = root.parentT;
-			return root.go.IsScene ? root.Find(name.TrimStart('/')).go : null;
+			return Engine.current.transform.Find(name.TrimStart('/')).go;
 		}
 
 		public static GameObject FindGameObjectWithTag(string tag)

@@ -1,0 +1,111 @@
+// The stand-in game server (not the real one: no accounts, no persistence): rewards and the
+// connection's end. Rating the app is rewarded with chips; the experience, daily and game bonuses
+// the real server gives on its own schedule (after a hand, at the first login of a day) are given
+// here when its caller says so; and the server can drop a client or close it with a reason.
+using System;
+using BranoVex.Network;
+using TeenPatti.Network.Packets;
+using TeenPatti.Notification;
+
+namespace GameServer
+{
+	public partial class Server
+	{
+		public const long RatedAppReward = 5000;
+
+		/// <summary>The daily bonus table: entry d is day d of consecutive logins.</summary>
+		public const int DailyBonusDays = 7;
+
+		private static int DailyBonus(int day)
+		{
+			return 1000 * Math.Max(day, 1);
+		}
+
+		[Request]
+		private void OnRatedApp(Session session, CM_RATED_APP request)
+		{
+			session.Player.Chips += RatedAppReward;
+			session.Send(new SM_CHIPS_UPDATED { chips = session.Player.Chips });
+		}
+
+		/// <summary>The client session the player is logged in on, or null.</summary>
+		public Session SessionOf(Player player)
+		{
+			lock (Sync)
+			{
+				return sessions.Find(s => s.Player == player);
+			}
+		}
+
+		/// <summary>Adds experience; reaching a new level (the templates SendTemplates sends: level n
+		/// starts at (n - 1) * 1000) also gives that level's chips bonus.</summary>
+		public void AwardExp(Player player, long exp)
+		{
+			lock (Sync)
+			{
+				int level = LevelOf(player.Exp);
+				player.Exp += exp;
+				int newLevel = LevelOf(player.Exp);
+				Session session = SessionOf(player);
+				session.Send(new SM_EXP_UPDATED { exp = player.Exp, lvl = newLevel });
+				if (newLevel > level)
+				{
+					player.Chips += newLevel * 1000;
+					session.Send(new SM_CHIPS_UPDATED { chips = player.Chips });
+				}
+			}
+		}
+
+		private static int LevelOf(long exp)
+		{
+			return (int)Math.Min(MaxLevel, exp / 1000 + 1);
+		}
+
+		/// <summary>The bonus of a player's login on the given day of consecutive logins.</summary>
+		public void GiveDailyReward(Player player, int consecutiveLoginDays)
+		{
+			lock (Sync)
+			{
+				DayConfigPacketData[] days = new DayConfigPacketData[DailyBonusDays + 1];
+				for (int i = 0; i < days.Length; i++)
+				{
+					days[i] = new DayConfigPacketData { day = i, bonus = DailyBonus(i) };
+				}
+				long reward = DailyBonus(Math.Min(consecutiveLoginDays, DailyBonusDays));
+				player.Chips += reward;
+				Session session = SessionOf(player);
+				session.Send(new SM_DAILY_REWARD
+				{
+					config = new DailyRewardConfigPacketData { baseDailyBonus = DailyBonus(0), daysBonus = days },
+					consecutiveLoginDays = consecutiveLoginDays,
+					rewardChipsAmount = reward
+				});
+				session.Send(new SM_CHIPS_UPDATED { chips = player.Chips });
+			}
+		}
+
+		/// <summary>A bonus for a won hand of the given kind.</summary>
+		public void GiveGameBonus(Player player, GameRewardType rewardType, long bonus)
+		{
+			lock (Sync)
+			{
+				player.Chips += bonus;
+				Session session = SessionOf(player);
+				session.Send(new SM_GAME_BONUS { rewardType = rewardType, bonus = bonus });
+				session.Send(new SM_CHIPS_UPDATED { chips = player.Chips });
+			}
+		}
+
+		/// <summary>Ends the player's connection from the server's side, telling the reason first
+		/// when there is one.</summary>
+		public void Disconnect(Player player, ConnectionCloseReason? reason = null)
+		{
+			Session session = SessionOf(player);
+			if (reason.HasValue)
+			{
+				session.Send(new SM_CONNECTION_CLOSED { reason = reason.Value });
+			}
+			session.Close();
+		}
+	}
+}
