@@ -58,6 +58,8 @@ namespace GameServer
 
 		private readonly Random shuffler = new Random();
 
+		/// <summary>A seat taken at a table with no hand going starts one; the seat before deals, so
+		/// the newcomer plays first.</summary>
 		partial void OnSeated(Table table, Seat seat)
 		{
 			if (table.State == TableState.WAITING_FOR_PLAYERS)

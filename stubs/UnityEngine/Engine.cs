@@ -170,6 +170,14 @@ namespace UnityEngine
 			foreach (Transform child in g.transform.children.ToArray()) RefreshTree(child.go);
 		}
 
+		internal static void Wake(MonoBehaviour mb)
+		{
+			if (mb == null || mb.awoken) return;
+			mb.awoken = true;
+			Fill(mb);
+			Call(mb, "Awake", null);
+		}
+
 		// Brings a script up to date with its object's state: fields filled and Awake on first
 		// activation, OnEnable/OnDisable when it goes live or stops, coroutines end when inactive.
 		internal static void Refresh(Component c, bool dying)
@@ -380,7 +388,7 @@ namespace UnityEngine
 
 		static GameObject Clone(GameObject g, Dictionary<object, object> map)
 		{
-			var n = new GameObject(g.name) { blank = g.blank, scene = g.scene, activeSelfField = g.activeSelfField, tag = g.tag, layer = g.layer };
+			var n = new GameObject(g.name) { blank = g.blank, scene = g.scene, copy = true, activeSelfField = g.activeSelfField, tag = g.tag, layer = g.layer };
 			map[g] = n;
 			map[g.transform] = n.transform;
 			n.transform.localPosition = g.transform.localPosition;

@@ -38,8 +38,8 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		// blank: made by the engine in place of missing scene wiring or art; scene: part of a scene
-		// (see Engine); asset: a prefab from Resources, outside the scene.
-		internal bool blank, scene, asset, activeSelfField = true;
+		// (see Engine); asset: a prefab from Resources, outside the scene; copy: made by Instantiate.
+		internal bool blank, scene, asset, copy, activeSelfField = true;
 
 		public string tag { get; set; }
 		public int layer { get; set; }
@@ -102,11 +102,17 @@ namespace UnityEngine
 			return null;
 		}
 
-		// On a blank the asked component stands in for the scene's one and is added when missing.
+		// On a blank the asked component stands in for the scene's or prefab's one and is added when
+		// missing; on a copy it is awake already, as the prefab's would be once copied, even under an
+		// inactive parent.
 		public Component GetComponent(Type type)
 		{
 			Component c = Own(type);
-			if (c == null && blank && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) c = AddComponent(type);
+			if (c == null && blank && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+			{
+				c = AddComponent(type);
+				if (copy) Engine.Wake(c as MonoBehaviour);
+			}
 			return c;
 		}
 

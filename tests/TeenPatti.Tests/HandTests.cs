@@ -2,6 +2,7 @@
 // (as requester and as target), the show and the winner; then the client's own rules they rest on.
 using System.Collections.Generic;
 using System.Linq;
+using TeenPatt.Cards;
 using TeenPatti.Game;
 using UnityEngine;
 using Xunit;
@@ -56,6 +57,7 @@ namespace TeenPatti.Tests
 				Assert.True(Mine("ButtonsPopupView").activeInHierarchy);
 				Assert.Equal("ButtonBlind", Mine("BetButton").GetComponent<UISprite>().spriteName);
 				Assert.True(Find("ThisPlayerHud/ActiveGroup/ActiveGroupChild/Timer/TimerRing").activeInHierarchy);
+				Assert.StartsWith("New game in", Find("DealerNewGameLabel").GetComponent<UILabel>().text);
 				Assert.True(DealerSays(game, "Collecting boot amount of 100"));
 			}
 		}
@@ -65,7 +67,7 @@ namespace TeenPatti.Tests
 		{
 			using (TestGame game = new TestGame())
 			{
-				GameServer.Table table = MyTurn(game);
+				MyTurn(game);
 				PlayerModel me = GameModel.instance.ThisPlayer;
 				Mine("BetButton").SendMessage("OnClick");
 
@@ -234,6 +236,61 @@ namespace TeenPatti.Tests
 				GameServer.Player paid = game.Server.Tables.Single().Seats[winner.SeatId].Player;
 				Assert.Equal(winner == me ? 10100 : 10200, paid.Chips);
 				Assert.True(game.RunUntil(() => winner.Chips == paid.Chips));
+			}
+		}
+
+		[Fact]
+		public void CardRanksFollowOneAnotherWithoutWrappingRoundAndRankByValue()
+		{
+			Assert.True(CardRank.SIX.IsNextAfter(CardRank.FIVE));
+			Assert.True(CardRank.ACE.IsNextAfter(CardRank.KING));
+			Assert.False(CardRank.FIVE.IsNextAfter(CardRank.SIX));
+			Assert.False(CardRank.SEVEN.IsNextAfter(CardRank.FIVE));
+			Assert.False(CardRank.TWO.IsNextAfter(CardRank.ACE));
+
+			Assert.True(CardRank.ACE.IsBetterThan(CardRank.KING));
+			Assert.True(CardRank.THREE.IsBetterThan(CardRank.TWO));
+			Assert.False(CardRank.TEN.IsBetterThan(CardRank.TEN));
+			Assert.False(CardRank.TWO.IsBetterThan(CardRank.ACE));
+		}
+
+		[Fact]
+		public void TheBetFollowsTheStakeDoublesWhenSeenAndStaysUnderTheTableMaximum()
+		{
+			using (TestGame game = new TestGame())
+			{
+				GameServer.Table table = MyTurn(game);
+				PlayerModel me = GameModel.instance.ThisPlayer;
+				TeenPattiSlider slider = Mine("BetAmountSlider").GetComponent<TeenPattiSlider>();
+				slider.IsSliderEnabled = true; // an inspector value of the scene's slider
+
+				// Blind: the stake is the minimum, and at most half the table maximum (12800) is bet.
+				Assert.Equal(100, me.MinimumBet);
+				Assert.Equal(6400, slider.MaxBet);
+				// A raise doubles the minimum.
+				slider.stateRaise = true;
+				Mine("BetButton").SendMessage("OnClick");
+				Assert.True(DealerSays(game, me.PlayerInfo.userName + " played a blind of 200"));
+				Assert.True(game.RunUntil(() => GameModel.instance.Table.CurrentSeat == me.SeatId));
+				Assert.Equal(200, me.MinimumBet);
+				Assert.False(slider.stateRaise);
+
+				// Seeing doubles the minimum once, and the whole table maximum may be bet.
+				GameObject see = Mine("SeeButton");
+				Assert.True(game.RunUntil(() => see.activeSelf));
+				see.SendMessage("OnClick");
+				Assert.True(game.RunUntil(() => me.Hand.IsVisible));
+				Assert.Equal(400, me.MinimumBet);
+				Assert.Equal(9700, slider.MaxBet);
+
+				// A seen player's minimum is twice the stake, capped at the table maximum; short of
+				// it, the player is offered chips to buy.
+				lock (game.Server.Sync)
+				{
+					table.SendToAll(new TeenPatti.Network.Packets.SM_TURN_START { gameId = table.GameId, currentPlayerSeat = me.SeatId, betAllowed = true, currentStake = 8000, serverTurnEndTime = 15000 });
+				}
+				Assert.True(game.RunUntil(() => me.MinimumBet == 12800));
+				Assert.True(game.RunUntil(() => Object.FindObjectOfType<InsufficientFundsPopupView>() != null && Object.FindObjectOfType<InsufficientFundsPopupView>().gameObject.activeInHierarchy));
 			}
 		}
 	}
