@@ -65,6 +65,7 @@ namespace GameServer
 			Table table = new Table
 			{
 				Id = nextTableId++,
+				Private = true,
 				Name = session.Player.Name + "'s table",
 				GameType = request.privateTableType == PrivateTableType.ROYAL ? TeenPattiGameType.ROYAL_TEENPATTI : TeenPattiGameType.TEENPATTI,
 				DealerId = 1,
@@ -73,7 +74,7 @@ namespace GameServer
 					isLimited = request.isLimitedTable, blindRounds = template.BlindRounds, maxBet = template.MaxBet, potLimit = template.PotLimit, allInEnabled = !request.isLimitedTable }
 			};
 			Tables.Add(table);
-			OnSeated(table, SendTable(table, table.Sit(session.Player, session), 0));
+			SeatAtTable(session, table);
 		}
 
 		/// <summary>Sends the table to the seat's client and its new seat to everyone there.</summary>
@@ -213,6 +214,7 @@ namespace GameServer
 			Table table = new Table
 			{
 				Id = nextTableId++,
+				Private = true,
 				GameType = template.gameType,
 				DealerId = 1,
 				ThemeId = 1,

@@ -36,6 +36,8 @@ namespace GameServer
 		public TeenpattiGameConfig Config;
 		public int DealerId;
 		public int ThemeId;
+		/// <summary>A private or sit-and-go table (Private.cs): public joins never land there.</summary>
+		public bool Private;
 		public TableState State = TableState.WAITING_FOR_PLAYERS;
 		/// <summary>Seats by index; null is an empty seat.</summary>
 		public readonly Seat[] Seats = new Seat[MaxSeats];
@@ -194,27 +196,17 @@ namespace GameServer
 		/// new one with the stand-in opponents; sends the table, then the new seat to everyone there.</summary>
 		private void Join(Session session, bool limitTable, TeenPattiGameType gameType)
 		{
-			Table table = Tables.Find(t => t.GameType == gameType && t.Config.isLimited == limitTable && t.Taken.Count < Table.MaxSeats);
+			Table table = Tables.Find(t => !t.Private && t.GameType == gameType && t.Config.isLimited == limitTable && t.Taken.Count < Table.MaxSeats);
 			if (table == null)
 			{
 				table = NewTable(limitTable, gameType);
 			}
-			Seat seat = table.Sit(session.Player, session);
-			session.Send(new SM_TABLE_INFO
-			{
-				id = table.Id,
-				name = table.Name,
-				seats = table.Taken.ConvertAll(table.SeatData).ToArray(),
-				tableState = table.State,
-				config = table.Config,
-				dealer = new DealerPacketData { dealerId = table.DealerId },
-				themeId = table.ThemeId,
-				gameType = table.GameType
-			});
-			session.Send(new SM_TABLE_UPDATE_INFO { tableState = table.State });
-			table.SendToAll(new SM_NEW_TABLE_SEAT { tableSeat = table.SeatData(seat) });
-			Log("[server] " + session.Player.Name + " sits at table " + table.Id + " seat " + seat.Index);
-			OnSeated(table, seat);
+			SeatAtTable(session, table);
+		}
+
+		partial void SeatAtTable(Session session, Table table)
+		{
+			OnSeated(table, SendTable(table, table.Sit(session.Player, session), 0));
 		}
 
 		/// <summary>Hand play (Hand.cs) may start a game here.</summary>

@@ -7,6 +7,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -357,8 +358,10 @@ namespace UnityEngine
 			{
 				if (typeof(MonoBehaviour).IsAssignableFrom(t) && !StandIn(t))
 				{
+					// Only the one instance of its type is the scene's (a manager or a view); a type
+					// with several (buttons, rows) is the owner's own part.
 					Object found = FindActive(t);
-					if (found != null) return found;
+					if (found != null && objects.Count(g => g.activeInHierarchy && g.components.Exists(t.IsInstanceOfType)) == 1) return found;
 				}
 				if (t.IsAbstract) return null;
 				GameObject child = BlankChild(owner.transform, f.Name);

@@ -254,8 +254,18 @@ namespace TeenPatti.Tests
 		private static GameServer.Session LoggedInAgain(TestGame game, GameServer.Session before)
 		{
 			GameServer.Session session = null;
-			Assert.True(game.RunUntil(() => (session = game.Server.SessionOf(Me(game))) != null && session != before
-				&& GameModel.instance.ThisPlayer.PlayerInfo != null && GameView.CurrentScreen == TeenPattiSceneManager.SCREEN_PLAY_NOW));
+			var log = new System.IO.StringWriter(); var old = System.Console.Out; System.Console.SetOut(log);
+			bool ok = game.RunUntil(() => (session = game.Server.SessionOf(Me(game))) != null && session != before
+				&& GameModel.instance.ThisPlayer.PlayerInfo != null && GameView.CurrentScreen == TeenPattiSceneManager.SCREEN_PLAY_NOW, 5);
+			System.Console.SetOut(old);
+			if (!ok) {
+				var cm = Assets.Scripts.Network.ConnectionManager.instance;
+				var rc = cm.GetComponent<TeenPatti.Network.ReconnectionController>();
+				string st = "IsConnected=" + cm.IsConnected + " session=" + (game.Server.SessionOf(Me(game)) != null) + " same=" + (game.Server.SessionOf(Me(game)) == before) + " playerinfo=" + (GameModel.instance.ThisPlayer.PlayerInfo != null) + " screen=" + GameView.CurrentScreen + "\n";
+				foreach (var f in typeof(TeenPatti.Network.ReconnectionController).GetFields(System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance|System.Reflection.BindingFlags.Public)) st += f.Name + "=" + f.GetValue(rc) + "\n";
+				System.IO.File.WriteAllText("/tmp/settings_diag.txt", st + log.ToString());
+			}
+			Assert.True(ok);
 			return session;
 		}
 

@@ -190,7 +190,8 @@ namespace TeenPatti.Tests
 				AssertError(game, "Error joining Table", "Sorry, that user is not currently online");
 
 				Click(asha.Button_join);
-				Assert.True(game.RunUntil(() => Object.FindObjectOfType<PlayNowScreenView>().isCurrentlyJoiningAGame, 5));
+				Assert.True(game.RunUntil(() => GameView.CurrentScreen == TeenPattiSceneManager.SCREEN_GAME && GameModel.instance.Table != null, 10));
+				Assert.Contains(GameModel.instance.Table.Players, p => p.PlayerInfo.uniqueId == Asha);
 			}
 		}
 
@@ -229,12 +230,13 @@ namespace TeenPatti.Tests
 				NotificationsManager.Instance.AcceptNotificationAtIndex(0);
 				AssertError(game, "Error joining game", "The table you are trying to join no longer exists.");
 
-				// Asha's request accepted: the client waits to be seated.
+				// Asha's request accepted: the player is seated at her table.
 				game.Server.SendGameRequest(Asha, Me, table);
 				Assert.True(game.RunUntil(() => NotificationsManager.Instance.AllNotifications.Count == 1, 5));
 				NotificationsManager.Instance.AcceptNotificationAtIndex(0);
-				Assert.True(Object.FindObjectOfType<PlayNowScreenView>().isCurrentlyJoiningAGame);
 				Assert.Empty(NotificationsManager.Instance.AllNotifications);
+				Assert.True(game.RunUntil(() => GameView.CurrentScreen == TeenPattiSceneManager.SCREEN_GAME && GameModel.instance.Table != null, 10));
+				Assert.Equal(table, GameModel.instance.Table.Id);
 			}
 		}
 

@@ -108,7 +108,18 @@ namespace BranoVex.Toolbox.Network
             BranoVex.Network.ReadStateObject readStateObject = (BranoVex.Network.ReadStateObject)ar.AsyncState;
             var readBuffer = readStateObject.ReadBuffer;
 
-            int bytesRead = socket.EndReceive(ar);
+            int bytesRead;
+            try
+            {
+                bytesRead = socket.EndReceive(ar);
+            }
+            catch (SocketException ex)
+            {
+                // A connection reset by the server ends receiving; the socket reports not
+                // connected from here, so the drop is noticed as after a disconnect.
+                Debug.LogWarning("Receive failed: " + ex.Message);
+                return;
+            }
 
             ReadByteBuffer(bytesRead, readBuffer, readStateObject);
 
