@@ -5,6 +5,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static TeenPatti.Tests.TestGame;
 
 namespace TeenPatti.Tests
 {
@@ -28,17 +29,7 @@ namespace TeenPatti.Tests
 			view.transform.Find(path).SendMessage("OnClick");
 		}
 
-		private static T Shown<T>(TestGame game) where T : Component
-		{
-			T popup = null;
-			Assert.True(game.RunUntil(() => (popup = Object.FindObjectOfType<T>()) != null && popup.gameObject.activeInHierarchy));
-			return popup;
-		}
 
-		private static string Text(Component view, string path)
-		{
-			return view.transform.Find(path).GetComponent<UILabel>().text;
-		}
 
 		/// <summary>Counts the requests of a kind the server receives.</summary>
 		private static int[] Count(TestGame game, string packet)
@@ -62,20 +53,20 @@ namespace TeenPatti.Tests
 			using (TestGame game = new TestGame())
 			{
 				Click(InLobby(game), SweepStakesTile);
-				SweepStakesPopupView list = Shown<SweepStakesPopupView>(game);
+				SweepStakesPopupView list = game.Shown<SweepStakesPopupView>();
 				SweepStakesPromotionView current = list.transform.Find("Group_CurrentPromotion").GetComponent<SweepStakesPromotionView>();
 				Assert.Equal("Monsoon Millions", current.Label_title.text);
 				Assert.Equal("Top 3 win 1,00,000 chips", current.Label_winnings.text);
 				Assert.Equal("SweepStakesGreenRibbon", current.Sprite_ribbon.spriteName);
 
 				current.Button_Info.SendMessage("OnClick");
-				SweepStakesInfoPopupView info = Shown<SweepStakesInfoPopupView>(game);
+				SweepStakesInfoPopupView info = game.Shown<SweepStakesInfoPopupView>();
 				Assert.Equal("Monsoon Millions", Text(info, "Label_Title"));
 				Assert.Equal("4 Days 23 Hours 59 Minutes Left!", Text(info, "Label_TimeLeft"));
 
 				// Chip balance: 250,000 (Rohan), the player's 10,000, then 6,000 (Aisha).
 				current.Button_Rankings.SendMessage("OnClick");
-				SweepStakesRankingPopupView ranking = Shown<SweepStakesRankingPopupView>(game);
+				SweepStakesRankingPopupView ranking = game.Shown<SweepStakesRankingPopupView>();
 				Assert.Equal("Current Ranking: [26C0FF]Monsoon Millions", Text(ranking, "Label_Title"));
 				Assert.True(game.RunUntil(() => ranking.ThisPlayerEntry.RankLabel.text == "#2"));
 				Assert.Equal(GameModel.instance.ThisPlayer.PlayerInfo.userName, ranking.ThisPlayerEntry.PlayerName.text);
@@ -91,7 +82,7 @@ namespace TeenPatti.Tests
 			using (TestGame game = new TestGame(server => server.SweepStakes.Clear()))
 			{
 				Click(InLobby(game), SweepStakesTile);
-				Assert.Equal("No Sweepstakes at the moment", Text(Shown<ErrorPopupView>(game), "TopLabel"));
+				Assert.Equal("No Sweepstakes at the moment", Text(game.Shown<ErrorPopupView>(), "TopLabel"));
 				Assert.Null(Object.FindObjectOfType<SweepStakesPopupView>());
 			}
 		}
@@ -104,12 +95,12 @@ namespace TeenPatti.Tests
 				int[] details = Count(game, "CM_SWEEPSTAKE_DETAILS");
 				int[] rankings = Count(game, "CM_SWEEPSTAKE_RANKING");
 				Click(InLobby(game), SweepStakesTile);
-				SweepStakesPopupView list = Shown<SweepStakesPopupView>(game);
+				SweepStakesPopupView list = game.Shown<SweepStakesPopupView>();
 				SweepStakesManager manager = Object.FindObjectOfType<DataManager>().SweepStakesManager;
 
 				// The list brings the current contest's details; a past one's are asked for once.
 				list.ShowStakeInfo(2);
-				Assert.Equal("Monsoon Millions", Text(Shown<SweepStakesInfoPopupView>(game), "Label_Title"));
+				Assert.Equal("Monsoon Millions", Text(game.Shown<SweepStakesInfoPopupView>(), "Label_Title"));
 				list.ShowStakeInfo(1);
 				Assert.True(game.RunUntil(() => Text(Object.FindObjectOfType<SweepStakesInfoPopupView>(), "Label_Title") == "Diwali Dhamaka"));
 				list.ShowStakeInfo(1);
@@ -146,7 +137,7 @@ namespace TeenPatti.Tests
 			using (TestGame game = new TestGame())
 			{
 				Click(InLobby(game), PrivateTableTile);
-				PrivateTablePopupView popup = Shown<PrivateTablePopupView>(game);
+				PrivateTablePopupView popup = game.Shown<PrivateTablePopupView>();
 				popup.slider.value = 1;
 				Assert.Equal("1000", Text(popup, "BootAmount/Value"));
 				GameObject.Find("Toggle_NoLimit").GetComponent<UIToggle>().value = true;
@@ -170,10 +161,10 @@ namespace TeenPatti.Tests
 			using (TestGame game = new TestGame(server => server.Players.StartingChips = 500))
 			{
 				Click(InLobby(game), PrivateTableTile);
-				PrivateTablePopupView popup = Shown<PrivateTablePopupView>(game);
+				PrivateTablePopupView popup = game.Shown<PrivateTablePopupView>();
 				popup.slider.value = 1;
 				Click(popup, "CreateTableButton");
-				Assert.Equal("Sorry, you don't have enough chips to make this table", Text(Shown<InsufficientFundsPopupView>(game), "CentreLabel"));
+				Assert.Equal("Sorry, you don't have enough chips to make this table", Text(game.Shown<InsufficientFundsPopupView>(), "CentreLabel"));
 				game.RunUntil(() => false, 1);
 				Assert.Empty(game.Server.Tables);
 			}
@@ -185,13 +176,13 @@ namespace TeenPatti.Tests
 			using (TestGame game = new TestGame(server => server.SngFillDelayMs = 500))
 			{
 				Click(InLobby(game), SitNGoTile);
-				SitNGoPopupView picker = Shown<SitNGoPopupView>(game);
+				SitNGoPopupView picker = game.Shown<SitNGoPopupView>();
 				// Three players: the gold sit and go, 5 gold, all to the winner.
 				picker.transform.Find("Group_Players/Sprite_Bg").GetComponent<UIPopupList>().value = "3";
 				Assert.Equal("Prizes:  1st:   [FFE680]15    [-]    [-]", Text(picker, "Group_Prizes/Label_Prizes"));
 				Click(picker, "Button_PlayNow");
 
-				SitNGoWaitingPopupView waiting = Shown<SitNGoWaitingPopupView>(game);
+				SitNGoWaitingPopupView waiting = game.Shown<SitNGoWaitingPopupView>();
 				Assert.Equal("Waiting for 2 more player(s) to join", Text(waiting, "Label_WaitingForPlayers"));
 				Assert.Equal(5, GameModel.instance.ThisPlayer.Gold);
 				Assert.True(game.RunUntil(() => Text(waiting, "Label_WaitingForPlayers") == "Waiting for 1 more player(s) to join"));
@@ -209,7 +200,7 @@ namespace TeenPatti.Tests
 					}
 					game.Server.EndSng(table);
 				}
-				TeenPatti.Notification.FacebookSharePopupView result = Shown<TeenPatti.Notification.FacebookSharePopupView>(game);
+				TeenPatti.Notification.FacebookSharePopupView result = game.Shown<TeenPatti.Notification.FacebookSharePopupView>();
 				Assert.Equal("1", Text(result, "Group_SngResult/Label_Position"));
 				Assert.Equal("15 GOLD!", Text(result, "Group_Main/Label_ChipsWon"));
 				Assert.Equal(TeenPattiSceneManager.SCREEN_PLAY_NOW, GameView.CurrentScreen);
@@ -224,8 +215,8 @@ namespace TeenPatti.Tests
 			{
 				Click(InLobby(game), SitNGoTile);
 				// The default pick is the biggest chip buy-in within half the player's chips.
-				Click(Shown<SitNGoPopupView>(game), "Button_PlayNow");
-				SitNGoWaitingPopupView waiting = Shown<SitNGoWaitingPopupView>(game);
+				Click(game.Shown<SitNGoPopupView>(), "Button_PlayNow");
+				SitNGoWaitingPopupView waiting = game.Shown<SitNGoWaitingPopupView>();
 				Assert.Equal("Waiting for 4 more player(s) to join", Text(waiting, "Label_WaitingForPlayers"));
 				Assert.Equal(4500, GameModel.instance.ThisPlayer.PlayerInfo.chips);
 
@@ -253,7 +244,7 @@ namespace TeenPatti.Tests
 						Assert.True(game.RunUntil(() => game.Server.SngRooms.Count == 1));
 						continue;
 					}
-					ErrorPopupView error = Shown<ErrorPopupView>(game);
+					ErrorPopupView error = game.Shown<ErrorPopupView>();
 					Assert.Equal(join.Item2, Text(error, "CentreLabel"));
 					Click(error, "CloseButton");
 					Assert.True(game.RunUntil(() => !error.gameObject.activeInHierarchy));

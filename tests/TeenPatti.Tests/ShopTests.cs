@@ -11,6 +11,7 @@ using TeenPatti.Purchase;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static TeenPatti.Tests.TestGame;
 
 namespace TeenPatti.Tests
 {
@@ -29,30 +30,16 @@ namespace TeenPatti.Tests
 			return server.Players.ForDevice(SystemInfo.deviceUniqueIdentifier);
 		}
 
-		private static void Click(Component button)
-		{
-			button.SendMessage("OnClick");
-		}
 
-		private static T Shown<T>(TestGame game) where T : Component
-		{
-			T view = null;
-			Assert.True(game.RunUntil(() => (view = Object.FindObjectOfType<T>()) != null && view.gameObject.activeInHierarchy, 5));
-			return view;
-		}
 
-		private static string Label(Component view, string path)
-		{
-			return view.transform.Find(path).GetComponent<UILabel>().text;
-		}
 
 		/// <summary>Waits for the error popup to show the title; gives its message.</summary>
 		private static string Error(TestGame game, string title)
 		{
 			ErrorPopupView popup = null;
 			Assert.True(game.RunUntil(() => (popup = Object.FindObjectOfType<ErrorPopupView>()) != null && popup.gameObject.activeInHierarchy
-				&& Label(popup, "TopLabel") == title, 5));
-			return Label(popup, "CentreLabel");
+				&& Text(popup, "TopLabel") == title, 5));
+			return Text(popup, "CentreLabel");
 		}
 
 		[Fact]
@@ -93,13 +80,13 @@ namespace TeenPatti.Tests
 			using (TestGame game = InLobby(server => { Me(server).Exp = 2000; Me(server).Gold = 50; }))
 			{
 				GameView.Instance.ShowAvatarSelectPopup();
-				AvatarSelectPopupView popup = Shown<AvatarSelectPopupView>(game);
+				AvatarSelectPopupView popup = game.Shown<AvatarSelectPopupView>();
 				GameObject vikram = null;
 				Assert.True(game.RunUntil(() => (vikram = GameObject.Find("3")) != null));
 				// The user scrolls the grid until the third avatar is centred.
 				popup.transform.Find("AvatarScreenForeground/AvatarScrollView/Grid").GetComponent<UICenterOnChild>().onCenter(vikram);
-				Assert.Equal("\"Vikram\"", Label(popup, "BottomGroup/AvatarNickname"));
-				Assert.Equal("PURCHASE", Label(popup, "BottomGroup/AvatarSelectButton/Label_Select"));
+				Assert.Equal("\"Vikram\"", Text(popup, "BottomGroup/AvatarNickname"));
+				Assert.Equal("PURCHASE", Text(popup, "BottomGroup/AvatarSelectButton/Label_Select"));
 
 				Click(popup.transform.Find("BottomGroup/AvatarSelectButton").GetComponent<ButtonEventHandler>());
 				Assert.True(game.RunUntil(() => GameModel.instance.ThisPlayer.PlayerInfo.avatarId == 3));
@@ -118,7 +105,7 @@ namespace TeenPatti.Tests
 				// The gold was spent elsewhere since the lobby last heard of it.
 				game.Server.Players.Find(SystemInfo.deviceUniqueIdentifier).Gold = 5;
 				GameView.Instance.ShowAvatarSelectPopup();
-				AvatarSelectPopupView popup = Shown<AvatarSelectPopupView>(game);
+				AvatarSelectPopupView popup = game.Shown<AvatarSelectPopupView>();
 				GameObject vikram = null;
 				Assert.True(game.RunUntil(() => (vikram = GameObject.Find("3")) != null));
 				popup.transform.Find("AvatarScreenForeground/AvatarScrollView/Grid").GetComponent<UICenterOnChild>().onCenter(vikram);
@@ -139,12 +126,12 @@ namespace TeenPatti.Tests
 				// The sale starts a while after the game did.
 				game.RunUntil(() => Time.realtimeSinceStartup > 30);
 				game.Server.StartSale(sale);
-				SalePopupView popup = Shown<SalePopupView>(game);
-				Assert.Equal("[-Chip-] 50,000", Label(popup, "Group_Offers/Label_OldChips"));
-				Assert.Equal("[-Chip-] 100,000", Label(popup, "Group_Offers/Label_NewChips"));
-				Assert.Equal("$0.99", Label(popup, "Group_Offers/Label_Price"));
+				SalePopupView popup = game.Shown<SalePopupView>();
+				Assert.Equal("[-Chip-] 50,000", Text(popup, "Group_Offers/Label_OldChips"));
+				Assert.Equal("[-Chip-] 100,000", Text(popup, "Group_Offers/Label_NewChips"));
+				Assert.Equal("$0.99", Text(popup, "Group_Offers/Label_Price"));
 				Engine.Frame();
-				Assert.StartsWith("00:59:5", Label(popup, "Label_TimeLeft"));
+				Assert.StartsWith("00:59:5", Text(popup, "Label_TimeLeft"));
 
 				game.Server.RemoveSale(sale);
 				Assert.True(game.RunUntil(() => !popup.gameObject.activeInHierarchy));
@@ -159,7 +146,7 @@ namespace TeenPatti.Tests
 			using (TestGame game = InLobby(server => server.SaleCodes["DIWALI"] = sale))
 			{
 				Click(GameObject.Find("PlayNowItemsPopup/Group_TopBar/Group_Currency/Button_BuyGold").GetComponent<ButtonEventHandler>());
-				BuyChipsPopupView shop = Shown<BuyChipsPopupView>(game);
+				BuyChipsPopupView shop = game.Shown<BuyChipsPopupView>();
 				IAPProductMono gold = shop.transform.Find("BuyChipsScreenForeground/Group_BuyGold/Group_Gold0").GetComponent<IAPProductMono>();
 				Assert.True(game.RunUntil(() => gold.Label_bonus.text == "0%", 5));
 
@@ -189,7 +176,7 @@ namespace TeenPatti.Tests
 		{
 			PlayNowScreenView playNow = Object.FindObjectOfType<PlayNowScreenView>();
 			Click(playNow.GetComponentsInChildren<ButtonEventHandler>(true).First(b => b.name == "Button_PlayNow"));
-			Shown<ConnectToFacebookPopupView>(game).CloseWithButton();
+			game.Shown<ConnectToFacebookPopupView>().CloseWithButton();
 			Assert.True(game.RunUntil(() => GameView.CurrentScreen == TeenPattiSceneManager.SCREEN_GAME && GameModel.instance.Table != null));
 		}
 
@@ -209,7 +196,7 @@ namespace TeenPatti.Tests
 				GameServer.Player me = game.Server.Players.Find(SystemInfo.deviceUniqueIdentifier);
 				long before = me.Chips;
 				Click(GameObject.Find("Button_TipDealer").GetComponent<ButtonEventHandler>());
-				TipDealerPopupView popup = Shown<TipDealerPopupView>(game);
+				TipDealerPopupView popup = game.Shown<TipDealerPopupView>();
 				game.RunUntil(() => false, 0.1);
 				Click(popup.transform.Find("Group_Normal/Button_Tip").GetComponent<ButtonEventHandler>());
 				Click(popup.transform.Find("Group_Tipping/Button_Plus").GetComponent<ButtonEventHandler>());
@@ -225,7 +212,7 @@ namespace TeenPatti.Tests
 		private static void PickDealer(TestGame game, int index)
 		{
 			Click(GameObject.Find("Button_TipDealer").GetComponent<ButtonEventHandler>());
-			TipDealerPopupView popup = Shown<TipDealerPopupView>(game);
+			TipDealerPopupView popup = game.Shown<TipDealerPopupView>();
 			game.RunUntil(() => false, 0.1);
 			Click(popup.transform.Find("Group_Normal/Button_ChangeDealer").GetComponent<ButtonEventHandler>());
 			Click(popup.transform.Find("Group_ChangeDealer/Scrollview/Grid").GetChild(index).GetComponentInChildren<ButtonEventHandler>());
@@ -244,7 +231,7 @@ namespace TeenPatti.Tests
 
 				// Asked again with the gold gone, the server refuses and the table keeps its dealer.
 				PickDealer(game, 1);
-				Shown<InsufficientFundsPopupView>(game);
+				game.Shown<InsufficientFundsPopupView>();
 				Assert.Equal(2, game.Server.Tables.Single().DealerId);
 				Assert.Equal(0, game.Server.Players.Find(SystemInfo.deviceUniqueIdentifier).Gold);
 			}
@@ -254,7 +241,7 @@ namespace TeenPatti.Tests
 		private static ChangeThemePopupView PickTheme(TestGame game, int themeId)
 		{
 			Click(Object.FindObjectOfType<GameScreenView>().transform.Find("NewButtonGroup/Group_LeftIcons/Button_Themes").GetComponent<ButtonEventHandler>());
-			ChangeThemePopupView popup = Shown<ChangeThemePopupView>(game);
+			ChangeThemePopupView popup = game.Shown<ChangeThemePopupView>();
 			Transform button = null;
 			Assert.True(game.RunUntil(() => (button = popup.transform.Find("Scrollview_Themes/Grid_ThemeButtons/" + themeId)) != null, 5));
 			Click(button.GetComponent<ButtonEventHandler>());
@@ -268,14 +255,14 @@ namespace TeenPatti.Tests
 			{
 				AtTable(game);
 				ChangeThemePopupView popup = PickTheme(game, 2);
-				Assert.Equal("Purchase", Label(popup, "Button_ChangeTheme/Label_Select"));
+				Assert.Equal("Purchase", Text(popup, "Button_ChangeTheme/Label_Select"));
 				Click(popup.transform.Find("Button_ChangeTheme").GetComponent<ButtonEventHandler>());
 				Assert.True(game.RunUntil(() => GameModel.instance.ThisPlayer.Gold == 10));
 				Assert.True(game.RunUntil(() => Object.FindObjectOfType<ThemeManager>().GetThemeDataWithId(2).purchased));
 				Assert.Equal(1, GameModel.instance.Table.ThemeId);
 
 				popup = PickTheme(game, 2);
-				Assert.Equal("Select", Label(popup, "Button_ChangeTheme/Label_Select"));
+				Assert.Equal("Select", Text(popup, "Button_ChangeTheme/Label_Select"));
 				Click(popup.transform.Find("Button_ChangeTheme").GetComponent<ButtonEventHandler>());
 				Assert.True(DealerSays(game, GameModel.instance.ThisPlayer.PlayerInfo.userName + " changed the theme to Royal!"));
 				Assert.Equal(2, GameModel.instance.Table.ThemeId);
@@ -293,10 +280,10 @@ namespace TeenPatti.Tests
 				PlayerModel me = GameModel.instance.ThisPlayer;
 				long chips = me.PlayerInfo.chips;
 				GameView.Instance.ShowProfilePopup(me.PlayerInfo.uniqueId);
-				ProfilePopupView profile = Shown<ProfilePopupView>(game);
+				ProfilePopupView profile = game.Shown<ProfilePopupView>();
 				game.RunUntil(() => false, 0.2);
 				Click(profile.transform.Find("Button_SendGift").GetComponent<ButtonEventHandler>());
-				GiftShopPopupView shop = Shown<GiftShopPopupView>(game);
+				GiftShopPopupView shop = game.Shown<GiftShopPopupView>();
 				Transform gifts = shop.transform.Find("ScrollView/Table");
 				Assert.True(game.RunUntil(() => gifts.childCount == 3, 5));
 				// The first gift in display order is the tea.
@@ -319,7 +306,7 @@ namespace TeenPatti.Tests
 				try
 				{
 					Click(GameObject.Find("PlayNowItemsPopup/Group_TopBar/Group_Currency/Button_BuyChips").GetComponent<ButtonEventHandler>());
-					BuyChipsPopupView shop = Shown<BuyChipsPopupView>(game);
+					BuyChipsPopupView shop = game.Shown<BuyChipsPopupView>();
 					Assert.IsType<GooglePlayPurchaseService>(Object.FindObjectOfType<PurchaseService>());
 					Click(shop.transform.Find("BuyChipsScreenForeground/Group_BuyChips/Group_Chips0/Button_Buy").GetComponent<ButtonEventHandler>());
 

@@ -8,6 +8,7 @@ using TeenPatti.Notification;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static TeenPatti.Tests.TestGame;
 
 namespace TeenPatti.Tests
 {
@@ -22,22 +23,8 @@ namespace TeenPatti.Tests
 			return game;
 		}
 
-		private static void Click(Component button)
-		{
-			button.SendMessage("OnClick");
-		}
 
-		private static T Shown<T>(TestGame game) where T : Component
-		{
-			T view = null;
-			Assert.True(game.RunUntil(() => (view = Object.FindObjectOfType<T>()) != null && view.gameObject.activeInHierarchy, 5));
-			return view;
-		}
 
-		private static string Text(Component view, string path)
-		{
-			return view.transform.Find(path).GetComponent<UILabel>().text;
-		}
 
 		private static EventDispatcher Dispatcher
 		{
@@ -51,7 +38,7 @@ namespace TeenPatti.Tests
 
 		private static void AssertError(TestGame game, string title, string message)
 		{
-			ErrorPopupView error = Shown<ErrorPopupView>(game);
+			ErrorPopupView error = game.Shown<ErrorPopupView>();
 			Assert.Equal(title, Text(error, "TopLabel"));
 			Assert.Equal(message, Text(error, "CentreLabel"));
 			error.Hide();
@@ -64,7 +51,7 @@ namespace TeenPatti.Tests
 			{
 				GameView gameView = Object.FindObjectOfType<GameView>();
 				gameView.ShowProfilePopup(Ravi);
-				ProfilePopupView profile = Shown<ProfilePopupView>(game);
+				ProfilePopupView profile = game.Shown<ProfilePopupView>();
 				Assert.True(game.RunUntil(() => GameObject.Find("ProfileNameLabel").GetComponent<UILabel>().text == "Ravi", 5));
 				Assert.Equal("31/80", GameObject.Find("ProfileHandsWonLabel").GetComponent<UILabel>().text);
 				Assert.Equal(string.Format("{0:N0} Chips", 91000), GameObject.Find("ProfileLargestPotLabel").GetComponent<UILabel>().text);
@@ -94,7 +81,7 @@ namespace TeenPatti.Tests
 			using (TestGame game = InLobby())
 			{
 				Click(GameObject.Find("Button_Leaderboard").GetComponent<ButtonEventHandler>());
-				LeaderboardPopupView board = Shown<LeaderboardPopupView>(game);
+				LeaderboardPopupView board = game.Shown<LeaderboardPopupView>();
 
 				// The first tab: total chips over every player the server knows, richest first.
 				Assert.True(game.RunUntil(() => board.Rows[0].PlayerName.text == "Asha", 5));
@@ -129,7 +116,7 @@ namespace TeenPatti.Tests
 			{
 				PlayerModel me = GameModel.instance.ThisPlayer;
 				Click(GameObject.Find("Button_GreenFriends").GetComponent<ButtonEventHandler>());
-				InviteFriendsView friendsView = Shown<InviteFriendsView>(game);
+				InviteFriendsView friendsView = game.Shown<InviteFriendsView>();
 				FriendItemView[] rows = null;
 				Assert.True(game.RunUntil(() => (rows = friendsView.GetComponentsInChildren<FriendItemView>()).Length == 2, 5));
 				Assert.Equal(new[] { "Asha", "Ravi" }, rows.Select(r => r.Label_profileName.text).OrderBy(n => n));
@@ -160,7 +147,7 @@ namespace TeenPatti.Tests
 				FriendItemView kiran = null;
 				Assert.True(game.RunUntil(() => (kiran = friendsView.GetComponentsInChildren<FriendItemView>().SingleOrDefault(r => r.FriendInfo.UniqueId == Kiran)) != null, 5));
 				Click(kiran.Button_remove);
-				ErrorPopupView confirm = Shown<ErrorPopupView>(game);
+				ErrorPopupView confirm = game.Shown<ErrorPopupView>();
 				Click(confirm.transform.Find("YesButton"));
 				Assert.False(me.Friends.ContainsKey(Kiran));
 				Assert.False(kiran.gameObject.activeSelf);
@@ -178,7 +165,7 @@ namespace TeenPatti.Tests
 			{
 				game.Server.StartPlaying(Asha);
 				Click(GameObject.Find("Button_GreenFriends").GetComponent<ButtonEventHandler>());
-				InviteFriendsView friendsView = Shown<InviteFriendsView>(game);
+				InviteFriendsView friendsView = game.Shown<InviteFriendsView>();
 				FriendItemView asha = null;
 				Assert.True(game.RunUntil(() => (asha = friendsView.GetComponentsInChildren<FriendItemView>().SingleOrDefault(r => r.FriendInfo.UniqueId == Asha)) != null, 5));
 				Assert.True(asha.Group_Join.activeSelf);
@@ -213,7 +200,7 @@ namespace TeenPatti.Tests
 				Assert.Equal("Requests (1)", requests.text);
 
 				Object.FindObjectOfType<GameView>().ShowNotificationsPopup(true);
-				NotificationsPopupView popup = Shown<NotificationsPopupView>(game);
+				NotificationsPopupView popup = game.Shown<NotificationsPopupView>();
 				NotificationItem item = null;
 				Assert.True(game.RunUntil(() => (item = popup.GetComponentsInChildren<NotificationItem>().FirstOrDefault()) != null, 5));
 				Assert.Equal("Game Request", item.RequestType.text);

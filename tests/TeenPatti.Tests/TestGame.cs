@@ -6,6 +6,8 @@ using System.Threading;
 using Assets.Scripts.Network;
 using Host;
 using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
 
 namespace TeenPatti.Tests
 {
@@ -47,6 +49,25 @@ namespace TeenPatti.Tests
 				Thread.Sleep(2);
 			}
 			return false;
+		}
+
+		/// <summary>Runs frames until a view of that type is active; gives it.</summary>
+		public T Shown<T>(double seconds = 10) where T : Component
+		{
+			T view = null;
+			Assert.True(RunUntil(() => (view = Object.FindObjectOfType<T>()) != null && view.gameObject.activeInHierarchy, seconds));
+			return view;
+		}
+
+		/// <summary>What the user's tap on a button does.</summary>
+		public static void Click(Component button)
+		{
+			button.SendMessage("OnClick");
+		}
+
+		public static string Text(Component view, string path)
+		{
+			return view.transform.Find(path).GetComponent<UILabel>().text;
 		}
 
 		public void Dispose()
