@@ -33,19 +33,19 @@ namespace GameServer
 		{
 			lock (Sync)
 			{
-				return sessions.Find(s => s.Player == player);
+				return SessionOf(player.Id);
 			}
 		}
 
-		/// <summary>Adds experience; reaching a new level (the templates SendTemplates sends: level n
-		/// starts at (n - 1) * 1000) also gives that level's chips bonus.</summary>
+		/// <summary>Adds experience; reaching a new level also gives its chips bonus (the templates
+		/// SendTemplates sends: level n starts at (n - 1) * 1000 exp and gives n * 1000 chips).</summary>
 		public void AwardExp(Player player, long exp)
 		{
 			lock (Sync)
 			{
-				int level = LevelOf(player.Exp);
+				int level = LevelOf(player);
 				player.Exp += exp;
-				int newLevel = LevelOf(player.Exp);
+				int newLevel = LevelOf(player);
 				Session session = SessionOf(player);
 				session.Send(new SM_EXP_UPDATED { exp = player.Exp, lvl = newLevel });
 				if (newLevel > level)
@@ -54,11 +54,6 @@ namespace GameServer
 					session.Send(new SM_CHIPS_UPDATED { chips = player.Chips });
 				}
 			}
-		}
-
-		private static int LevelOf(long exp)
-		{
-			return (int)Math.Min(MaxLevel, exp / 1000 + 1);
 		}
 
 		/// <summary>The bonus of a player's login on the given day of consecutive logins.</summary>

@@ -2,9 +2,11 @@
 // session, logout and reconnection: each through the game started as the host starts it and the
 // stand-in server, acting as the user on the views' buttons.
 using BranoVex.Util;
+using TeenPatti.Player;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static TeenPatti.Tests.TestGame;
 
 namespace TeenPatti.Tests
 {
@@ -13,23 +15,23 @@ namespace TeenPatti.Tests
 		private const string SoundKey = "Settings-IsSoundOn";
 		private const string ChatKey = "Settings-IsChatOn";
 
-		private static TestGame InLobby(System.Action<GameServer.Server> configure = null)
+		private static GameServer.Player Me(TestGame game)
 		{
-			TestGame game = new TestGame(configure);
-			Assert.True(game.RunUntil(() => GameView.CurrentScreen == TeenPattiSceneManager.SCREEN_PLAY_NOW && GameModel.instance.ThisPlayer.PlayerInfo != null));
-			return game;
+			return game.Server.Players.Find(SystemInfo.deviceUniqueIdentifier);
 		}
 
-		private static void Click(Component button)
+		/// <summary>The session of a new login, other than the given one, once the client has the
+		/// player it sent and is in the lobby.</summary>
+		private static GameServer.Session LoggedInAgain(TestGame game, GameServer.Session before)
 		{
-			button.SendMessage("OnClick");
-		}
-
-		private static T Shown<T>(TestGame game) where T : Component
-		{
-			T view = null;
-			Assert.True(game.RunUntil(() => (view = Object.FindObjectOfType<T>()) != null && view.gameObject.activeInHierarchy, 5));
-			return view;
+			PlayerInfo info = GameModel.instance.ThisPlayer.PlayerInfo;
+			GameServer.Session session = null;
+			Assert.True(game.RunUntil(() => (session = game.Server.SessionOf(Me(game))) != null && session != before
+				&& GameModel.instance.ThisPlayer.PlayerInfo != null && GameModel.instance.ThisPlayer.PlayerInfo != info
+				&& GameView.CurrentScreen == TeenPattiSceneManager.SCREEN_PLAY_NOW));
+			// The login's last packets (the auth response after the player) handled too.
+			game.RunUntil(() => false, 0.2);
+			return session;
 		}
 
 		[Fact]
@@ -43,7 +45,7 @@ namespace TeenPatti.Tests
 				Assert.Equal(Language.INDIAN, SettingsManager.GetLanguage());
 
 				Click(GameObject.Find("Button_Settings").GetComponent<ButtonEventHandler>());
-				SettingsPopupView settings = Shown<SettingsPopupView>(game);
+				SettingsPopupView settings = game.Shown<SettingsPopupView>();
 				game.RunUntil(() => false, 0.2);
 				Click(settings.transform.Find("SettingsScreenForeground/Group_Sound/Switch_Sound").GetComponent<SwitchEventHandler>());
 				Click(settings.transform.Find("SettingsScreenForeground/Group_Chat/Switch_Chat").GetComponent<SwitchEventHandler>());
@@ -67,21 +69,21 @@ namespace TeenPatti.Tests
 
 				// The popup's switch shows sound off: a click turns it on again.
 				Click(GameObject.Find("Button_Settings").GetComponent<ButtonEventHandler>());
-				SettingsPopupView settings = Shown<SettingsPopupView>(game);
+				SettingsPopupView settings = game.Shown<SettingsPopupView>();
 				game.RunUntil(() => false, 0.2);
 				Click(settings.transform.Find("SettingsScreenForeground/Group_Sound/Switch_Sound").GetComponent<SwitchEventHandler>());
 				Assert.True(SettingsManager.IsSoundOn);
 				Assert.Equal(1, PlayerPrefs.GetInt(SoundKey, -1));
 			}
 		}
-	
+
 		[Fact]
 		public void HowToPlayOpensOnHandRankingsAndSwitchesTabs()
 		{
 			using (TestGame game = InLobby())
 			{
 				Click(GameObject.Find("Button_HowToPlay").GetComponent<ButtonEventHandler>());
-				HowToPlayPopupView howToPlay = Shown<HowToPlayPopupView>(game);
+				HowToPlayPopupView howToPlay = game.Shown<HowToPlayPopupView>();
 				Transform scroll = howToPlay.transform.Find("HowToPlayScrollView");
 				Assert.True(scroll.Find("Group_HandRankings").gameObject.activeSelf);
 				Assert.False(scroll.Find("Group_Basics").gameObject.activeSelf);
@@ -111,23 +113,23 @@ namespace TeenPatti.Tests
 			{
 				// What the scene's hand rankings button calls.
 				GameView.Instance.ShowHandRankingsPopup();
-				HandRankingsPopupView rankings = Shown<HandRankingsPopupView>(game);
+				HandRankingsPopupView rankings = game.Shown<HandRankingsPopupView>();
 				Click(rankings.transform.Find("Button_Close").GetComponent<ButtonEventHandler>());
 				Assert.False(rankings.gameObject.activeSelf);
 			}
 		}
-	
+
 		[Fact]
 		public void RatingFromFreeChipsIsRewardedOnceAndTheRatePopupMarksTheAppRated()
 		{
 			using (TestGame game = InLobby())
 			{
-				GameServer.Player player = game.Server.Players.Find(SystemInfo.deviceUniqueIdentifier);
+				GameServer.Player player = Me(game);
 				long chips = player.Chips;
 
 				// Not rated yet: the store page opens and the server rewards the rating.
 				GameView.Instance.ShowFreeChipsView();
-				FreeChipsView freeChips = Shown<FreeChipsView>(game);
+				FreeChipsView freeChips = game.Shown<FreeChipsView>();
 				game.RunUntil(() => false, 0.1);
 				Click(freeChips.transform.Find("RateUs").GetComponent<ButtonEventHandler>());
 				Assert.Contains(UniRate.Instance.RatingIOSURL, Application.openedURLs);
@@ -137,28 +139,18 @@ namespace TeenPatti.Tests
 
 				// UniRate's prompt: "rate now" marks the app rated, and free chips says so.
 				GameView.Instance.ShowRatePopup();
-				RatePopupView rate = Shown<RatePopupView>(game);
+				RatePopupView rate = game.Shown<RatePopupView>();
 				game.RunUntil(() => false, 0.1);
 				Click(rate.transform.Find("Button_RateNow").GetComponent<ButtonEventHandler>());
 				Assert.False(rate.gameObject.activeSelf);
 				Assert.Equal(1, PlayerPrefs.GetInt("PlayerHasRatedTheApp", 0));
 
 				Click(freeChips.transform.Find("RateUs").GetComponent<ButtonEventHandler>());
-				ErrorPopupView error = Shown<ErrorPopupView>(game);
-				Assert.Equal("Thanks, but you have already rated the app!", error.transform.Find("CentreLabel").GetComponent<UILabel>().text);
+				ErrorPopupView error = game.Shown<ErrorPopupView>();
+				Assert.Equal("Thanks, but you have already rated the app!", Text(error, "CentreLabel"));
 				game.RunUntil(() => false, 0.3);
 				Assert.Equal(chips + GameServer.Server.RatedAppReward, player.Chips);
 			}
-		}
-	
-		private static string Text(Component view, string path)
-		{
-			return view.transform.Find(path).GetComponent<UILabel>().text;
-		}
-
-		private static GameServer.Player Me(TestGame game)
-		{
-			return game.Server.Players.Find(SystemInfo.deviceUniqueIdentifier);
 		}
 
 		[Fact]
@@ -167,7 +159,7 @@ namespace TeenPatti.Tests
 			using (TestGame game = InLobby())
 			{
 				game.Server.AwardExp(Me(game), 1500);
-				LevelUpPopupView levelUp = Shown<LevelUpPopupView>(game);
+				LevelUpPopupView levelUp = game.Shown<LevelUpPopupView>();
 				Assert.Equal(2, GameModel.instance.ThisPlayer.Level);
 				Assert.Equal("2", Text(levelUp, "Label_NewLevel"));
 				Assert.Equal("2,000 CHIPS", Text(levelUp, "Label_ChipsEarned"));
@@ -191,7 +183,7 @@ namespace TeenPatti.Tests
 			{
 				// The third day in a row: days 1 and 2 are marked received, 5 is not yet.
 				game.Server.GiveDailyReward(Me(game), 3);
-				DailyBonusPromptPopupView daily = Shown<DailyBonusPromptPopupView>(game);
+				DailyBonusPromptPopupView daily = game.Shown<DailyBonusPromptPopupView>();
 				Assert.Equal("3,000 Chips", Text(daily, "Sprite_Plaque/Label_ComebackChips"));
 				Assert.Contains(UIHudHandler.ReturnPrettyChipsString(4000), Text(daily, "Label_ComeBackTomorrow"));
 				Assert.False(daily.transform.Find("Sprite_CalendarBlackBg2").gameObject.activeSelf);
@@ -204,7 +196,7 @@ namespace TeenPatti.Tests
 				// A won hand's bonus prompts to share it; without a Facebook session there is no
 				// share button.
 				game.Server.GiveGameBonus(Me(game), TeenPatti.Notification.GameRewardType.WIN_STREAK, 2500);
-				TeenPatti.Notification.FacebookSharePopupView share = Shown<TeenPatti.Notification.FacebookSharePopupView>(game);
+				TeenPatti.Notification.FacebookSharePopupView share = game.Shown<TeenPatti.Notification.FacebookSharePopupView>();
 				Assert.Equal("2,500 CHIPS!", Text(share, "Group_Main/Label_ChipsWon"));
 				Assert.False(share.button_share.gameObject.activeSelf);
 			}
@@ -219,28 +211,28 @@ namespace TeenPatti.Tests
 				EventDispatcher dispatcher = Object.FindObjectOfType<EventDispatcher>();
 
 				Click(GameObject.Find("Button_Settings").GetComponent<ButtonEventHandler>());
-				SettingsPopupView settings = Shown<SettingsPopupView>(game);
+				SettingsPopupView settings = game.Shown<SettingsPopupView>();
 				game.RunUntil(() => false, 0.1);
 				Click(settings.transform.Find("SettingsScreenForeground/Button_FacebookConnect").GetComponent<ButtonEventHandler>());
 				Assert.False(settings.gameObject.activeSelf);
-				ErrorPopupView error = Shown<ErrorPopupView>(game);
+				ErrorPopupView error = game.Shown<ErrorPopupView>();
 				Assert.Equal("Facebook Connect Failed!", Text(error, "TopLabel"));
 				Click(error.transform.Find("CloseButton").GetComponent<ButtonEventHandler>());
 
 				// Inviting friends asks to connect first; connecting fails the same way.
 				settings.Show();
 				Click(settings.transform.Find("SettingsScreenForeground/Button_Friends").GetComponent<ButtonEventHandler>());
-				ConnectToFacebookPopupView connect = Shown<ConnectToFacebookPopupView>(game);
+				ConnectToFacebookPopupView connect = game.Shown<ConnectToFacebookPopupView>();
 				game.RunUntil(() => false, 0.1);
 				Click(connect.transform.Find("ConnectButton").GetComponent<ButtonEventHandler>());
 				Assert.False(connect.gameObject.activeSelf);
-				error = Shown<ErrorPopupView>(game);
+				error = game.Shown<ErrorPopupView>();
 				Assert.Equal("Facebook Connect Failed!", Text(error, "TopLabel"));
 				Click(error.transform.Find("CloseButton").GetComponent<ButtonEventHandler>());
 
 				// A feed post needs the publish permission, which cannot be had.
 				dispatcher.PostFeed(TeenPatti.Notification.GameRewardType.FLUSH);
-				error = Shown<ErrorPopupView>(game);
+				error = game.Shown<ErrorPopupView>();
 				Assert.Equal("Facebook Reauthorization Failed!", Text(error, "TopLabel"));
 
 				Assert.False(EventDispatcherV2.LoggedInWithFacebook);
@@ -248,25 +240,6 @@ namespace TeenPatti.Tests
 				Assert.Equal(id, GameModel.instance.ThisPlayer.PlayerInfo.uniqueId);
 				Assert.NotNull(game.Server.SessionOf(Me(game)));
 			}
-		}
-	
-		/// <summary>The session of a login that got the lobby, other than the given one.</summary>
-		private static GameServer.Session LoggedInAgain(TestGame game, GameServer.Session before)
-		{
-			GameServer.Session session = null;
-			var log = new System.IO.StringWriter(); var old = System.Console.Out; System.Console.SetOut(log);
-			bool ok = game.RunUntil(() => (session = game.Server.SessionOf(Me(game))) != null && session != before
-				&& GameModel.instance.ThisPlayer.PlayerInfo != null && GameView.CurrentScreen == TeenPattiSceneManager.SCREEN_PLAY_NOW, 5);
-			System.Console.SetOut(old);
-			if (!ok) {
-				var cm = Assets.Scripts.Network.ConnectionManager.instance;
-				var rc = cm.GetComponent<TeenPatti.Network.ReconnectionController>();
-				string st = "IsConnected=" + cm.IsConnected + " session=" + (game.Server.SessionOf(Me(game)) != null) + " same=" + (game.Server.SessionOf(Me(game)) == before) + " playerinfo=" + (GameModel.instance.ThisPlayer.PlayerInfo != null) + " screen=" + GameView.CurrentScreen + "\n";
-				foreach (var f in typeof(TeenPatti.Network.ReconnectionController).GetFields(System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance|System.Reflection.BindingFlags.Public)) st += f.Name + "=" + f.GetValue(rc) + "\n";
-				System.IO.File.WriteAllText("/tmp/settings_diag.txt", st + log.ToString());
-			}
-			Assert.True(ok);
-			return session;
 		}
 
 		[Fact]
@@ -290,20 +263,21 @@ namespace TeenPatti.Tests
 				// when it is back the popup hides, and the login no longer resumes.
 				int port = game.Server.Port;
 				game.Server.Stop();
-				for (int frame = 0; frame < 61 * 30; frame++)
+				float dropped = Time.realtimeSinceStartup;
+				Assert.True(game.RunUntil(() => !Assets.Scripts.Network.ConnectionManager.instance.IsConnected));
+				DisconnectedPopupView popup = game.Shown<DisconnectedPopupView>();
+				Assert.Equal("Disconnected", Text(popup, "TopLabel"));
+				while (Time.realtimeSinceStartup < dropped + 61)
 				{
 					Engine.Frame();
 				}
-				DisconnectedPopupView popup = Object.FindObjectOfType<DisconnectedPopupView>();
-				Assert.NotNull(popup);
-				Assert.Equal("Disconnected", Text(popup, "TopLabel"));
 				game.Server.Start(port);
 				session = LoggedInAgain(game, session);
 				Assert.False(session.ResumingGame);
 				Assert.False(popup.gameObject.activeSelf);
 			}
 		}
-	
+
 		[Fact]
 		public void ConnectionClosedWithAReasonEndsTheSessionAsTheCodeSays()
 		{
@@ -311,7 +285,7 @@ namespace TeenPatti.Tests
 			using (TestGame game = InLobby())
 			{
 				game.Server.Disconnect(Me(game), BranoVex.Network.ConnectionCloseReason.BAN);
-				InformationPopupView info = Shown<InformationPopupView>(game);
+				InformationPopupView info = game.Shown<InformationPopupView>();
 				Assert.Equal("Server", Text(info, "TopLabel"));
 				game.RunUntil(() => false, 1);
 				Assert.Null(game.Server.SessionOf(Me(game)));
@@ -325,7 +299,7 @@ namespace TeenPatti.Tests
 			using (TestGame game = InLobby())
 			{
 				game.Server.Disconnect(Me(game), BranoVex.Network.ConnectionCloseReason.KICK);
-				ErrorPopupView error = Shown<ErrorPopupView>(game);
+				ErrorPopupView error = game.Shown<ErrorPopupView>();
 				Assert.Equal("You've been disconnected from the server: KICK. Please restart the game.", Text(error, "CentreLabel"));
 				game.RunUntil(() => false, 1);
 				Assert.Null(game.Server.SessionOf(Me(game)));
@@ -336,7 +310,7 @@ namespace TeenPatti.Tests
 			{
 				GameServer.Session session = game.Server.SessionOf(Me(game));
 				game.Server.Disconnect(Me(game), BranoVex.Network.ConnectionCloseReason.SERVER_RESTART);
-				Assert.Equal("Server Update", Text(Shown<InformationPopupView>(game), "TopLabel"));
+				Assert.Equal("Server Update", Text(game.Shown<InformationPopupView>(), "TopLabel"));
 				for (int frame = 0; frame < 25 * 30; frame++)
 				{
 					Engine.Frame();
@@ -345,7 +319,7 @@ namespace TeenPatti.Tests
 				LoggedInAgain(game, session);
 			}
 		}
-	
+
 		[Fact]
 		public void LogoutFromSettingsGoesToTheLoginScreenAndRetryLogsInAgain()
 		{
@@ -353,12 +327,12 @@ namespace TeenPatti.Tests
 			{
 				GameServer.Session session = game.Server.SessionOf(Me(game));
 				Click(GameObject.Find("Button_Settings").GetComponent<ButtonEventHandler>());
-				SettingsPopupView settings = Shown<SettingsPopupView>(game);
+				SettingsPopupView settings = game.Shown<SettingsPopupView>();
 				game.RunUntil(() => false, 0.1);
 				Click(settings.transform.Find("SettingsScreenForeground/Button_Logout").GetComponent<ButtonEventHandler>());
 
 				Assert.Equal(TeenPattiSceneManager.SCREEN_LOGIN, GameView.CurrentScreen);
-				LoginScreenView login = Shown<LoginScreenView>(game);
+				LoginScreenView login = game.Shown<LoginScreenView>();
 				Assert.True(login.transform.Find("Group_LoginButtons").gameObject.activeSelf);
 				Assert.False(settings.gameObject.activeSelf);
 				Assert.Null(GameModel.instance.ThisPlayer.PlayerInfo);
@@ -377,10 +351,10 @@ namespace TeenPatti.Tests
 			{
 				// Play now; closing the daily Facebook prompt joins.
 				Object.FindObjectOfType<EventDispatcher>().QuickPlay();
-				Shown<ConnectToFacebookPopupView>(game).CloseWithButton();
+				game.Shown<ConnectToFacebookPopupView>().CloseWithButton();
 				Assert.True(game.RunUntil(() => GameView.CurrentScreen == TeenPattiSceneManager.SCREEN_GAME));
 				GameScreenView screen = Object.FindObjectOfType<GameScreenView>();
-				TableInfoPopupView info = Shown<TableInfoPopupView>(game);
+				TableInfoPopupView info = game.Shown<TableInfoPopupView>();
 				Assert.True(game.RunUntil(() => !info.gameObject.activeSelf, 5));
 
 				Click(screen.transform.Find("NewButtonGroup/Group_RightIcons/Button_TableInfo").GetComponent<ButtonEventHandler>());
@@ -392,13 +366,13 @@ namespace TeenPatti.Tests
 
 				// The camera asks to connect to Facebook first.
 				Click(screen.transform.Find("NewButtonGroup/Group_RightIcons/Button_Camera").GetComponent<ButtonEventHandler>());
-				Shown<ConnectToFacebookPopupView>(game).CloseWithButton();
+				game.Shown<ConnectToFacebookPopupView>().CloseWithButton();
 
 				// Logout from the menu's settings leaves the table.
 				GameServer.Session session = game.Server.SessionOf(Me(game));
 				Assert.NotNull(game.Server.TableOf(session));
 				Click(screen.transform.Find("GameMenuPopup/SettingsButton").GetComponent<ButtonEventHandler>());
-				SettingsPopupView settings = Shown<SettingsPopupView>(game);
+				SettingsPopupView settings = game.Shown<SettingsPopupView>();
 				game.RunUntil(() => false, 0.1);
 				Click(settings.transform.Find("SettingsScreenForeground/Button_Logout").GetComponent<ButtonEventHandler>());
 				Assert.True(game.RunUntil(() => game.Server.TableOf(session) == null));

@@ -17,13 +17,6 @@ namespace TeenPatti.Tests
 {
 	public class ShopTests
 	{
-		private static TestGame InLobby(System.Action<GameServer.Server> configure = null)
-		{
-			TestGame game = new TestGame(configure);
-			Assert.True(game.RunUntil(() => GameView.CurrentScreen == TeenPattiSceneManager.SCREEN_PLAY_NOW && GameModel.instance.ThisPlayer.PlayerInfo != null));
-			return game;
-		}
-
 		/// <summary>The device's player, made before the game logs in.</summary>
 		private static GameServer.Player Me(GameServer.Server server)
 		{

@@ -35,6 +35,14 @@ namespace TeenPatti.Tests
 			Boot.Start("127.0.0.1", Server.Port);
 		}
 
+		/// <summary>A game started and logged in: the lobby with the server's player.</summary>
+		public static TestGame InLobby(Action<GameServer.Server> configure = null)
+		{
+			TestGame game = new TestGame(configure);
+			Assert.True(game.RunUntil(() => GameView.CurrentScreen == TeenPattiSceneManager.SCREEN_PLAY_NOW && GameModel.instance.ThisPlayer.PlayerInfo != null));
+			return game;
+		}
+
 		/// <summary>Runs frames until condition holds or the real-time limit passes.</summary>
 		public bool RunUntil(Func<bool> condition, double seconds = 20)
 		{
