@@ -45,6 +45,7 @@ namespace GameServer
 			Player player = Players.ForDevice(auth.deviceId);
 			session.Player = player;
 			session.ResumingGame = auth.resumingGame;
+			session.CountryCode = auth.countryCode;
 			Log("[server] device " + auth.deviceId + " logs in as " + player.Name + " (" + player.Chips + " chips)");
 			SendTemplates(session);
 			session.Send(new SM_CONFIG { nonLimitTables = true, privateTablesEnabled = true, nonLimitPrivateTables = true, sng = SngEnabled, sweepstakesTileEnabled = true, sweepstakesTileText = "" });

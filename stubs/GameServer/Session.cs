@@ -16,6 +16,8 @@ namespace GameServer
 		public Player Player;
 		/// <summary>Whether the client's login asked to resume its game (a reconnect soon after a drop).</summary>
 		public bool ResumingGame;
+		/// <summary>The login's country code as sent.</summary>
+		public short CountryCode;
 
 		private readonly Server server;
 		private readonly TcpClient client;

@@ -32,6 +32,8 @@ namespace TeenPatti.Tests
 				Assert.Equal(player.Chips, thisPlayer.PlayerInfo.chips);
 				Assert.Equal(player.Gold, thisPlayer.Gold);
 				Assert.Equal(1, thisPlayer.Level);
+				// No device country here: the login falls back to IN and sends it as its short.
+				Assert.Equal((short)TeenPatti.Util.CountryCode.IN, game.Server.SessionOf(player).CountryCode);
 			}
 		}
 
