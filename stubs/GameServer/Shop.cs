@@ -31,6 +31,10 @@ namespace GameServer
 		public readonly List<SalePacketData> Sales = new List<SalePacketData>();
 		public readonly Dictionary<string, SalePacketData> SaleCodes = new Dictionary<string, SalePacketData>();
 
+		/// <summary>Carrier billing: no payment is taken here, so a Boku purchase is refused unless a
+		/// test opens it; then the answer is the page where the carrier would take the payment.</summary>
+		public bool BokuPaymentsOpen;
+
 		private readonly Dictionary<Player, HashSet<int>> ownedAvatars = new Dictionary<Player, HashSet<int>>();
 		private readonly Dictionary<Player, HashSet<int>> ownedThemes = new Dictionary<Player, HashSet<int>>();
 		private readonly Dictionary<Player, DateTime> treasureDue = new Dictionary<Player, DateTime>();
@@ -49,6 +53,19 @@ namespace GameServer
 		{
 			DateTime due;
 			return treasureDue.TryGetValue(player, out due) ? Math.Max(0, (int)Math.Ceiling((due - DateTime.UtcNow).TotalSeconds)) : 0;
+		}
+
+		[Request]
+		private void OnBokuPreparePurchase(Session session, CM_BOKU_PREPARE_PURCHASE request)
+		{
+			if (BokuPaymentsOpen)
+			{
+				session.Send(new SM_BOKU_BUY_URL { url = "http://127.0.0.1/boku/buy?product=" + request.productId + "&player=" + session.Player.Id });
+			}
+			else
+			{
+				session.Send(new SM_BOKU_PREPARE_FAILED { msg = "carrier billing is not available" });
+			}
 		}
 
 		[Request]

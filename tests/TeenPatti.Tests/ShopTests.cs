@@ -314,5 +314,22 @@ namespace TeenPatti.Tests
 				}
 			}
 		}
+
+		[Fact]
+		public void BokuPurchaseIsRefusedUnpaidAndOpensThePaymentPageOnceOpened()
+		{
+			using (TestGame game = InLobby())
+			{
+				// What BokuPurchaseService.OnStartPurchase hands the server.
+				EventDispatcher dispatcher = Object.FindObjectOfType<EventDispatcher>();
+				dispatcher.PrepareBokuPurchase("chips_50000");
+				Assert.Equal("Couldn't prepare boku purchase: carrier billing is not available", Error(game, "Boku purchase failed"));
+
+				game.Server.BokuPaymentsOpen = true;
+				dispatcher.PrepareBokuPurchase("chips_50000");
+				Assert.True(game.RunUntil(() => Application.openedURLs.Exists(url => url.Contains("product=chips_50000")), 5));
+				Assert.Equal(10000, GameModel.instance.ThisPlayer.PlayerInfo.chips);
+			}
+		}
 	}
 }
