@@ -232,7 +232,7 @@ namespace TeenPatti.Tests
 			var log = new System.Collections.Concurrent.ConcurrentQueue<string>();
 			using (TestGame game = Logged(log))
 			{
-				Seated(game);
+				GameServer.Table table = Seated(game);
 				GameScreenView screen = Object.FindObjectOfType<GameScreenView>();
 				ChatHistoryPopupView chat = screen.transform.Find("ChatHistoryPopup").GetComponent<ChatHistoryPopupView>();
 				UILabel bubble = GameObject.Find("ThisPlayerHud").transform.Find("ActiveGroup/ChatBubble/ChatBubbleLabel").GetComponent<UILabel>();
@@ -251,6 +251,18 @@ namespace TeenPatti.Tests
 				chat.GetComponentsInChildren<ButtonEventHandler>(true).First(b => b.name == "z" && b.GetComponent<UILabel>().text == "Play Fast").SendMessage("OnClick");
 				Assert.True(game.RunUntil(() => log.Contains("[server] <- CM_SEND_CHAT_MESSAGE_PRIVATE")));
 				Assert.Equal("[00bfff]Me to " + other.PlayerInfo.userName + ": [-]Play Fast", ChatHistoryPopupView.AllMessages.Last());
+
+				// Another player's client sits at the table and messages this player privately.
+				using (var second = new System.Net.Sockets.TcpClient("127.0.0.1", game.Server.Port))
+				{
+					var peer = new GameServer.Session(game.Server, second);
+					peer.Send(new TeenPatti.Network.Packets.CM_DEVICE_AUTH { deviceId = "second-device" });
+					peer.Send(new TeenPatti.Network.Packets.CM_REQUEST_JOIN_GAME { limitTable = table.Config.isLimited, gameType = table.GameType });
+					Assert.True(game.RunUntil(() => GameModel.instance.Table.Players.Count == 4));
+					peer.Send(new TeenPatti.Network.Packets.CM_SEND_CHAT_MESSAGE_PRIVATE { seatIndex = GameModel.instance.ThisPlayer.SeatId, message = "psst" });
+					string name = game.Server.Players.Find("second-device").Name;
+					Assert.True(game.RunUntil(() => ChatHistoryPopupView.AllMessages.LastOrDefault() == "[00bfff]" + name + " to Me: [-]psst"));
+				}
 			}
 		}
 
