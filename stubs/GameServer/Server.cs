@@ -119,8 +119,12 @@ namespace GameServer
 			lock (Sync)
 			{
 				sessions.Remove(session);
+				OnClosed(session);
 			}
 			Log("[server] client disconnected");
 		}
+
+		/// <summary>A table area (Table.cs) lets the client's seat go here.</summary>
+		partial void OnClosed(Session session);
 	}
 }

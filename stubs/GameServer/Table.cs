@@ -256,6 +256,15 @@ namespace GameServer
 			}
 		}
 
+		partial void OnClosed(Session session)
+		{
+			Table table = TableOf(session);
+			if (table != null)
+			{
+				Leave(table, table.SeatOf(session));
+			}
+		}
+
 		/// <summary>Hand play (Hand.cs) may fold the leaver's hand here.</summary>
 		partial void OnLeft(Table table, Seat seat);
 
