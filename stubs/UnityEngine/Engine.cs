@@ -171,11 +171,12 @@ namespace UnityEngine
 			foreach (Transform child in g.transform.children.ToArray()) RefreshTree(child.go);
 		}
 
+		// Fields filled (in a scene) and Awake, once.
 		internal static void Wake(MonoBehaviour mb)
 		{
 			if (mb == null || mb.awoken) return;
 			mb.awoken = true;
-			Fill(mb);
+			if (mb.go.IsScene) Fill(mb);
 			Call(mb, "Awake", null);
 		}
 
@@ -185,12 +186,7 @@ namespace UnityEngine
 		{
 			var mb = c as MonoBehaviour;
 			if (mb == null || mb.destroyed) return;
-			if (!mb.awoken && !dying && mb.go.activeInHierarchy)
-			{
-				mb.awoken = true;
-				if (mb.go.IsScene) Fill(mb);
-				Call(mb, "Awake", null);
-			}
+			if (!dying && mb.go.activeInHierarchy) Wake(mb);
 			bool active = !dying && !mb.destroyed && mb.go.activeInHierarchy;
 			bool live = active && mb.awoken && mb.enabled;
 			if (live != mb.live)
@@ -360,8 +356,8 @@ namespace UnityEngine
 				{
 					// Only the one instance of its type is the scene's (a manager or a view); a type
 					// with several (buttons, rows) is the owner's own part.
-					Object found = FindActive(t);
-					if (found != null && objects.Count(g => g.activeInHierarchy && g.components.Exists(t.IsInstanceOfType)) == 1) return found;
+					var found = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(t.IsInstanceOfType).Take(2).ToList();
+					if (found.Count == 1) return found[0];
 				}
 				if (t.IsAbstract) return null;
 				GameObject child = BlankChild(owner.transform, f.Name);
