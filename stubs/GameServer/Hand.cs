@@ -139,7 +139,7 @@ namespace GameServer
 				currentPlayerSeat = gamer.Seat.Index,
 				pot = table.Pot,
 				betAllowed = true,
-				sideShowAllowed = active > 2 && gamer.Seen && before.Seen,
+				sideShowAllowed = SideShowAllowed(hand, gamer),
 				showAllowed = active == 2,
 				currentStake = hand.Stake,
 				serverTurnEndTime = table.Config.actionTime
@@ -374,10 +374,9 @@ namespace GameServer
 			Gamer gamer = TurnOf(session, out table, out hand);
 			if (gamer != null)
 			{
-				Gamer before = Before(hand, gamer);
-				if (hand.Gamers.FindAll(g => g.Active).Count > 2 && gamer.Seen && before.Seen)
+				if (SideShowAllowed(hand, gamer))
 				{
-					RequestSideShow(table, hand, gamer, before);
+					RequestSideShow(table, hand, gamer, Before(hand, gamer));
 				}
 			}
 		}
@@ -420,6 +419,12 @@ namespace GameServer
 				return null;
 			}
 			return hand.Current.Seat.Session == session ? hand.Current : null;
+		}
+
+		/// <summary>A seen gamer may ask the seen gamer before it, while more than two play.</summary>
+		private static bool SideShowAllowed(Hand hand, Gamer gamer)
+		{
+			return hand.Gamers.FindAll(g => g.Active).Count > 2 && gamer.Seen && Before(hand, gamer).Seen;
 		}
 
 		/// <summary>The first active gamer after the seat, round the table.</summary>

@@ -2,7 +2,6 @@
 // logging in. On accept it sends SM_INIT; a device login gets the templates, the lobby
 // configuration and the device's player, then SM_AUTH_RESPONSE (SUCCESS, LOBBY).
 using System;
-using TeenPatt.Cards;
 using TeenPatti.Auth;
 using TeenPatti.Game;
 using TeenPatti.Gifts;
@@ -20,7 +19,19 @@ namespace GameServer
 		/// out of date and must not log in.</summary>
 		public int MinClientVersion;
 
+		/// <summary>The level templates: level n starts at (n - 1) * 1000 exp and gives n * 1000
+		/// chips when reached.</summary>
 		public const int MaxLevel = 10;
+
+		private static int LevelOf(Player player)
+		{
+			return (int)Math.Min(MaxLevel, player.Exp / 1000 + 1);
+		}
+
+		private static int LevelChipsBonus(int level)
+		{
+			return level * 1000;
+		}
 
 		private void OnAccepted(Session session)
 		{
@@ -60,7 +71,7 @@ namespace GameServer
 			LevelTemplatePacketData[] levels = new LevelTemplatePacketData[MaxLevel];
 			for (int i = 0; i < levels.Length; i++)
 			{
-				levels[i] = new LevelTemplatePacketData { Level = i + 1, Exp = i * 1000L, Name = "Level " + (i + 1), ChipsBonus = (i + 1) * 1000 };
+				levels[i] = new LevelTemplatePacketData { Level = i + 1, Exp = i * 1000L, Name = "Level " + (i + 1), ChipsBonus = LevelChipsBonus(i + 1) };
 			}
 			session.Send(new SM_LEVEL_TEMPLATES { MaxLevel = MaxLevel, Levels = levels });
 			session.Send(new SM_AVATARS_CONFIG { avatars = AvatarTemplates = new[] {
@@ -91,8 +102,8 @@ namespace GameServer
 			Player player = session.Player;
 			session.Send(new SM_PLAYER_INFO
 			{
-				info = new PlayerInfoPacketData { uniqueId = player.Id, userName = player.Name, avatarId = player.AvatarId, chips = player.Chips, online = true, exp = player.Exp },
-				stats = new PublicPlayerStats { gamesPlayed = player.GamesPlayed, biggestHand = new TeenpattiHand { cards = new Card[0] }, potsWon = player.PotsWon, biggestChipsLevel = player.Chips, registrationDate = player.RegistrationDate },
+				info = player.Info(),
+				stats = player.Stats(),
 				gold = player.Gold
 			});
 		}

@@ -1,6 +1,8 @@
 // The stand-in game server (not the real one: no accounts, no persistence): the players it knows
 // in this run, one per device id, each starting with the same chips and gold.
 using System.Collections.Generic;
+using TeenPatt.Cards;
+using TeenPatti.Network.Packets;
 
 namespace GameServer
 {
@@ -17,6 +19,17 @@ namespace GameServer
 		public int PotsWon;
 		public long BiggestPot;
 		public long RegistrationDate;
+
+		/// <summary>What the player's own info, a seat and a friend list show of the player.</summary>
+		public PlayerInfoPacketData Info()
+		{
+			return new PlayerInfoPacketData { uniqueId = Id, userName = Name, avatarId = AvatarId, chips = Chips, online = true, exp = Exp };
+		}
+
+		public PublicPlayerStats Stats()
+		{
+			return new PublicPlayerStats { gamesPlayed = GamesPlayed, biggestHand = new TeenpattiHand { cards = new Card[0] }, biggestPotWon = BiggestPot, biggestChipsLevel = Chips, potsWon = PotsWon, registrationDate = RegistrationDate };
+		}
 	}
 
 	public class Players

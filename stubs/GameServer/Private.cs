@@ -77,17 +77,6 @@ namespace GameServer
 			SeatAtTable(session, table);
 		}
 
-		/// <summary>Sends the table to the seat's client and its new seat to everyone there.</summary>
-		private Seat SendTable(Table table, Seat seat, int sngTemplateId)
-		{
-			seat.Session.Send(new SM_TABLE_INFO { id = table.Id, name = table.Name, seats = table.Taken.ConvertAll(table.SeatData).ToArray(), tableState = table.State, config = table.Config,
-				dealer = new DealerPacketData { dealerId = table.DealerId }, themeId = table.ThemeId, gameType = table.GameType, sngTemplateId = sngTemplateId });
-			seat.Session.Send(new SM_TABLE_UPDATE_INFO { tableState = table.State });
-			table.SendToAll(new SM_NEW_TABLE_SEAT { tableSeat = table.SeatData(seat) });
-			Log("[server] " + seat.Player.Name + " sits at table " + table.Id + " seat " + seat.Index);
-			return seat;
-		}
-
 		[Request]
 		private void OnJoinSng(Session session, CM_JOIN_SNG request)
 		{
@@ -114,7 +103,7 @@ namespace GameServer
 			{
 				refused = SngJoinFailReason.IN_MATCHING;
 			}
-			else if ((template.buyInType == CostType.CHIPS ? player.Chips : player.Gold) < template.buyInValue + template.fee)
+			else if (Balance(player, template.buyInType) < template.buyInValue + template.fee)
 			{
 				refused = template.buyInType == CostType.CHIPS ? SngJoinFailReason.NOT_ENOUGH_CHIPS : SngJoinFailReason.NOT_ENOUGH_GOLD;
 			}
@@ -158,20 +147,6 @@ namespace GameServer
 		public SngRoom RoomOf(Session session)
 		{
 			return SngRooms.Find(r => r.Entries.Exists(e => e.Session == session));
-		}
-
-		private void Credit(Session session, CostType type, long amount)
-		{
-			if (type == CostType.CHIPS)
-			{
-				session.Player.Chips += amount;
-				session.Send(new SM_CHIPS_UPDATED { chips = session.Player.Chips });
-			}
-			else
-			{
-				session.Player.Gold += (int)amount;
-				session.Send(new SM_GOLD_UPDATED { gold = session.Player.Gold });
-			}
 		}
 
 		/// <summary>Starts the match when the room is full; else tells its clients who waits and

@@ -6,6 +6,7 @@ using System;
 using BranoVex.Network;
 using TeenPatti.Network.Packets;
 using TeenPatti.Notification;
+using TeenPatti.StaticData;
 
 namespace GameServer
 {
@@ -24,8 +25,7 @@ namespace GameServer
 		[Request]
 		private void OnRatedApp(Session session, CM_RATED_APP request)
 		{
-			session.Player.Chips += RatedAppReward;
-			session.Send(new SM_CHIPS_UPDATED { chips = session.Player.Chips });
+			Credit(session, CostType.CHIPS, RatedAppReward);
 		}
 
 		/// <summary>The client session the player is logged in on, or null.</summary>
@@ -37,8 +37,8 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Adds experience; reaching a new level also gives its chips bonus (the templates
-		/// SendTemplates sends: level n starts at (n - 1) * 1000 exp and gives n * 1000 chips).</summary>
+		/// <summary>Adds experience; reaching a new level also gives its chips bonus (the level
+		/// templates SendTemplates sends).</summary>
 		public void AwardExp(Player player, long exp)
 		{
 			lock (Sync)
@@ -50,8 +50,7 @@ namespace GameServer
 				session.Send(new SM_EXP_UPDATED { exp = player.Exp, lvl = newLevel });
 				if (newLevel > level)
 				{
-					player.Chips += newLevel * 1000;
-					session.Send(new SM_CHIPS_UPDATED { chips = player.Chips });
+					Credit(session, CostType.CHIPS, LevelChipsBonus(newLevel));
 				}
 			}
 		}
@@ -67,7 +66,6 @@ namespace GameServer
 					days[i] = new DayConfigPacketData { day = i, bonus = DailyBonus(i) };
 				}
 				long reward = DailyBonus(Math.Min(consecutiveLoginDays, DailyBonusDays));
-				player.Chips += reward;
 				Session session = SessionOf(player);
 				session.Send(new SM_DAILY_REWARD
 				{
@@ -75,7 +73,7 @@ namespace GameServer
 					consecutiveLoginDays = consecutiveLoginDays,
 					rewardChipsAmount = reward
 				});
-				session.Send(new SM_CHIPS_UPDATED { chips = player.Chips });
+				Credit(session, CostType.CHIPS, reward);
 			}
 		}
 
@@ -84,10 +82,9 @@ namespace GameServer
 		{
 			lock (Sync)
 			{
-				player.Chips += bonus;
 				Session session = SessionOf(player);
 				session.Send(new SM_GAME_BONUS { rewardType = rewardType, bonus = bonus });
-				session.Send(new SM_CHIPS_UPDATED { chips = player.Chips });
+				Credit(session, CostType.CHIPS, bonus);
 			}
 		}
 

@@ -78,10 +78,9 @@ namespace GameServer
 				session.Send(new SM_TREASURE_CHEST_COLLECTION_FAILED());
 				return;
 			}
-			player.Chips += TreasureChestChips;
 			treasureDue[player] = DateTime.UtcNow.AddSeconds(TreasureChestSeconds);
 			session.Send(new SM_TREASURE_CHEST_COLLECTION_SUCCESS { chips = TreasureChestChips });
-			session.Send(new SM_CHIPS_UPDATED { chips = player.Chips });
+			Credit(session, CostType.CHIPS, TreasureChestChips);
 			session.Send(new SM_TREASURE_CHEST_TIME { nextCollectionInSeconds = TreasureChestSeconds });
 		}
 
@@ -297,24 +296,33 @@ namespace GameServer
 		/// balance; false, taking nothing, when the player has too little.</summary>
 		private bool Pay(Session session, CostType costType, long cost)
 		{
-			Player player = session.Player;
-			if (costType == CostType.GOLD)
-			{
-				if (player.Gold < cost)
-				{
-					return false;
-				}
-				player.Gold -= (int)cost;
-				session.Send(new SM_GOLD_UPDATED { gold = player.Gold });
-				return true;
-			}
-			if (player.Chips < cost)
+			if (Balance(session.Player, costType) < cost)
 			{
 				return false;
 			}
-			player.Chips -= cost;
-			session.Send(new SM_CHIPS_UPDATED { chips = player.Chips });
+			Credit(session, costType, -cost);
 			return true;
+		}
+
+		private static long Balance(Player player, CostType type)
+		{
+			return type == CostType.GOLD ? player.Gold : player.Chips;
+		}
+
+		/// <summary>Adds to (or, negative, takes from) the player's chips or gold and tells the
+		/// client the new balance.</summary>
+		private void Credit(Session session, CostType type, long amount)
+		{
+			if (type == CostType.CHIPS)
+			{
+				session.Player.Chips += amount;
+				session.Send(new SM_CHIPS_UPDATED { chips = session.Player.Chips });
+			}
+			else
+			{
+				session.Player.Gold += (int)amount;
+				session.Send(new SM_GOLD_UPDATED { gold = session.Player.Gold });
+			}
 		}
 
 		private static HashSet<int> Owned(Dictionary<Player, HashSet<int>> owned, Player player)

@@ -7,7 +7,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TeenPatt.Cards;
 using TeenPatti.ClientActions;
 using TeenPatti.Game;
 using TeenPatti.Leaderboard;
@@ -72,16 +71,6 @@ namespace GameServer
 			return Tables.FirstOrDefault(t => t.Taken.Any(s => s.Player.Id == player.Id));
 		}
 
-		private static int LevelOf(Player player)
-		{
-			return (int)Math.Min(MaxLevel, player.Exp / 1000 + 1);
-		}
-
-		private static PublicPlayerStats StatsOf(Player player)
-		{
-			return new PublicPlayerStats { gamesPlayed = player.GamesPlayed, biggestHand = new TeenpattiHand { cards = new Card[0] }, biggestPotWon = player.BiggestPot, biggestChipsLevel = player.Chips, potsWon = player.PotsWon, registrationDate = player.RegistrationDate };
-		}
-
 		private FriendData FriendDataOf(Player player)
 		{
 			return new FriendData
@@ -100,7 +89,7 @@ namespace GameServer
 			session.Send(new SM_PROFILE_RESPONSE
 			{
 				uniqueId = player.Id, name = player.Name, regDate = player.RegistrationDate, avatarId = player.AvatarId,
-				playerStats = StatsOf(player), exp = player.Exp, isMuted = Set(muted, session.Player.Id).Contains(player.Id)
+				playerStats = player.Stats(), exp = player.Exp, isMuted = Set(muted, session.Player.Id).Contains(player.Id)
 			});
 		}
 
@@ -304,10 +293,6 @@ namespace GameServer
 			}
 			session.Send(new SM_JOIN_OTHER_GAME_RESULT { result = result });
 		}
-
-		/// <summary>Seats the client at that table and sends it the table (the seating part of
-		/// Table.cs's Join, for a given table).</summary>
-		partial void SeatAtTable(Session session, Table table);
 
 		/// <summary>A stand-in sits down at a new table of its own; returns the table.</summary>
 		public Table StartPlaying(long standInId)

@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using BranoVex.Network.Packets;
-using TeenPatt.Cards;
 using TeenPatti.Game;
 using TeenPatti.Matching;
 using TeenPatti.Network.Packets;
@@ -105,8 +104,8 @@ namespace GameServer
 			{
 				seatIndex = seat.Index,
 				displayName = player.Name,
-				playerInfo = new PlayerInfoPacketData { uniqueId = player.Id, userName = player.Name, avatarId = player.AvatarId, chips = player.Chips, online = true, exp = player.Exp },
-				playerStats = new PublicPlayerStats { gamesPlayed = player.GamesPlayed, biggestHand = new TeenpattiHand { cards = new Card[0] }, potsWon = player.PotsWon, biggestChipsLevel = player.Chips, registrationDate = player.RegistrationDate },
+				playerInfo = player.Info(),
+				playerStats = player.Stats(),
 				gift = new GiftPacketData()
 			};
 		}
@@ -204,9 +203,21 @@ namespace GameServer
 			SeatAtTable(session, table);
 		}
 
-		partial void SeatAtTable(Session session, Table table)
+		/// <summary>Seats the client at that table (a public, private or friend's one).</summary>
+		private void SeatAtTable(Session session, Table table)
 		{
 			OnSeated(table, SendTable(table, table.Sit(session.Player, session), 0));
+		}
+
+		/// <summary>Sends the table to the seat's client and its new seat to everyone there.</summary>
+		private Seat SendTable(Table table, Seat seat, int sngTemplateId)
+		{
+			seat.Session.Send(new SM_TABLE_INFO { id = table.Id, name = table.Name, seats = table.Taken.ConvertAll(table.SeatData).ToArray(), tableState = table.State, config = table.Config,
+				dealer = new DealerPacketData { dealerId = table.DealerId }, themeId = table.ThemeId, gameType = table.GameType, sngTemplateId = sngTemplateId });
+			seat.Session.Send(new SM_TABLE_UPDATE_INFO { tableState = table.State });
+			table.SendToAll(new SM_NEW_TABLE_SEAT { tableSeat = table.SeatData(seat) });
+			Log("[server] " + seat.Player.Name + " sits at table " + table.Id + " seat " + seat.Index);
+			return seat;
 		}
 
 		/// <summary>Hand play (Hand.cs) may start a game here.</summary>
