@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static TeenPatti.Tests.TestGame;
 
 namespace TeenPatti.Tests
 {
@@ -26,18 +27,11 @@ namespace TeenPatti.Tests
 			view.GetComponentsInChildren<ButtonEventHandler>(true).First(b => b.name == button).SendMessage("OnClick");
 		}
 
-		private static T Popup<T>() where T : Component
-		{
-			T popup = Object.FindObjectOfType<T>();
-			return popup != null && popup.gameObject.activeInHierarchy ? popup : null;
-		}
-
 		/// <summary>The error popup's title and text once it shows them.</summary>
 		private static string[] ErrorShown(TestGame game)
 		{
-			ErrorPopupView error = null;
-			Assert.True(game.RunUntil(() => (error = Popup<ErrorPopupView>()) != null));
-			return new[] { error.transform.Find("TopLabel").GetComponent<UILabel>().text, error.transform.Find("CentreLabel").GetComponent<UILabel>().text };
+			ErrorPopupView error = game.Shown<ErrorPopupView>(20);
+			return new[] { Text(error, "TopLabel"), Text(error, "CentreLabel") };
 		}
 
 		/// <summary>Logs in, joins from the high-limit lobby tile and waits for the table.</summary>
@@ -86,8 +80,7 @@ namespace TeenPatti.Tests
 				Click(playNow, "Button_PlayNow");
 
 				// A guest is asked once a day to connect to Facebook; closing the prompt joins.
-				ConnectToFacebookPopupView prompt = null;
-				Assert.True(game.RunUntil(() => (prompt = Popup<ConnectToFacebookPopupView>()) != null));
+				ConnectToFacebookPopupView prompt = game.Shown<ConnectToFacebookPopupView>(20);
 				Assert.Null(game.Server.Tables.FirstOrDefault());
 				prompt.CloseWithButton();
 
@@ -97,8 +90,7 @@ namespace TeenPatti.Tests
 				Assert.Equal(table.Id, model.Id);
 				Assert.Equal(3, model.Players.Count);
 				Assert.True(Object.FindObjectOfType<GameScreenView>().gameObject.activeInHierarchy);
-				Assert.True(game.RunUntil(() => Popup<TableInfoPopupView>() != null));
-				Assert.Equal("On this table the boot amount is 100.", Popup<TableInfoPopupView>().transform.Find("TitleBootAmount").GetComponent<UILabel>().text);
+				Assert.Equal("On this table the boot amount is 100.", Text(game.Shown<TableInfoPopupView>(20), "TitleBootAmount"));
 
 				PlayerModel me = GameModel.instance.ThisPlayer;
 				Assert.Same(me, model.GetPlayerBySeatId(me.SeatId));
@@ -132,8 +124,7 @@ namespace TeenPatti.Tests
 			using (TestGame game = new TestGame(server => server.Players.StartingChips = PlayNowScreenView.MIN_AMOUNT_CHIPS_TO_PLAY_GAME - 1))
 			{
 				Click(InLobby(game), "Button_PlayNow");
-				Assert.True(game.RunUntil(() => Popup<InsufficientFundsPopupView>() != null));
-				Assert.Equal("You don't have a sufficient amount to play.\nBuy chips?", Popup<InsufficientFundsPopupView>().transform.Find("CentreLabel").GetComponent<UILabel>().text);
+				Assert.Equal("You don't have a sufficient amount to play.\nBuy chips?", Text(game.Shown<InsufficientFundsPopupView>(20), "CentreLabel"));
 				Assert.Empty(game.Server.Tables);
 			}
 			using (TestGame game = new TestGame())
@@ -184,8 +175,7 @@ namespace TeenPatti.Tests
 				}
 				GameObject.Find("GameMenuButton").SendMessage("OnClick");
 				Click(Object.FindObjectOfType<GameScreenView>(), "BackToLobbyButton");
-				Assert.True(game.RunUntil(() => Popup<ErrorPopupView>() != null));
-				Popup<ErrorPopupView>().transform.Find("YesButton").SendMessage("OnClick");
+				game.Shown<ErrorPopupView>(20).transform.Find("YesButton").SendMessage("OnClick");
 
 				Assert.True(game.RunUntil(() => GameView.CurrentScreen == TeenPattiSceneManager.SCREEN_PLAY_NOW));
 				// The hand starts as the player sits, so the boot paid makes the session's balance.
