@@ -80,14 +80,11 @@ namespace Host
 		private static void RegisterScenes()
 		{
 			View<LoginScreenView>(TeenPattiSceneManager.SCREEN_LOGIN);
-			View<PlayNowScreenView>(TeenPattiSceneManager.SCREEN_PLAY_NOW, "PlayNowLoadingCircle", "PlayNowItemsPopup/BottomBar/Button_Treasure",
-				"Button_Settings", "Button_GreenFriends", "Button_Leaderboard", "Button_HowToPlay", "PlayNowTreasureLabel", "PlayNowArrow",
-				"ProfileWidgetButton", "ProfileWidgetLoadingCircle", "ProfileWidgetIconSprite", "ProfileWidgetNameLabel",
-				"ProfileWidgetChipsLabel", "ProfileWidgetGoldLabel", "Sprite_PlayNowLevelProgressFg", "Label_PlayNowLevel");
+			Engine.RegisterScene(TeenPattiSceneManager.SCREEN_PLAY_NOW, BuildPlayNow);
 			Engine.RegisterScene(TeenPattiSceneManager.SCREEN_GAME, BuildGameScreen);
 			View<ProfilePopupView>(TeenPattiSceneManager.POPUP_PROFILE);
 			Engine.RegisterScene(TeenPattiSceneManager.POPUP_LEADERBOARD, BuildLeaderboard);
-			View<GiftShopPopupView>(TeenPattiSceneManager.POPUP_GIFTSHOP);
+			Engine.RegisterScene(TeenPattiSceneManager.POPUP_GIFTSHOP, BuildGiftShop);
 			View<TipDealerPopupView>(TeenPattiSceneManager.POPUP_TIP_DEALER);
 			View<ChangeThemePopupView>(TeenPattiSceneManager.POPUP_CHANGE_THEME);
 			View<DailyBonusPromptPopupView>(TeenPattiSceneManager.POPUP_DAILY_LOGIN);
@@ -98,7 +95,7 @@ namespace Host
 			Engine.RegisterScene(TeenPattiSceneManager.POPUP_HOW_TO_PLAY, BuildHowToPlay);
 			View<SettingsPopupView>(TeenPattiSceneManager.POPUP_SETTINGS);
 			View<RatePopupView>(TeenPattiSceneManager.POPUP_RATE);
-			View<BuyChipsPopupView>(TeenPattiSceneManager.POPUP_BUY_CHIPS);
+			Engine.RegisterScene(TeenPattiSceneManager.POPUP_BUY_CHIPS, BuildBuyChips);
 			View<HandRankingsPopupView>(TeenPattiSceneManager.POPUP_HAND_RANKINGS);
 			View<SalePopupView>(TeenPattiSceneManager.POPUP_SALE);
 			Engine.RegisterScene(TeenPattiSceneManager.POPUP_FACEBOOK_SHARE, BuildFacebookShare);
@@ -138,10 +135,39 @@ namespace Host
 			});
 		}
 
+		/// <summary>The lobby with the children it finds by name and the notifications widget (the
+		/// widget's own children are made as it looks them up).</summary>
+		private static void BuildPlayNow(GameObject root)
+		{
+			GameObject view = SceneView(root, TeenPattiSceneManager.SCREEN_PLAY_NOW);
+			foreach (string path in new[] { "PlayNowLoadingCircle", "PlayNowItemsPopup/BottomBar/Button_Treasure",
+				"Button_Settings", "Button_GreenFriends", "Button_Leaderboard", "Button_HowToPlay", "PlayNowTreasureLabel", "PlayNowArrow",
+				"ProfileWidgetButton", "ProfileWidgetLoadingCircle", "ProfileWidgetIconSprite", "ProfileWidgetNameLabel",
+				"ProfileWidgetChipsLabel", "ProfileWidgetGoldLabel", "Sprite_PlayNowLevelProgressFg", "Label_PlayNowLevel" })
+			{
+				Child(view, path);
+			}
+			Child(view, "NotificationsWidget").AddComponent<NotificationsWidgetView>();
+			view.AddComponent<PlayNowScreenView>();
+		}
+
 		private static void BuildGameScreen(GameObject root)
 		{
 			GameObject view = SceneView(root, TeenPattiSceneManager.SCREEN_GAME);
 			Child(view, "ThisPlayer").AddComponent<ThisPlayerView>();
+			// The action buttons and both bet sliders sit in the group that the view hides.
+			GameObject buttons = Child(view, "ThisPlayer/ButtonsPopupView");
+			foreach (string button in new[] { "BetButton", "AllInButton", "ShowButton", "SeeButton", "PackButton" })
+			{
+				Child(buttons, button);
+			}
+			Child(buttons, "BetButton/Label").AddComponent<UILabel>();
+			GameObject slider = Child(buttons, "BetAmountSlider");
+			slider.AddComponent<TeenPattiSlider>().IsSliderEnabled = true;
+			Child(slider, "PlusButton").AddComponent<TeenPattiSliderButton>().buttonType = TeenPattiSliderButton.ButtonType.PLUS;
+			Child(slider, "MinusButton").AddComponent<TeenPattiSliderButton>().buttonType = TeenPattiSliderButton.ButtonType.MINUS;
+			GameObject noLimit = Child(buttons, "NoLimitBetAmountSlider");
+			EventDelegate.Add(noLimit.AddComponent<UISlider>().onChange, noLimit.AddComponent<NoLimitSlider>().OnSliderChanged);
 			Child(view, "ThisPlayerHud").AddComponent<UIHudHandler>();
 			Child(view, "ChatHistoryPopup").AddComponent<ChatHistoryPopupView>();
 			Child(view, "DealCards").AddComponent<DealCards>();
@@ -157,8 +183,7 @@ namespace Host
 			view.AddComponent<GameScreenView>();
 		}
 
-		/// <summary>The how-to-play popup with the buttons it finds by name, its tab selector, the
-		/// selector's actions and a tab per group (the tab names are inspector values).</summary>
+		/// <summary>The how-to-play popup with the buttons it finds by name and a tab per group.</summary>
 		private static void BuildHowToPlay(GameObject root)
 		{
 			GameObject view = SceneView(root, TeenPattiSceneManager.POPUP_HOW_TO_PLAY);
@@ -166,18 +191,40 @@ namespace Host
 			{
 				Child(view, button);
 			}
-			GameObject selector = Child(view, "HowToPlayScrollView/Group_TabSelector");
-			selector.AddComponent<NGUITabSelector>();
-			selector.AddComponent<HowToPlayTabActions>();
-			foreach (string tab in new[] { "handrankings", "basics", "variations" })
-			{
-				Child(selector, "Tab_" + tab).AddComponent<NGUITab>().Name = tab;
-			}
+			Tabs<HowToPlayTabActions>(Child(view, "HowToPlayScrollView/Group_TabSelector"), "handrankings", "basics", "variations");
 			view.AddComponent<HowToPlayPopupView>();
 		}
 
+		/// <summary>The chips and gold shop with its two tabs.</summary>
+		private static void BuildBuyChips(GameObject root)
+		{
+			GameObject view = SceneView(root, TeenPattiSceneManager.POPUP_BUY_CHIPS);
+			Tabs<BuyChipsTabActions>(Child(view, "BuyChipsScreenForeground/Group_TabSelector"), "buychips", "buygold");
+			view.AddComponent<BuyChipsPopupView>();
+		}
+
+		/// <summary>The gift shop with a tab per gift list.</summary>
+		private static void BuildGiftShop(GameObject root)
+		{
+			GameObject view = SceneView(root, TeenPattiSceneManager.POPUP_GIFTSHOP);
+			Tabs<GiftShopTabActions>(Child(view, "Group_TabSelector"), "featured", "drinks", "food", "fun");
+			view.AddComponent<GiftShopPopupView>();
+		}
+
+		/// <summary>A tab selector, the selector's actions and a tab per name (the tab names are
+		/// inspector values).</summary>
+		private static void Tabs<T>(GameObject selector, params string[] names) where T : NGUITabActions
+		{
+			selector.AddComponent<NGUITabSelector>();
+			selector.AddComponent<T>();
+			foreach (string tab in names)
+			{
+				Child(selector, "Tab_" + tab).AddComponent<NGUITab>().Name = tab;
+			}
+		}
+
 		/// <summary>The friends popup with its pool of rows under the grid, each row wired to its
-		/// own buttons.</summary>
+		/// own buttons, the groups they sit in and its checkbox.</summary>
 		private static void BuildInviteFriends(GameObject root)
 		{
 			GameObject view = SceneView(root, TeenPattiSceneManager.POPUP_IVITE_FRIENDS);
@@ -189,6 +236,12 @@ namespace Host
 				item.Button_invite = Child(row, "Group_Invite/Button_Invite").AddComponent<ButtonEventHandler>();
 				item.Button_info = Child(row, "Group_ActionButtons/Button_Info").AddComponent<ButtonEventHandler>();
 				item.Button_remove = Child(row, "Group_ActionButtons/Button_Remove").AddComponent<ButtonEventHandler>();
+				item.Group_Join = Child(row, "Group_Join");
+				item.Group_Invite = Child(row, "Group_Invite");
+				item.Group_ActionButtons = Child(row, "Group_ActionButtons");
+				item.Group_InvitationSent = Child(row, "Group_InvitationSent");
+				item.Group_Select = Child(row, "Group_Select");
+				item.Toggle_checkbox = Child(row, "Group_Select/Toggle_checkbox").AddComponent<UIToggle>();
 			}
 			view.AddComponent<InviteFriendsView>();
 		}
@@ -201,6 +254,11 @@ namespace Host
 			LeaderboardPopupView leaderboard = view.AddComponent<LeaderboardPopupView>();
 			leaderboard.closeButton = Child(view, "Button_Close").AddComponent<ButtonEventHandler>();
 			leaderboard.ThisPlayerEntry = Child(view, "ThisPlayerEntry").AddComponent<LeaderboardRow>();
+			// The friends-only checkbox tells its handler of each change by the OnActivate message.
+			GameObject friendsOnly = Child(view, "Checkbox_FriendsOnly");
+			UIToggle checkbox = friendsOnly.AddComponent<UIToggle>();
+			leaderboard.friendsCheckBox = friendsOnly.AddComponent<CkeckBoxEventHandler>();
+			EventDelegate.Add(checkbox.onChange, () => friendsOnly.SendMessage("OnActivate", checkbox.value));
 			string[] names = { "Total Chips", "Biggest Pot Won", "Pots Won" };
 			LeaderBoardType[] types = { LeaderBoardType.TOTAL_POINTS, LeaderBoardType.BIGGEST_POT_WON, LeaderBoardType.POTS_WON };
 			leaderboard.leaderboardTabs = new LeaderboardPopupView.TabInfo[names.Length];

@@ -420,12 +420,12 @@ public class GameController : MonoBehaviour
 			}
 		}
 		PlayerModel playerBySeatId = gameModel.Table.GetPlayerBySeatId(seatId);
-		// Without a shown hand the chat reports the table pot amount, not chipsWon.
-		string message = ((!showHand) ? (playerBySeatId.PlayerInfo.userName + " won " + gameModel.Table.PotAmount) : (playerBySeatId.PlayerInfo.userName + " won " + chipsWon.ToString("n0") + " with " + GetHandTypeToDisplay(playerBySeatId.Hand.handType.ToString())));
+		// Without a shown hand the chat reports the chips won alone.
+		string message = ((!showHand) ? (playerBySeatId.PlayerInfo.userName + " won " + chipsWon) : (playerBySeatId.PlayerInfo.userName + " won " + chipsWon.ToString("n0") + " with " + GetHandTypeToDisplay(playerBySeatId.Hand.handType.ToString())));
 		gameView.DoDealerChatQueued(message, false);
 		gameView.DoWinnerDeclared(seatId);
 		bool flag = gameModel.IsThisPlayer(playerBySeatId);
-		gameView.ShowTableBottomWinnerPopup((!flag) ? playerBySeatId.PlayerInfo.userName : "You", gameModel.Table.PotAmount, flag);
+		gameView.ShowTableBottomWinnerPopup((!flag) ? playerBySeatId.PlayerInfo.userName : "You", chipsWon, flag);
 	}
 
 	private string GetHandTypeToDisplay(string handType)

@@ -508,6 +508,7 @@ public class GameScreenView : MonoBehaviour {
         PlayerView player = GetOpponentBySeatId(seatId);
         if (player != null) {
             player.Deactivate();
+            player.playerModel = null;
         }
     }
 

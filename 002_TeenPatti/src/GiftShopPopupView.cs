@@ -121,6 +121,8 @@ public class GiftShopPopupView : PopupView
 			
 			giftObjects.Add(newGift);
 		}
+		// Show selected the featured tab before these gifts were made; they take its filter now.
+		tabSelector.SelectTab(FEATURED_TAB_NAME);
 
 		yield return new WaitForFixedUpdate();
 		ResetScrollviewPos();

@@ -9,6 +9,7 @@ public class ProfilePopupView : PopupView {
 	private ButtonEventHandler editButton;
 	private ButtonEventHandler sendGiftButton;
 	private ButtonEventHandler button_reportAbuse;
+	private ButtonEventHandler button_block;
 	
 	private EventDispatcher eventDispatcher;
 	private UILabel playerSinceLabel;
@@ -71,6 +72,7 @@ public class ProfilePopupView : PopupView {
 		label_chips = transform.FindChild("Group_ThisPlayer/Sprite_ChipsBg/Label_Chips").GetComponent<UILabel>();
 		label_gold = transform.FindChild("Group_ThisPlayer/Sprite_GoldBg/Label_Gold").GetComponent<UILabel>();
 		label_block = transform.FindChild("Button_Block/Label_Block").GetComponent<UILabel>();
+		button_block = transform.FindChild("Button_Block").GetComponent<ButtonEventHandler>();
 		label_Id = transform.FindChild("Label_Id").GetComponent<UILabel>();
 		closeButton = transform.FindChild("ProfilePopupCloseButton").GetComponent<ButtonEventHandler>();
 		editButton = transform.FindChild("Button_Edit").GetComponent<ButtonEventHandler>();
@@ -90,6 +92,15 @@ public class ProfilePopupView : PopupView {
 		};
 		sendGiftButton.Clicked += () => gameView.ShowGiftShop(currentProfileData);
 		button_reportAbuse.Clicked += () => eventDispatcher.ReportAbuse(currentProfileData.UniqueId);
+		button_block.Clicked += () => {
+			if (currentProfileData.IsBlocked) {
+				eventDispatcher.UnblockPlayer(currentProfileData.UniqueId);
+			} else {
+				eventDispatcher.BlockPlayer(currentProfileData.UniqueId);
+			}
+			currentProfileData.IsBlocked = !currentProfileData.IsBlocked;
+			UpdateBlockedButton();
+		};
 	}
 
 	private void Update() {

@@ -12,12 +12,12 @@ namespace TeenPatti.Tests
 {
 	public class HandTests
 	{
-		/// <summary>Logs in, joins a limited table through the dispatcher's play call (what the lobby
-		/// tiles call) and waits for this player's first turn.</summary>
-		private static GameServer.Table MyTurn(TestGame game)
+		/// <summary>Logs in, joins a limited (or a no-limit) table through the dispatcher's play call
+		/// (what the lobby tiles call) and waits for this player's first turn.</summary>
+		private static GameServer.Table MyTurn(TestGame game, bool limited = true)
 		{
 			Assert.True(game.RunUntil(() => GameView.CurrentScreen == TeenPattiSceneManager.SCREEN_PLAY_NOW));
-			Object.FindObjectOfType<EventDispatcherV2>().PlayGame(true, TeenPattiGameType.TEENPATTI);
+			Object.FindObjectOfType<EventDispatcherV2>().PlayGame(limited, TeenPattiGameType.TEENPATTI);
 			Assert.True(game.RunUntil(() => GameModel.instance.Table != null && GameModel.instance.Table.CurrentSeat == GameModel.instance.ThisPlayer.SeatId));
 			return game.Server.Tables.Single();
 		}
@@ -55,7 +55,7 @@ namespace TeenPatti.Tests
 				Assert.Equal(100, me.MinimumBet);
 				Assert.True(game.RunUntil(() => me.Chips == 9900));
 				Assert.True(Mine("ButtonsPopupView").activeInHierarchy);
-				Assert.Equal("ButtonBlind", Mine("BetButton").GetComponent<UISprite>().spriteName);
+				Assert.Equal("ButtonBlind", Mine("ButtonsPopupView/BetButton").GetComponent<UISprite>().spriteName);
 				Assert.True(Find("ThisPlayerHud/ActiveGroup/ActiveGroupChild/Timer/TimerRing").activeInHierarchy);
 				Assert.StartsWith("New game in", Find("DealerNewGameLabel").GetComponent<UILabel>().text);
 				Assert.True(DealerSays(game, "Collecting boot amount of 100"));
@@ -69,7 +69,7 @@ namespace TeenPatti.Tests
 			{
 				MyTurn(game);
 				PlayerModel me = GameModel.instance.ThisPlayer;
-				Mine("BetButton").SendMessage("OnClick");
+				Mine("ButtonsPopupView/BetButton").SendMessage("OnClick");
 
 				Assert.True(DealerSays(game, me.PlayerInfo.userName + " played a blind of 100"));
 				Assert.True(DealerSays(game, "Kavya played a chaal of 200"));
@@ -89,7 +89,7 @@ namespace TeenPatti.Tests
 			{
 				GameServer.Table table = MyTurn(game);
 				PlayerModel me = GameModel.instance.ThisPlayer;
-				GameObject see = Mine("SeeButton");
+				GameObject see = Mine("ButtonsPopupView/SeeButton");
 				Assert.True(game.RunUntil(() => see.activeSelf));
 				see.SendMessage("OnClick");
 
@@ -105,24 +105,30 @@ namespace TeenPatti.Tests
 				Assert.Equal(GamerStatus.SEEN, me.status);
 				Assert.Equal(200, me.MinimumBet);
 				Assert.True(Mine("ButtonsPopupView").activeSelf);
-				Assert.Equal("ButtonChaal", Mine("BetButton").GetComponent<UISprite>().spriteName);
+				Assert.Equal("ButtonChaal", Mine("ButtonsPopupView/BetButton").GetComponent<UISprite>().spriteName);
 				Assert.False(see.activeSelf);
 			}
 		}
 
 		[Fact]
-		public void PackingFoldsThisPlayerAndTheOthersPlayItOut()
+		public void PackingFoldsThisPlayerAndTheLastOneInWinsThePot()
 		{
-			using (TestGame game = new TestGame())
+			using (TestGame game = new TestGame(server => server.Opponents = new[] { "Arjun" }))
 			{
 				MyTurn(game);
 				PlayerModel me = GameModel.instance.ThisPlayer;
-				Mine("PackButton").SendMessage("OnClick");
+				Mine("ButtonsPopupView/BetButton").SendMessage("OnClick");
+				Assert.True(DealerSays(game, "Arjun played a chaal of 200"));
+				Assert.True(game.RunUntil(() => GameModel.instance.Table.CurrentSeat == me.SeatId));
+				Mine("ButtonsPopupView/PackButton").SendMessage("OnClick");
 
 				Assert.True(DealerSays(game, me.PlayerInfo.userName + " packed"));
 				Assert.False(me.Active);
 				Assert.False(Mine("ButtonsPopupView").activeSelf);
 				Assert.True(game.RunUntil(() => GameModel.instance.Table.tableState == TeenPatti.Table.TableState.GAME_OVER));
+				// No hand is shown: the winner takes the two boots and both bets.
+				Assert.True(DealerSays(game, "Arjun won 500"));
+				Assert.Contains("POT VALUE 500 ", Find("Group_WinningPlayerBottom/Group_WinningPlayer/Label_PotValue").GetComponent<UILabel>().text);
 			}
 		}
 
@@ -144,11 +150,11 @@ namespace TeenPatti.Tests
 		private static void SeeAndChaal(TestGame game)
 		{
 			PlayerModel me = GameModel.instance.ThisPlayer;
-			GameObject see = Mine("SeeButton");
+			GameObject see = Mine("ButtonsPopupView/SeeButton");
 			Assert.True(game.RunUntil(() => see.activeSelf));
 			see.SendMessage("OnClick");
 			Assert.True(game.RunUntil(() => me.Hand.IsVisible));
-			Mine("BetButton").SendMessage("OnClick");
+			Mine("ButtonsPopupView/BetButton").SendMessage("OnClick");
 			Assert.True(DealerSays(game, me.PlayerInfo.userName + " played a chaal of 200"));
 		}
 
@@ -161,7 +167,7 @@ namespace TeenPatti.Tests
 				PlayerModel me = GameModel.instance.ThisPlayer;
 				SeeAndChaal(game);
 				Assert.True(game.RunUntil(() => GameModel.instance.Table.CurrentSeat == me.SeatId));
-				GameObject show = Mine("ShowButton");
+				GameObject show = Mine("ButtonsPopupView/ShowButton");
 				Assert.True(show.activeSelf);
 				Assert.Equal("ButtonSideshow", show.GetComponent<UISprite>().spriteName);
 				show.SendMessage("OnClick");
@@ -197,7 +203,7 @@ namespace TeenPatti.Tests
 				Assert.Equal(byte.MaxValue, GameModel.instance.Table.SideShowRequestedSeatId);
 				// Refused, so the asker's cards were never shown here.
 				Assert.False(GameModel.instance.Table.Players.Single(p => p.PlayerInfo.userName == "Arjun").Hand.IsVisible);
-				Assert.Equal("ButtonShow", Mine("ShowButton").GetComponent<UISprite>().spriteName);
+				Assert.Equal("ButtonShow", Mine("ButtonsPopupView/ShowButton").GetComponent<UISprite>().spriteName);
 			}
 		}
 
@@ -218,7 +224,7 @@ namespace TeenPatti.Tests
 			{
 				MyTurn(game);
 				PlayerModel me = GameModel.instance.ThisPlayer;
-				GameObject show = Mine("ShowButton");
+				GameObject show = Mine("ButtonsPopupView/ShowButton");
 				Assert.Equal("ButtonShow", show.GetComponent<UISprite>().spriteName);
 				show.SendMessage("OnClick");
 
@@ -261,22 +267,22 @@ namespace TeenPatti.Tests
 			{
 				GameServer.Table table = MyTurn(game);
 				PlayerModel me = GameModel.instance.ThisPlayer;
-				TeenPattiSlider slider = Mine("BetAmountSlider").GetComponent<TeenPattiSlider>();
-				slider.IsSliderEnabled = true; // an inspector value of the scene's slider
+				TeenPattiSlider slider = Mine("ButtonsPopupView/BetAmountSlider").GetComponent<TeenPattiSlider>();
 
 				// Blind: the stake is the minimum, and at most half the table maximum (12800) is bet.
 				Assert.Equal(100, me.MinimumBet);
 				Assert.Equal(6400, slider.MaxBet);
-				// A raise doubles the minimum.
-				slider.stateRaise = true;
-				Mine("BetButton").SendMessage("OnClick");
+				// A raise doubles the minimum; the buttons hide once the bet is made.
+				TestGame.Click(slider.transform.Find("PlusButton"));
+				Mine("ButtonsPopupView/BetButton").SendMessage("OnClick");
+				Assert.False(Mine("ButtonsPopupView/BetButton").activeInHierarchy);
 				Assert.True(DealerSays(game, me.PlayerInfo.userName + " played a blind of 200"));
 				Assert.True(game.RunUntil(() => GameModel.instance.Table.CurrentSeat == me.SeatId));
 				Assert.Equal(200, me.MinimumBet);
 				Assert.False(slider.stateRaise);
 
 				// Seeing doubles the minimum once, and the whole table maximum may be bet.
-				GameObject see = Mine("SeeButton");
+				GameObject see = Mine("ButtonsPopupView/SeeButton");
 				Assert.True(game.RunUntil(() => see.activeSelf));
 				see.SendMessage("OnClick");
 				Assert.True(game.RunUntil(() => me.Hand.IsVisible));
@@ -291,6 +297,25 @@ namespace TeenPatti.Tests
 				}
 				Assert.True(game.RunUntil(() => me.MinimumBet == 12800));
 				Assert.True(game.RunUntil(() => Object.FindObjectOfType<InsufficientFundsPopupView>() != null && Object.FindObjectOfType<InsufficientFundsPopupView>().gameObject.activeInHierarchy));
+			}
+		}
+
+		[Fact]
+		public void ANoLimitBetIsChosenWithTheSlidersButtons()
+		{
+			using (TestGame game = new TestGame())
+			{
+				MyTurn(game, false);
+				PlayerModel me = GameModel.instance.ThisPlayer;
+				NoLimitSlider slider = Mine("ButtonsPopupView/NoLimitBetAmountSlider").GetComponent<NoLimitSlider>();
+				Assert.True(game.RunUntil(() => slider.CurrentBet == 100));
+				// The steps double from the minimum up to all the chips.
+				TestGame.Click(slider.transform.Find("PlusButton"));
+				TestGame.Click(slider.transform.Find("PlusButton"));
+				TestGame.Click(slider.transform.Find("MinusButton"));
+				Assert.Equal("200", Mine("ButtonsPopupView/BetButton/Label").GetComponent<UILabel>().text);
+				Mine("ButtonsPopupView/BetButton").SendMessage("OnClick");
+				Assert.True(DealerSays(game, me.PlayerInfo.userName + " played a blind of 200"));
 			}
 		}
 	}

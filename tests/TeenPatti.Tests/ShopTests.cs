@@ -140,6 +140,9 @@ namespace TeenPatti.Tests
 			{
 				Click(GameObject.Find("PlayNowItemsPopup/Group_TopBar/Group_Currency/Button_BuyGold").GetComponent<ButtonEventHandler>());
 				BuyChipsPopupView shop = game.Shown<BuyChipsPopupView>();
+				// Buy Gold opens the gold tab: the gold packs alone.
+				Assert.True(shop.transform.Find("BuyChipsScreenForeground/Group_BuyGold").gameObject.activeSelf);
+				Assert.False(shop.transform.Find("BuyChipsScreenForeground/Group_BuyChips").gameObject.activeSelf);
 				IAPProductMono gold = shop.transform.Find("BuyChipsScreenForeground/Group_BuyGold/Group_Gold0").GetComponent<IAPProductMono>();
 				Assert.True(game.RunUntil(() => gold.Label_bonus.text == "0%", 5));
 
@@ -279,7 +282,10 @@ namespace TeenPatti.Tests
 				GiftShopPopupView shop = game.Shown<GiftShopPopupView>();
 				Transform gifts = shop.transform.Find("ScrollView/Table");
 				Assert.True(game.RunUntil(() => gifts.childCount == 3, 5));
-				// The first gift in display order is the tea.
+				// The shop opens on the featured gift; the tea, the first in display order, is a drink.
+				Assert.Equal(new[] { false, true, false }, Enumerable.Range(0, 3).Select(i => gifts.GetChild(i).gameObject.activeSelf));
+				Click(shop.transform.Find("Group_TabSelector/Tab_drinks").GetComponent<ButtonEventHandler>());
+				Assert.Equal(new[] { true, false, false }, Enumerable.Range(0, 3).Select(i => gifts.GetChild(i).gameObject.activeSelf));
 				Click(gifts.GetChild(0).GetComponentInChildren<ButtonEventHandler>());
 				Click(shop.transform.Find("Button_SendToTable").GetComponent<ButtonEventHandler>());
 

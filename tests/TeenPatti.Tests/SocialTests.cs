@@ -59,15 +59,19 @@ namespace TeenPatti.Tests
 				Assert.Equal("ID: 12", Text(profile, "Label_Id"));
 				Assert.Equal("Block", Text(profile, "Button_Block/Label_Block"));
 
-				// Blocking and unblocking show on the next profile of that player.
-				Dispatcher.BlockPlayer(Ravi);
-				profile.Hide();
-				gameView.ShowProfilePopup(Ravi);
-				Assert.True(game.RunUntil(() => Text(profile, "Button_Block/Label_Block") == "Unblock", 5));
-				Dispatcher.UnblockPlayer(Ravi);
-				profile.Hide();
-				gameView.ShowProfilePopup(Ravi);
-				Assert.True(game.RunUntil(() => Text(profile, "Button_Block/Label_Block") == "Block", 5));
+				// Blocking and unblocking with the profile's button; the next profile of that player,
+				// once loaded, shows what the server keeps.
+				ButtonEventHandler block = profile.transform.Find("Button_Block").GetComponent<ButtonEventHandler>();
+				GameObject loading = profile.transform.Find("ProfileLoadingCircle").gameObject;
+				foreach (string label in new[] { "Unblock", "Block" })
+				{
+					Click(block);
+					Assert.Equal(label, Text(profile, "Button_Block/Label_Block"));
+					profile.Hide();
+					gameView.ShowProfilePopup(Ravi);
+					Assert.True(game.RunUntil(() => !loading.activeSelf, 5));
+					Assert.Equal(label, Text(profile, "Button_Block/Label_Block"));
+				}
 
 				Dispatcher.ReportAbuse(Ravi);
 				AssertError(game, "Reported Player", "You have successfully reported this player for inappropriate behaviour and it will be reviewed, thank you");
@@ -102,7 +106,7 @@ namespace TeenPatti.Tests
 				Assert.Equal("#4", board.ThisPlayerEntry.RankLabel.text);
 
 				// Friends only: the player and the friends, ranked on the client.
-				board.friendsCheckBox.SendMessage("OnActivate", true);
+				board.transform.Find("Checkbox_FriendsOnly").GetComponent<UIToggle>().value = true;
 				Assert.True(game.RunUntil(() => !board.Rows[3].gameObject.activeSelf && board.Rows[2].UniqueId == Me, 5));
 				Assert.Equal(new[] { "Ravi", "Asha" }, board.Rows.Take(2).Select(r => r.PlayerName.text));
 				Assert.Equal("#3", board.ThisPlayerEntry.RankLabel.text);
@@ -127,11 +131,13 @@ namespace TeenPatti.Tests
 				Assert.True(game.RunUntil(() => !me.Friends[Ravi].online, 5));
 				Assert.Equal("OfflineDotBg", ravi.Sprite_onlineStatus.spriteName);
 
-				// Kiran's invitation is a notification; declining it keeps them apart.
+				// Kiran's invitation is a notification, shown on the lobby's widget; declining it
+				// there keeps them apart.
 				game.Server.InviteFriend(Kiran, Me);
 				Assert.True(game.RunUntil(() => NotificationsManager.Instance.AllNotifications.Count == 1, 5));
 				Assert.Equal(NotificationModel.RequestTypes.FRIEND_REQUEST, NotificationsManager.Instance.AllNotifications[0].RequestType);
-				NotificationsManager.Instance.DeclineNotificationAtIndex(0);
+				Assert.Equal("Friend Request", GameObject.Find("NotificationsWidgetTypeLabel").GetComponent<UILabel>().text);
+				Click(GameObject.Find("NotificationsWidgetNoButton").GetComponent<ButtonEventHandler>());
 				Assert.Empty(NotificationsManager.Instance.AllNotifications);
 				game.RunUntil(() => false, 0.3);
 				Assert.False(game.Server.AreFriends(Me, Kiran));
@@ -168,7 +174,7 @@ namespace TeenPatti.Tests
 				InviteFriendsView friendsView = game.Shown<InviteFriendsView>();
 				FriendItemView asha = null;
 				Assert.True(game.RunUntil(() => (asha = friendsView.GetComponentsInChildren<FriendItemView>().SingleOrDefault(r => r.FriendInfo.UniqueId == Asha)) != null, 5));
-				Assert.True(asha.Group_Join.activeSelf);
+				Assert.True(asha.Button_join.gameObject.activeInHierarchy);
 
 				// Ravi is online in the lobby; Kiran is offline.
 				Dispatcher.JoinOthersGame(Ravi);
@@ -179,6 +185,11 @@ namespace TeenPatti.Tests
 				Click(asha.Button_join);
 				Assert.True(game.RunUntil(() => GameView.CurrentScreen == TeenPattiSceneManager.SCREEN_GAME && GameModel.instance.Table != null, 10));
 				Assert.Contains(GameModel.instance.Table.Players, p => p.PlayerInfo.uniqueId == Asha);
+
+				// At a table the rows offer a checkbox to pick friends rather than Join.
+				Object.FindObjectOfType<GameView>().ShowInviteFriends("playwithfriends");
+				Assert.True(game.RunUntil(() => friendsView.gameObject.activeInHierarchy && asha.Toggle_checkbox.gameObject.activeInHierarchy, 5));
+				Assert.False(asha.Button_join.gameObject.activeInHierarchy);
 			}
 		}
 
@@ -217,10 +228,11 @@ namespace TeenPatti.Tests
 				NotificationsManager.Instance.AcceptNotificationAtIndex(0);
 				AssertError(game, "Error joining game", "The table you are trying to join no longer exists.");
 
-				// Asha's request accepted: the player is seated at her table.
+				// Asha's request accepted on the lobby's widget: the player is seated at her table.
 				game.Server.SendGameRequest(Asha, Me, table);
 				Assert.True(game.RunUntil(() => NotificationsManager.Instance.AllNotifications.Count == 1, 5));
-				NotificationsManager.Instance.AcceptNotificationAtIndex(0);
+				Assert.Equal("Boot Value: 100", GameObject.Find("NotificationsWidgetDescriptionLabel").GetComponent<UILabel>().text);
+				Click(GameObject.Find("NotificationsWidgetYesButton").GetComponent<ButtonEventHandler>());
 				Assert.Empty(NotificationsManager.Instance.AllNotifications);
 				Assert.True(game.RunUntil(() => GameView.CurrentScreen == TeenPattiSceneManager.SCREEN_GAME && GameModel.instance.Table != null, 10));
 				Assert.Equal(table, GameModel.instance.Table.Id);

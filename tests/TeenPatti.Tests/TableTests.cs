@@ -195,7 +195,7 @@ namespace TeenPatti.Tests
 		[Fact]
 		public void AnotherPlayerLeavingEmptiesTheSeat()
 		{
-			using (TestGame game = new TestGame())
+			using (TestGame game = new TestGame(server => server.NextHandDelayMs = 300))
 			{
 				GameServer.Table table = Seated(game);
 				GameServer.Seat other;
@@ -213,6 +213,15 @@ namespace TeenPatti.Tests
 				Assert.False(view.transform.Find("Group").gameObject.activeSelf);
 				Assert.Equal(2, GameModel.instance.Table.Players.Count);
 				Assert.Equal(TeenPattiSceneManager.SCREEN_GAME, GameView.CurrentScreen);
+
+				// This player packs; the seat stays empty once the next hand is dealt.
+				long gameId = GameModel.instance.Table.GameId;
+				Assert.True(game.RunUntil(() => GameModel.instance.Table.CurrentSeat == GameModel.instance.ThisPlayer.SeatId));
+				Click(Object.FindObjectOfType<ThisPlayerView>(), "PackButton");
+				Assert.True(game.RunUntil(() => GameModel.instance.Table.GameId != gameId));
+				float dealt = Time.time + 2f;
+				game.RunUntil(() => Time.time > dealt);
+				Assert.False(view.transform.Find("Group").gameObject.activeSelf);
 			}
 		}
 
