@@ -258,9 +258,9 @@ namespace GameServer
 		public void Leave(Table table, Seat seat)
 		{
 			table.Seats[seat.Index] = null;
-			table.SendToAll(new SM_REMOVE_TABLE_SEAT { seatIndex = seat.Index });
 			Log("[server] " + seat.Player.Name + " leaves table " + table.Id);
 			OnLeft(table, seat);
+			table.SendToAll(new SM_REMOVE_TABLE_SEAT { seatIndex = seat.Index });
 			if (!table.Taken.Exists(s => s.Session != null))
 			{
 				Tables.Remove(table);
