@@ -313,6 +313,7 @@ namespace GameServer
 			if (joinsOffered.TryGetValue(session, out table))
 			{
 				joinsOffered.Remove(session);
+				LeaveTableOf(session);
 				SeatAtTable(session, table);
 			}
 		}
@@ -364,6 +365,7 @@ namespace GameServer
 			session.Send(new SM_ACCEPT_GAME_REQUEST_RESPONSE { response = result });
 			if (result == GameRequestResponseType.SUCCESS)
 			{
+				LeaveTableOf(session);
 				SeatAtTable(session, table);
 			}
 		}

@@ -269,6 +269,12 @@ namespace GameServer
 
 		partial void OnClosed(Session session)
 		{
+			LeaveTableOf(session);
+		}
+
+		/// <summary>The client leaves the table it sits at, if any.</summary>
+		private void LeaveTableOf(Session session)
+		{
 			Table table = TableOf(session);
 			if (table != null)
 			{
