@@ -4,7 +4,8 @@
 // dealer. A client plays its turn (bet, see, pack, side show, show) or times out after the
 // table's action time; a stand-in opponent sees its cards and calls the stake. Side shows and
 // shows are decided by the three-card ranking (trail, pure sequence, sequence, colour, pair, high
-// card). The winner takes the pot, and the next hand follows after a pause.
+// card). The winner takes the pot, and the next hand follows after a pause. Each finished hand
+// counts in the games played of every gamer dealt in, and in the winner's pots won and biggest pot.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -309,7 +310,14 @@ namespace GameServer
 			}
 			long won = table.Pot;
 			table.Pot = 0;
-			winner.Seat.Player.Chips += won;
+			foreach (Gamer gamer in hand.Gamers)
+			{
+				gamer.Seat.Player.GamesPlayed++;
+			}
+			Player player = winner.Seat.Player;
+			player.Chips += won;
+			player.PotsWon++;
+			player.BiggestPot = Math.Max(player.BiggestPot, won);
 			table.State = TableState.GAME_OVER;
 			table.SendToAll(new SM_TABLE_UPDATE_INFO { tableState = table.State });
 			table.SendToAll(new SM_GAME_FINISHED
