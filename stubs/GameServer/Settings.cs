@@ -1,8 +1,10 @@
 // The stand-in game server (not the real one: no accounts, no persistence): rewards and the
-// connection's end. Rating the app is rewarded with chips; the experience, daily and game bonuses
-// the real server gives on its own schedule (after a hand, at the first login of a day) are given
-// here when its caller says so; and the server can drop a client or close it with a reason.
+// connection's end. Rating the app is rewarded with chips, once a player; the experience, daily
+// and game bonuses the real server gives on its own schedule (after a hand, at the first login of
+// a day) are given here when its caller says so; and the server can drop a client or close it
+// with a reason.
 using System;
+using System.Collections.Generic;
 using BranoVex.Network;
 using TeenPatti.Network.Packets;
 using TeenPatti.Notification;
@@ -22,10 +24,16 @@ namespace GameServer
 			return 1000 * Math.Max(day, 1);
 		}
 
+		/// <summary>Ids of the players whose rating was rewarded (once each).</summary>
+		private readonly HashSet<long> rated = new HashSet<long>();
+
 		[Request]
 		private void OnRatedApp(Session session, CM_RATED_APP request)
 		{
-			Credit(session, CostType.CHIPS, RatedAppReward);
+			if (rated.Add(session.Player.Id))
+			{
+				Credit(session, CostType.CHIPS, RatedAppReward);
+			}
 		}
 
 		/// <summary>The client session the player is logged in on, or null.</summary>
