@@ -101,11 +101,11 @@ namespace UnityEngine
 		public static bool ready { get { return true; } }
 	}
 
-	// No one types on a screen keyboard here: it stays open with the text it was given.
+	// The device's screen keyboard: the one typing sets its text and finishes it (done).
 	public class TouchScreenKeyboard
 	{
 		public string text { get; set; }
-		public bool done { get; private set; }
+		public bool done { get; set; }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType) { return new TouchScreenKeyboard { text = text }; }
 	}
 

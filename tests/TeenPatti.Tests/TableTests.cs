@@ -1,6 +1,6 @@
 // The table jobs: play now or a lobby tile seats the player at a table with the stand-in server's
 // opponents; a refused join; the checks before joining; cancelling a join; leaving; another player
-// leaving; table chat.
+// leaving; table chat and quick messages.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -241,6 +241,18 @@ namespace TeenPatti.Tests
 				chat.GetComponentsInChildren<ButtonEventHandler>(true).First(b => b.name == "z" && b.GetComponent<UILabel>().text == "Play Fast").SendMessage("OnClick");
 				Assert.True(game.RunUntil(() => log.Contains("[server] <- CM_SEND_CHAT_MESSAGE_PRIVATE")));
 				Assert.Equal("[00bfff]Me to " + other.PlayerInfo.userName + ": [-]Play Fast", ChatHistoryPopupView.AllMessages.Last());
+
+				// A quick message of one's own: typed on the keyboard the add button opens, then sent.
+				Click(screen, "Button_Chat");
+				Click(chat, "Button_AddNewPdms");
+				TouchScreenKeyboard keyboard = Object.FindObjectOfType<TeenPattiChatHandler>().keyboard;
+				keyboard.text = "Good luck";
+				game.RunUntil(() => true);
+				keyboard.done = true;
+				// The game names the quick messages one adds 9999, 9998, ...
+				Assert.True(game.RunUntil(() => chat.GetComponentsInChildren<ButtonEventHandler>(true).Any(b => b.name == "9999" && b.GetComponent<UILabel>().text == "Good luck")));
+				Click(chat, "9999");
+				Assert.True(game.RunUntil(() => ChatHistoryPopupView.AllMessages.LastOrDefault() == "[eedd82]Me: [-]Good luck"));
 
 				// Another player's client sits at the table and messages this player privately.
 				using (var second = new System.Net.Sockets.TcpClient("127.0.0.1", game.Server.Port))
