@@ -382,12 +382,13 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Popups for the player's client, each an image from the content server.</summary>
-		public void DisplayPopups(long playerId, params string[] images)
+		/// <summary>Popups for the player's client, each an image from the content server and
+		/// buttons with their links.</summary>
+		public void DisplayPopups(long playerId, params GenericPopupInfo[] popups)
 		{
 			lock (Sync)
 			{
-				SessionOf(playerId).Send(new SM_DISPLAY_POPUPS { popups = images.Select(image => new GenericPopupInfo { image = image, buttons = new GenericPopupButton[0] }).ToArray() });
+				SessionOf(playerId).Send(new SM_DISPLAY_POPUPS { popups = popups });
 			}
 		}
 	}

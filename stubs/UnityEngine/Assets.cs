@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (assembly UnityEngine): assets (no art exists here, so a loaded
-// asset is a blank of the asked type), downloads (no network: they end with an error) and the
-// yield instructions that coroutines wait on.
+// asset is a blank of the asked type), downloads (no network: the content server's files answer
+// http URLs, anything else ends with an error) and the yield instructions that coroutines wait on.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -124,16 +124,26 @@ namespace UnityEngine
 		public static T[] LoadAll<T>(string path) where T : Object { return new T[] { Load<T>(path) }; }
 	}
 
-	// No network outside the engine: a request is done on the next frame with an error and no data.
+	// No network outside the engine: a request is done on the next frame. An http URL is answered
+	// with the bytes of the file at its path under Engine.ContentFolder, the content server's files;
+	// any other request, or one for a file it does not have, ends with an error and no data.
 	public class WWW : IDisposable
 	{
 		readonly string url;
+		readonly byte[] bytes;
 		readonly int frame = Engine.frameCount;
-		public WWW(string url) { this.url = url; }
+		public WWW(string url)
+		{
+			this.url = url;
+			string file = url.StartsWith("http://") ? Path.Combine(Engine.ContentFolder, new Uri(url).LocalPath.TrimStart('/')) : null;
+			if (File.Exists(file)) bytes = File.ReadAllBytes(file);
+		}
 		public bool isDone { get { return Engine.frameCount > frame; } }
-		public string error { get { return isDone ? "Could not resolve host: no network (" + url + ")" : null; } }
-		public int size { get { return 0; } }
-		public Texture2D texture { get { return null; } }
+		public string error { get { return isDone && bytes == null ? "Could not resolve host: no network (" + url + ")" : null; } }
+		public int size { get { return isDone && bytes != null ? bytes.Length : 0; } }
+		// The image's size from its PNG header; its pixels stay blank, as nothing is drawn.
+		public Texture2D texture { get { return size > 0 ? new Texture2D(BigEndianInt(16), BigEndianInt(20), TextureFormat.RGBA32, false) : null; } }
+		int BigEndianInt(int at) { return bytes[at] << 24 | bytes[at + 1] << 16 | bytes[at + 2] << 8 | bytes[at + 3]; }
 		public AssetBundle assetBundle { get { return null; } }
 		public ThreadPriority threadPriority { get; set; }
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }

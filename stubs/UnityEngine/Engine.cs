@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine (assembly UnityEngine): the player loop. Engine is the one class
-// that Unity does not have: the host and the tests run frames, register scene builders and start
-// anew through it. It calls the scripts' own messages (Awake, OnEnable, Start, Update, ...) by
-// reflection, runs coroutines and Invoke, destroys objects at the end of the frame, and stands in
-// for the scenes' wiring (blank objects, filled serialized fields).
+// that Unity does not have: the host and the tests run frames, register scene builders, start
+// anew and name the content server's folder through it. It calls the scripts' own messages
+// (Awake, OnEnable, Start, Update, ...) by reflection, runs coroutines and Invoke, destroys objects
+// at the end of the frame, and stands in for the scenes' wiring (blank objects, filled serialized
+// fields).
 // Unity code calls it only from the main thread, so nothing here is locked.
 using System;
 using System.Collections;
@@ -41,6 +42,10 @@ namespace UnityEngine
 		internal static int frameCount;
 		static int fillDepth;
 		enum Phase { Update, Fixed, EndOfFrame }
+
+		/// <summary>The content server's files: WWW answers an http URL with the file at the URL's
+		/// path under this folder (stubs/ContentServer, copied beside the program, by default).</summary>
+		public static string ContentFolder = System.IO.Path.Combine(AppContext.BaseDirectory, "ContentServer");
 
 		/// <summary>What Application.LoadLevelAdditiveAsync(sceneName) builds on the next Frame: a
 		/// root named sceneName, a scene object, is given to the builder (inactive, so the scene's

@@ -1,9 +1,12 @@
 // The social jobs: a player's profile (block, report), the leaderboard, friends (list, online
-// states, invitations, removal), joining a friend's game and game requests, server notifications.
+// states, invitations, removal), joining a friend's game and game requests, server notifications
+// and popups.
 // The stand-in server's players Asha (11) and Ravi (12) are each new player's friends and online;
 // Kiran (13) is neither.
 using System.Linq;
+using TeenPatti.ClientActions;
 using TeenPatti.Friends;
+using TeenPatti.Network.Packets;
 using TeenPatti.Notification;
 using UnityEngine;
 using Xunit;
@@ -244,11 +247,19 @@ namespace TeenPatti.Tests
 				Assert.Equal("Back in five minutes", Text(popup, "Group_Server/Label_Message"));
 				Assert.True(popup.Find("Group_Server").gameObject.activeSelf);
 
-				// Generic popups show only with their image, which the content server cannot give here.
-				game.Server.DisplayPopups(Me, "sale.png", "news.png");
+				// A generic popup shows with its image from the content server (at half its 800x480
+				// size) and its button, which follows its link; one whose image is not there never shows.
+				ClientActionLinkInfo link = new ClientActionLinkInfo { type = ClientActionLinkType.OPEN_URL, parameters = new[] { "https://cardgame.example/sale" } };
+				game.Server.DisplayPopups(Me, new GenericPopupInfo { image = "sale.png", buttons = new[] { new GenericPopupButton { width = 200, height = 60, text = "See the sale", link = link } } },
+					new GenericPopupInfo { image = "news.png", buttons = new GenericPopupButton[0] });
+				GenericPopupView generic = game.Shown<GenericPopupView>();
+				Assert.Equal(400, generic.transform.Find("Sprite_ImageBg").GetComponent<UITexture>().width);
+				ButtonEventHandler button = generic.GetComponentsInChildren<ButtonEventHandler>().Single(b => b.transform.parent == generic.transform);
+				Assert.Equal("See the sale", Text(button, "Label_Text"));
+				Click(button);
+				Assert.Contains("https://cardgame.example/sale", Application.openedURLs);
 				game.RunUntil(() => false, 1);
-				GenericPopupView generic = Object.FindObjectOfType<GenericPopupView>();
-				Assert.True(generic == null || !generic.gameObject.activeInHierarchy);
+				Assert.False(generic.gameObject.activeInHierarchy);
 			}
 		}
 	}
