@@ -313,6 +313,7 @@ namespace GameServer
 			if (joinsOffered.TryGetValue(session, out table))
 			{
 				joinsOffered.Remove(session);
+				LeaveTableOf(session);
 				SeatAtTable(session, table);
 			}
 		}
@@ -364,6 +365,7 @@ namespace GameServer
 			session.Send(new SM_ACCEPT_GAME_REQUEST_RESPONSE { response = result });
 			if (result == GameRequestResponseType.SUCCESS)
 			{
+				LeaveTableOf(session);
 				SeatAtTable(session, table);
 			}
 		}
@@ -380,12 +382,13 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Popups for the player's client, each an image from the content server.</summary>
-		public void DisplayPopups(long playerId, params string[] images)
+		/// <summary>Popups for the player's client, each an image from the content server and
+		/// buttons with their links.</summary>
+		public void DisplayPopups(long playerId, params GenericPopupInfo[] popups)
 		{
 			lock (Sync)
 			{
-				SessionOf(playerId).Send(new SM_DISPLAY_POPUPS { popups = images.Select(image => new GenericPopupInfo { image = image, buttons = new GenericPopupButton[0] }).ToArray() });
+				SessionOf(playerId).Send(new SM_DISPLAY_POPUPS { popups = popups });
 			}
 		}
 	}

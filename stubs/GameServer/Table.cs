@@ -258,9 +258,9 @@ namespace GameServer
 		public void Leave(Table table, Seat seat)
 		{
 			table.Seats[seat.Index] = null;
-			table.SendToAll(new SM_REMOVE_TABLE_SEAT { seatIndex = seat.Index });
 			Log("[server] " + seat.Player.Name + " leaves table " + table.Id);
 			OnLeft(table, seat);
+			table.SendToAll(new SM_REMOVE_TABLE_SEAT { seatIndex = seat.Index });
 			if (!table.Taken.Exists(s => s.Session != null))
 			{
 				Tables.Remove(table);
@@ -268,6 +268,12 @@ namespace GameServer
 		}
 
 		partial void OnClosed(Session session)
+		{
+			LeaveTableOf(session);
+		}
+
+		/// <summary>The client leaves the table it sits at, if any.</summary>
+		private void LeaveTableOf(Session session)
 		{
 			Table table = TableOf(session);
 			if (table != null)
