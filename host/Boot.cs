@@ -124,29 +124,17 @@ namespace Host
 		/// view moves under the main camera).</summary>
 		private static void View<T>(string sceneName, params string[] paths) where T : MonoBehaviour
 		{
-			Engine.RegisterScene(sceneName, root =>
-			{
-				GameObject view = SceneView(root, sceneName);
-				foreach (string path in paths)
-				{
-					Child(view, path);
-				}
-				view.AddComponent<T>();
-			});
+			Engine.RegisterScene(sceneName, root => SceneView(root, sceneName, paths).AddComponent<T>());
 		}
 
 		/// <summary>The lobby with the children it finds by name and the notifications widget (the
 		/// widget's own children are made as it looks them up).</summary>
 		private static void BuildPlayNow(GameObject root)
 		{
-			GameObject view = SceneView(root, TeenPattiSceneManager.SCREEN_PLAY_NOW);
-			foreach (string path in new[] { "PlayNowLoadingCircle", "PlayNowItemsPopup/BottomBar/Button_Treasure",
+			GameObject view = SceneView(root, TeenPattiSceneManager.SCREEN_PLAY_NOW, "PlayNowLoadingCircle", "PlayNowItemsPopup/BottomBar/Button_Treasure",
 				"Button_Settings", "Button_GreenFriends", "Button_Leaderboard", "Button_HowToPlay", "PlayNowTreasureLabel", "PlayNowArrow",
 				"ProfileWidgetButton", "ProfileWidgetLoadingCircle", "ProfileWidgetIconSprite", "ProfileWidgetNameLabel",
-				"ProfileWidgetChipsLabel", "ProfileWidgetGoldLabel", "Sprite_PlayNowLevelProgressFg", "Label_PlayNowLevel" })
-			{
-				Child(view, path);
-			}
+				"ProfileWidgetChipsLabel", "ProfileWidgetGoldLabel", "Sprite_PlayNowLevelProgressFg", "Label_PlayNowLevel");
 			Child(view, "NotificationsWidget").AddComponent<NotificationsWidgetView>();
 			view.AddComponent<PlayNowScreenView>();
 		}
@@ -186,11 +174,7 @@ namespace Host
 		/// <summary>The how-to-play popup with the buttons it finds by name and a tab per group.</summary>
 		private static void BuildHowToPlay(GameObject root)
 		{
-			GameObject view = SceneView(root, TeenPattiSceneManager.POPUP_HOW_TO_PLAY);
-			foreach (string button in new[] { "HowToPlayBackButton", "HowToPlayBackToTopButton", "HowToPlayBackToTopButton1" })
-			{
-				Child(view, button);
-			}
+			GameObject view = SceneView(root, TeenPattiSceneManager.POPUP_HOW_TO_PLAY, "HowToPlayBackButton", "HowToPlayBackToTopButton", "HowToPlayBackToTopButton1");
 			Tabs<HowToPlayTabActions>(Child(view, "HowToPlayScrollView/Group_TabSelector"), "handrankings", "basics", "variations");
 			view.AddComponent<HowToPlayPopupView>();
 		}
@@ -328,11 +312,17 @@ namespace Host
 			view.AddComponent<SweepStakesPopupView>();
 		}
 
-		/// <summary>The scene's camera and its view object (the engine wakes the scene once built).</summary>
-		private static GameObject SceneView(GameObject root, string sceneName)
+		/// <summary>The scene's camera and its view object with the children at paths (the engine
+		/// wakes the scene once built).</summary>
+		private static GameObject SceneView(GameObject root, string sceneName, params string[] paths)
 		{
 			Child(root, "Camera").AddComponent<Camera>();
-			return Child(root, sceneName);
+			GameObject view = Child(root, sceneName);
+			foreach (string path in paths)
+			{
+				Child(view, path);
+			}
+			return view;
 		}
 
 		/// <summary>The object at path under parent; the engine makes what is missing (scene wiring).</summary>
