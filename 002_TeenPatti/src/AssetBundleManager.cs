@@ -74,10 +74,12 @@ internal class AssetBundleManager : MonoBehaviour
 				platform = Application.platform == RuntimePlatform.Android ? "android" : "ios";
 				// Each folder gets the host and platform prepended once, e.g. avatars/ becomes
 				// URL_LOCATION + android/avatars/.
-				AVATARS_URL = URL_LOCATION + platform + "/" + AVATARS_URL;
-				THEMES_URL = URL_LOCATION + platform + "/" + THEMES_URL;
-				GIFTS_URL = URL_LOCATION + platform + "/" + GIFTS_URL;
-				DEALERS_URL = URL_LOCATION + platform + "/" + DEALERS_URL;
+				if (!AVATARS_URL.StartsWith (URL_LOCATION, StringComparison.Ordinal)) {
+						AVATARS_URL = URL_LOCATION + platform + "/" + AVATARS_URL;
+						THEMES_URL = URL_LOCATION + platform + "/" + THEMES_URL;
+						GIFTS_URL = URL_LOCATION + platform + "/" + GIFTS_URL;
+						DEALERS_URL = URL_LOCATION + platform + "/" + DEALERS_URL;
+				}
 				instance = this;
 				loadingFrontAvatar = (Texture)Resources.Load ("Avatars/front_loading");
 				loadingSideAvatar = (Texture)Resources.Load ("Avatars/side_loading");
