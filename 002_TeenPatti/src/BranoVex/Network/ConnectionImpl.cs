@@ -38,6 +38,7 @@ namespace BranoVex.Network {
             }
             catch (Exception e) {
                 Debug.Log("Couldn't get ip address, no internet connection!");
+                OnConnectedResult(false);
             }
         }
         public override void ConnectToLastEndPoint() {
