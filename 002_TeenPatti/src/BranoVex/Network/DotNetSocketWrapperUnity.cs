@@ -15,6 +15,7 @@ namespace BranoVex.Network
     {
         private readonly MonoBehaviourWrapper monoBehaviourWrapper;
         private bool initializedSyncronousSockets = false;
+        private readonly ReadStateObject readStateObject = new ReadStateObject();
 
         public DotNetSocketWrapperUnity(System.Net.Sockets.Socket socket, Packets.PacketReceivedService packetReceivedService, MonoBehaviourWrapper monoBehaviourWrapper) : base(socket, packetReceivedService)
         {
@@ -52,12 +53,11 @@ namespace BranoVex.Network
         {
             if(socket != null && socket.Connected && socket.Available > 0)
             {
-                // A new buffer and read state on every poll means a packet split across two polls
-                // is not joined.
-                var readStateObject = new ReadStateObject();
+                // The read state is kept between polls and new bytes go after Limit, so a packet
+                // split across two polls is joined.
                 var readBuffer = readStateObject.ReadBuffer;
 
-                int bytesRead = socket.Receive(readBuffer.array(), 0, readBuffer.Capacity, SocketFlags.None);
+                int bytesRead = socket.Receive(readBuffer.array(), readBuffer.Limit, readBuffer.Capacity - readBuffer.Limit, SocketFlags.None);
 
                 ReadByteBuffer(bytesRead, readBuffer, readStateObject);
             }
