@@ -35,6 +35,8 @@ public class ChangeThemePopupView : PopupView
 
     private bool hasEnabledBefore;
 
+    private bool isPopulatingThemeButtons;
+
     protected override void Awake()
     {
         base.Awake();
@@ -96,6 +98,11 @@ public class ChangeThemePopupView : PopupView
     {
         // This runs on GameModel's coroutine host rather than on this popup. The rebuild therefore
         // keeps going while this popup is disabled.
+        if (isPopulatingThemeButtons)
+        {
+            return;
+        }
+        isPopulatingThemeButtons = true;
         GameModel.instance.StartCoroutine(PopulateThemeButtonsCo());
     }
 
@@ -104,6 +111,7 @@ public class ChangeThemePopupView : PopupView
         // The old buttons must be gone before new ones are added. Otherwise allThemes.Add throws
         // on an id that is already present.
         yield return GameModel.instance.StartCoroutine(RemoveAllThemeButtonsCo());
+        isPopulatingThemeButtons = false;
 
         foreach (ThemePacketData themeData in themeManager.GetAllThemeData())
         {
