@@ -50,6 +50,7 @@ public class ConnectToFacebookPopupView : PopupView
 		// Escape hides without calling the close callback, unlike the close button.
 		if(Input.GetKeyDown (KeyCode.Escape))
 		{
+			onConnectRequest = null;
 			Hide();
 		}
 	}
@@ -61,6 +62,7 @@ public class ConnectToFacebookPopupView : PopupView
 			onCloseCallback();
 		}
 
+		onConnectRequest = null;
 		Hide();
 	}
 	
