@@ -21,6 +21,7 @@ public class ErrorPopupView : PopupView
 	private UILabel headerLabel;
 	public ErrorPopupType CurrentErrorPopupType;	
 	private PopupResultDelegate yesNoDelegate;
+	private System.Action closeCallback;
 	private bool isClosable;
 	public bool IsSingleton;
 	
@@ -136,6 +137,7 @@ public class ErrorPopupView : PopupView
 				onCompleted();
 				closeButton.Clicked -= callback;
 			};
+			closeCallback = callback;
 			closeButton.Clicked += callback;
 		}
 
@@ -144,6 +146,11 @@ public class ErrorPopupView : PopupView
 	
 	public override void Hide ()
 	{
+		if(closeCallback != null)
+		{
+			closeButton.Clicked -= closeCallback;
+			closeCallback = null;
+		}
 		if(IsSingleton)
 		{
 			Destroy (gameObject);
