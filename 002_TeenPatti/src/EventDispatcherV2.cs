@@ -1847,9 +1847,8 @@ public class EventDispatcherV2 : EventDispatcher {
     [PacketListener]
     void OnServerShutdownStateChanged(SM_SET_SHUTDOWN_STATE packet) {
         bool isShuttingDown = packet.shutdown;
-        // The flag is always set to 1, whatever the packet's shutdown value. Only SM_INIT clears
-        // it.
-        PlayerPrefs.SetInt("IsServerShuttingDown", 1);
+        // The flag follows the packet's shutdown value. SM_INIT also clears it.
+        PlayerPrefs.SetInt("IsServerShuttingDown", isShuttingDown ? 1 : 0);
         GameNotificationPopupView.instance.ShowNotification("Server Update", "We're updating the server to bring you more exciting features. Please wait - it may take several minutes.", NotificationStyle.ADMIN);
     }
     

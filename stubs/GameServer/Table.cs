@@ -306,12 +306,12 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Tells every client the server is about to shut down.</summary>
-		public void AnnounceShutdown()
+		/// <summary>Tells every client the server is about to shut down, or (false) no longer.</summary>
+		public void AnnounceShutdown(bool shutdown = true)
 		{
 			foreach (Session session in sessions)
 			{
-				session.Send(new SM_SET_SHUTDOWN_STATE { shutdown = true });
+				session.Send(new SM_SET_SHUTDOWN_STATE { shutdown = shutdown });
 			}
 		}
 

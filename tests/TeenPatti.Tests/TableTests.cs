@@ -139,6 +139,16 @@ namespace TeenPatti.Tests
 				Assert.Contains("we are performing server update", ErrorShown(game)[1]);
 				game.RunUntil(() => false, 0.3);
 				Assert.Empty(game.Server.Tables);
+
+				// Once the shutdown is called off, play now joins again.
+				lock (game.Server.Sync)
+				{
+					game.Server.AnnounceShutdown(false);
+				}
+				Assert.True(game.RunUntil(() => PlayerPrefs.GetInt("IsServerShuttingDown") == 0));
+				Click(playNow, "Button_PlayNow");
+				Click(game.Shown<ConnectToFacebookPopupView>(), "CloseButton");
+				Assert.True(game.RunUntil(() => game.Server.Tables.Count == 1));
 			}
 		}
 
