@@ -93,13 +93,14 @@ public class FacebookHelper : MonoBehaviour
         // download yields.
         if (facebookImages.ContainsKey(id))
         {
-            callback(facebookImages[id]);
+            if (callback != null)
+                callback(facebookImages[id]);
             return;
         }
 
         if (id > 0)
             StartCoroutine(GetFacebookProfileImageCo(id, callback));
-        else
+        else if (callback != null)
             callback(DefaultProfileImage);
     }
 
