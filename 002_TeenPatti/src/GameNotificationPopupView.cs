@@ -61,15 +61,15 @@ public class GameNotificationPopupView : MonoBehaviour
 
 		targetGroup.SetActive( true );
 
-		// A new handler is added for each pop-up and destroyed on tap; if not tapped it stays and
-		// its click still fires later.
-		this.button_click = this.transform.FindChild( "Group_"+(style == NotificationStyle.ADMIN ? "Server" : "Client")+"/Sprite_Background" ).gameObject.AddComponent<ButtonEventHandler>();
-		this.button_click.Clicked += delegate {
+		// A new handler is added for each pop-up and destroyed on tap or when the pop-up closes.
+		ButtonEventHandler handler = this.transform.FindChild( "Group_"+(style == NotificationStyle.ADMIN ? "Server" : "Client")+"/Sprite_Background" ).gameObject.AddComponent<ButtonEventHandler>();
+		this.button_click = handler;
+		handler.Clicked += delegate {
 			if (link != null) {
 				this.gameView.GetClientAction( link ).Invoke();
 			}
 			targetGroup.SetActive( false );
-			Destroy( this.button_click );
+			Destroy( handler );
 		};
 
 		//Show Global Notification Pop-up
@@ -94,6 +94,10 @@ public class GameNotificationPopupView : MonoBehaviour
 		{
 			targetGroup.transform.localScale -= new Vector3( 0, increment, 0 );
 			yield return new WaitForFixedUpdate();
+		}
+
+		if (handler != null) {
+			Destroy( handler );
 		}
 
 		// Cleared before replaying the queue so the queued call starts instead of requeueing
