@@ -58,11 +58,11 @@ public class GiftShopPopupView : PopupView
 
 	private void OnEnable()
 	{
-		// The first enable is skipped. Later enables rebuild only when the catalogue has grown;
+		// The first enable is skipped. Later enables rebuild only when the catalogue has changed;
 		// otherwise only lock state is refreshed.
 		if (hasBeenEnabledBefore)
 		{
-			if (dataManager.GiftsManager.Gifts.Count > giftObjects.Count)
+			if (GiftsChanged())
 			{
 				PopulateGifts();
 			}
@@ -72,6 +72,20 @@ public class GiftShopPopupView : PopupView
 			}
 		}
 		hasBeenEnabledBefore = true;
+	}
+
+	private bool GiftsChanged()
+	{
+		int i = 0;
+		foreach (var gift in dataManager.GiftsManager.GiftsInOrder)
+		{
+			if (i >= giftObjects.Count || giftObjects[i].Id != gift.Id)
+			{
+				return true;
+			}
+			i++;
+		}
+		return i != giftObjects.Count;
 	}
 
 	private IEnumerator RemoveAllGiftsCo()
