@@ -157,10 +157,12 @@ public class LeaderboardPopupView : PopupView
 
         this.gameObject.SetActive(true);
         this.eventDispatcher.LeaderboardEvent += this.UpdateLeaderboard;
-        // Because currentType starts as BIGGEST_POT_WON, if tab 0 has that type and it is already
-        // active, no request is sent here and the old rows stay until another tab or the checkbox
-        // is used.
-        ClickedTab(0);
+        // Always selects tab 0 and requests its data, even when that tab's type is already active.
+        TabInfo firstTab = this.leaderboardTabs[0];
+        this.currentType = firstTab.LeaderBoardType;
+        this.dataTypeLabel.text = firstTab.Name;
+        HighlightTabButton(0);
+        DoLeaderboardRequest();
     }
 
 	public override void Hide()
