@@ -178,7 +178,7 @@ public class NGUIParticle
 			if (emissionRadius <= 0)
 				direction = new Vector2(Random.Range(-1f, 1f), Random.Range(-1f, 1f));
 			else
-				direction= newPosition.normalized;
+				direction= (newPosition - (Vector2)sprite.transform.position).normalized;
 		}
 		else if (emission == NGUIParticleSystem.EmissionType.Box)
 		{
