@@ -106,7 +106,7 @@ public class PlayerModel
 
     override public string ToString()
     {
-        return "PlayerModel: Name: " + PlayerInfo.userName + " Email: " + Email + " Password: " + Password + " Dob: " + Dob + " isMale: " + IsMale + " Country: " + Country + " AvatarId: " + PlayerInfo.avatarId + " SeatId: " + SeatId + " CurrentState: " + Active;
+        return "PlayerModel: Name: " + PlayerInfo.userName + " Email: " + Email + " Password: ***" + " Dob: " + Dob + " isMale: " + IsMale + " Country: " + Country + " AvatarId: " + PlayerInfo.avatarId + " SeatId: " + SeatId + " CurrentState: " + Active;
     }
 
     /// <summary>
