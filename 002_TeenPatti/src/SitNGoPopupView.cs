@@ -182,8 +182,8 @@ public class SitNGoPopupView : PopupView
             else
             {
                 index = GetIndexFromFilter();
-                // With a single template this divides by zero, giving NaN.
-                slider.value = (float)index / (currentTemplates.Count - 1);
+                // With a single template the slider stays at zero.
+                slider.value = currentTemplates.Count > 1 ? (float)index / (currentTemplates.Count - 1) : 0f;
             }
             if (OnChanged != null)
                 OnChanged.Invoke(index);
@@ -194,7 +194,7 @@ public class SitNGoPopupView : PopupView
             int index = 0;
             index = GetIndexFromPlayerChips(chips);
 
-            slider.value = (float)index / (currentTemplates.Count - 1);
+            slider.value = currentTemplates.Count > 1 ? (float)index / (currentTemplates.Count - 1) : 0f;
 
             if (OnChanged != null)
                 OnChanged.Invoke(index);
