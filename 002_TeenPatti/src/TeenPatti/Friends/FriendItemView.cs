@@ -61,16 +61,17 @@ public class FriendItemView : MonoBehaviour {
             CanInvite(false);
         };
         this.Button_remove.Clicked += () => {
-            // The popup callback runs later, so FriendInfo is read at answer time and may belong
-            // to whatever the row shows then.
+            // The popup callback runs later, so the friend is captured at click time in case the
+            // row is reused before the answer.
             GameView gameView = this.gameView;
+            IFriendInfo confirmedFriend = FriendInfo;
             gameView.ShowYesNoPopup("Are you sure?",
                     String.Format("Are you sure you want to remove {0} from your friends?", FriendInfo.Name),
                     (bool result) => {
                         if (result) {
-                            eventDispatcher.RemoveFriend(FriendInfo.UniqueId);
+                            eventDispatcher.RemoveFriend(confirmedFriend.UniqueId);
                             if (OnRemovedFriend != null) {
-                                OnRemovedFriend(FriendInfo.UniqueId);
+                                OnRemovedFriend(confirmedFriend.UniqueId);
                             }
                         }
                     });
