@@ -208,7 +208,8 @@ namespace Host
 		}
 
 		/// <summary>The friends popup with its pool of rows under the grid, each row wired to its
-		/// own buttons, the groups they sit in and its checkbox.</summary>
+		/// own buttons, the groups they sit in and its checkbox, and a search box that filters the
+		/// list when submitted.</summary>
 		private static void BuildInviteFriends(GameObject root)
 		{
 			GameObject view = SceneView(root, TeenPattiSceneManager.POPUP_IVITE_FRIENDS);
@@ -227,7 +228,8 @@ namespace Host
 				item.Group_Select = Child(row, "Group_Select");
 				item.Toggle_checkbox = Child(row, "Group_Select/Toggle_checkbox").AddComponent<UIToggle>();
 			}
-			view.AddComponent<InviteFriendsView>();
+			UIInput search = Child(view, "Group_PlayWithFriends/SearchFilter").AddComponent<UIInput>();
+			EventDelegate.Add(search.onSubmit, view.AddComponent<InviteFriendsView>().OnSubmit);
 		}
 
 		/// <summary>The leaderboard popup with a tab per board (names, types and tab sprites are

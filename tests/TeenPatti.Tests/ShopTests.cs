@@ -3,7 +3,6 @@
 // the theme and gifts. Each through the game started as the host starts it and the stand-in
 // server, acting as the user on the views' buttons.
 using System.Linq;
-using System.Reflection;
 using BranoVex.Util;
 using TeenPatti.BuyChips;
 using TeenPatti.Network.Packets;
@@ -162,8 +161,7 @@ namespace TeenPatti.Tests
 		private static void Submit(BuyChipsPopupView shop, string code)
 		{
 			UIInput input = shop.transform.Find("BuyChipsScreenForeground/Group_BonusCode/Sprite_Input").GetComponent<UIInput>();
-			input.value = code;
-			typeof(EventDelegate).GetMethod("Execute", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { input.onSubmit });
+			TestGame.Submit(input, code);
 			Assert.Equal("", input.value);
 		}
 

@@ -161,6 +161,10 @@ namespace TeenPatti.Tests
 				Assert.False(me.Friends.ContainsKey(Kiran));
 				Assert.False(kiran.gameObject.activeSelf);
 				Assert.True(game.RunUntil(() => !game.Server.AreFriends(Kiran, Me), 5));
+				// A search does not bring the removed row back.
+				Submit(friendsView.transform.Find("Group_PlayWithFriends/SearchFilter").GetComponent<UIInput>(), "i");
+				Assert.False(kiran.gameObject.activeSelf);
+				Assert.Equal(Ravi, friendsView.GetComponentsInChildren<FriendItemView>().Single().FriendInfo.UniqueId);
 
 				game.Server.RemoveFriend(Asha, Me);
 				Assert.True(game.RunUntil(() => !me.Friends.ContainsKey(Asha), 5));

@@ -2,6 +2,7 @@
 // loopback port, and pumps the engine's frames with a bounded real-time wait.
 using System;
 using System.Diagnostics;
+using System.Reflection;
 using System.Threading;
 using Assets.Scripts.Network;
 using Host;
@@ -71,6 +72,13 @@ namespace TeenPatti.Tests
 		public static void Click(Component button)
 		{
 			button.SendMessage("OnClick");
+		}
+
+		/// <summary>Types the text in the input and submits it, as NGUI does on Enter.</summary>
+		public static void Submit(UIInput input, string text)
+		{
+			input.value = text;
+			typeof(EventDelegate).GetMethod("Execute", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { input.onSubmit });
 		}
 
 		public static string Text(Component view, string path)

@@ -266,12 +266,13 @@ public class InviteFriendsView : PopupView {
     }
 
     /// <summary>
-    /// Only hides the row; IsActive stays true, so later filtering can show it again.
+    /// Hides the row and marks it inactive, so later filtering does not show it again.
     /// </summary>
     private void OnFriendRemoved(long uniqueId) {
         foreach (FriendItemView view in this.friendItemViews) {
             if (view.IsActive && view.FriendInfo.UniqueId == uniqueId) {
                 view.gameObject.SetActive(false);
+                view.IsActive = false;
             }
         }
         this.scrollview.ResetPosition();
