@@ -75,7 +75,9 @@ namespace TeenPatti.Notification {
 			}
 			
 			//validate if we want to show the facebook share option
-			CheckForSharePopup();
+			if (gameModel.ThisPlayer.SeatId == seatId) {
+				CheckForSharePopup();
+			}
 		}
 
 		//------------------------------------------------------------------
