@@ -43,15 +43,18 @@ public class TeenPattiChatHandler : MonoBehaviour
 	{
 		if(isKeyboardOpen)
 		{
-			// When the keyboard reports done, the last captured text is posted once as the
-			// player's own message, and polling stops until the window is reopened.
+			keyboardText = keyboard.text;
+
+			// When the keyboard reports done without being cancelled, the current text is posted once
+			// as the player's own message, and polling stops until the window is reopened.
 			if(keyboard.done)
 			{
-                chatHistoryPopup.AddOwnPdmMessage(keyboardText);
+				if(!keyboard.wasCanceled)
+				{
+					chatHistoryPopup.AddOwnPdmMessage(keyboardText);
+				}
 				isKeyboardOpen = false;
 			}
-
-			keyboardText = keyboard.text;
 		}
 	}
 }

@@ -101,11 +101,12 @@ namespace UnityEngine
 		public static bool ready { get { return true; } }
 	}
 
-	// The device's screen keyboard: the one typing sets its text and finishes it (done).
+	// The device's screen keyboard: the one typing sets its text and finishes it (done) or cancels it (done and wasCanceled).
 	public class TouchScreenKeyboard
 	{
 		public string text { get; set; }
 		public bool done { get; set; }
+		public bool wasCanceled { get; set; }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType) { return new TouchScreenKeyboard { text = text }; }
 	}
 

@@ -266,10 +266,16 @@ namespace TeenPatti.Tests
 				Click(chat, "Button_AddNewPdms");
 				TouchScreenKeyboard keyboard = Object.FindObjectOfType<TeenPattiChatHandler>().keyboard;
 				keyboard.text = "Good luck";
-				game.RunUntil(() => true);
 				keyboard.done = true;
 				// The game names the quick messages one adds 9999, 9998, ...
 				Assert.True(game.RunUntil(() => chat.GetComponentsInChildren<ButtonEventHandler>(true).Any(b => b.name == "9999" && b.GetComponent<UILabel>().text == "Good luck")));
+				// A cancelled keyboard adds nothing.
+				Click(chat, "Button_AddNewPdms");
+				keyboard = Object.FindObjectOfType<TeenPattiChatHandler>().keyboard;
+				keyboard.text = "Bye";
+				keyboard.done = keyboard.wasCanceled = true;
+				game.RunUntil(() => false, 0.3);
+				Assert.DoesNotContain(chat.GetComponentsInChildren<UILabel>(true), label => label.text == "Bye");
 				Click(chat, "9999");
 				Assert.True(game.RunUntil(() => ChatHistoryPopupView.AllMessages.LastOrDefault() == "[eedd82]Me: [-]Good luck"));
 
