@@ -32,7 +32,7 @@ public class FriendData : Packet, IFriendInfo {
         // Jumps to the recorded end, so a stats object that reads more or fewer bytes than it
         // declares does not shift friendLevel.
         buffer.position(prevPosition + objectSize);
-        this.friendLevel = (int)protocol.ReadInt(buffer);
+        this.friendLevel = protocol.ReadInt(buffer);
 	}
 
 	protected override void WritePacketData(IProtocol protocol, ByteBuffer buffer, IPacketFactory pf) {

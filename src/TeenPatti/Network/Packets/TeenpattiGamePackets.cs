@@ -15,7 +15,7 @@ namespace TeenPatti.Network.Packets {
 			// The enum is written as a single byte, so any TableState value must fit in 0..255 to
 			// round-trip.
 			tableState = ((TeenPatti.Table.TableState) protocol.ReadEnum(buffer, typeof(TeenPatti.Table.TableState)));
-			removed_startGameTimeMs = ((long) protocol.ReadLong(buffer));
+			removed_startGameTimeMs = protocol.ReadLong(buffer);
 		}
 		protected override void WritePacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
 			protocol.WriteByte(buffer, (byte) tableState);
@@ -33,7 +33,7 @@ public class TableSeatPacketData : Packet {
     public bool previousGameWinner;
 
     protected override void ReadPacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
-        seatIndex = (byte) protocol.ReadByte(buffer);
+        seatIndex = protocol.ReadByte(buffer);
         displayName = (System.String) protocol.ReadString(buffer);
         // Each nested packet is preceded by a short length; after the factory parses the body, the
         // position is forced to offset + length, so a nested packet whose parser reads fewer or
@@ -49,12 +49,12 @@ public class TableSeatPacketData : Packet {
         int playerStatsOffset = (int) buffer.Position;
         playerStats = (PublicPlayerStats) ((PublicPlayerStats) pf.CreatePacket(buffer, null));
         buffer.position((int) (playerStatsOffset + playerStatsLength));
-        facebookUserId = (long) protocol.ReadLong(buffer);
+        facebookUserId = protocol.ReadLong(buffer);
         int giftLength = (int) protocol.ReadShort(buffer);
         int giftOffset = (int) buffer.Position;
         gift = (GiftPacketData) ((GiftPacketData) pf.CreatePacket(buffer, null));
         buffer.position((int) (giftOffset + giftLength));
-        previousGameWinner = (bool) protocol.ReadBool(buffer);
+        previousGameWinner = protocol.ReadBool(buffer);
     }
     protected override void WritePacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
         protocol.WriteByte(buffer, (byte) seatIndex);
@@ -92,20 +92,20 @@ public class TeenpattiGameConfig : Packet {
     public bool allInEnabled;
 
     protected override void ReadPacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
-        boot = (int) protocol.ReadInt(buffer);
-        minBet = (int) protocol.ReadInt(buffer);
+        boot = protocol.ReadInt(buffer);
+        minBet = protocol.ReadInt(buffer);
         // The removed_ int fields keep their slots; the long maxBet and potLimit further down
         // carry the current values, and both layouts must stay in this exact order.
-        removed_maxBet = (int) protocol.ReadInt(buffer);
-        removed_potLimit = (int) protocol.ReadInt(buffer);
-        actionTime = (long) protocol.ReadLong(buffer);
-        firstTurnDelay = (long) protocol.ReadLong(buffer);
-        sideShowTime = (long) protocol.ReadLong(buffer);
-        isLimited = (bool) protocol.ReadBool(buffer);
-        blindRounds = (int) protocol.ReadInt(buffer);
-        maxBet = (long) protocol.ReadLong(buffer);
-        potLimit = (long) protocol.ReadLong(buffer);
-        allInEnabled = (bool) protocol.ReadBool(buffer);
+        removed_maxBet = protocol.ReadInt(buffer);
+        removed_potLimit = protocol.ReadInt(buffer);
+        actionTime = protocol.ReadLong(buffer);
+        firstTurnDelay = protocol.ReadLong(buffer);
+        sideShowTime = protocol.ReadLong(buffer);
+        isLimited = protocol.ReadBool(buffer);
+        blindRounds = protocol.ReadInt(buffer);
+        maxBet = protocol.ReadLong(buffer);
+        potLimit = protocol.ReadLong(buffer);
+        allInEnabled = protocol.ReadBool(buffer);
     }
     protected override void WritePacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
         protocol.WriteInt(buffer, (int) boot);
@@ -132,8 +132,8 @@ public class ActiveSideShowData : SideShowData {
     /// anything SideShowData writes; Write mirrors the same order.
     /// </summary>
     protected override void ReadPacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
-        requesterSeatId = (byte) protocol.ReadByte(buffer);
-        requestedSeatId = (byte) protocol.ReadByte(buffer);
+        requesterSeatId = protocol.ReadByte(buffer);
+        requestedSeatId = protocol.ReadByte(buffer);
         base.ReadPacketData(protocol, buffer, pf);
     }
     protected override void WritePacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
@@ -151,10 +151,10 @@ public class GamerInfo : Packet {
     public TeenPatti.Game.GamerStatus status;
 
     protected override void ReadPacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
-        seatId = (byte) protocol.ReadByte(buffer);
-        maxBet = (long) protocol.ReadLong(buffer);
-        folded = (bool) protocol.ReadBool(buffer);
-        seen = (bool) protocol.ReadBool(buffer);
+        seatId = protocol.ReadByte(buffer);
+        maxBet = protocol.ReadLong(buffer);
+        folded = protocol.ReadBool(buffer);
+        seen = protocol.ReadBool(buffer);
         status = (TeenPatti.Game.GamerStatus) protocol.ReadEnum(buffer, typeof(TeenPatti.Game.GamerStatus));
     }
     protected override void WritePacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
@@ -171,7 +171,7 @@ public class SeatHand : Packet {
     public TeenpattiHand hand;
 
     protected override void ReadPacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
-        seat = (byte) protocol.ReadByte(buffer);
+        seat = protocol.ReadByte(buffer);
         int handLength = (int) protocol.ReadShort(buffer);
         int handOffset = (int) buffer.Position;
         hand = (TeenpattiHand) ((TeenpattiHand) pf.CreatePacket(buffer, null));
@@ -205,7 +205,7 @@ public class CM_BET : CM_TEENPATTI_GAME_BASE_PACKET {
     public long amount;
 
     protected override void ReadPacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
-        amount = (long) protocol.ReadLong(buffer);
+        amount = protocol.ReadLong(buffer);
         base.ReadPacketData(protocol, buffer, pf);
     }
     protected override void WritePacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
@@ -258,7 +258,7 @@ public class CM_SIDE_SHOW_RESPONSE : CM_TEENPATTI_GAME_BASE_PACKET {
     public bool accepted;
 
     protected override void ReadPacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
-        accepted = (bool) protocol.ReadBool(buffer);
+        accepted = protocol.ReadBool(buffer);
         base.ReadPacketData(protocol, buffer, pf);
     }
     protected override void WritePacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
@@ -271,7 +271,7 @@ public class CM_TEENPATTI_GAME_BASE_PACKET : Packet {
     public long gameId;
 
     protected override void ReadPacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
-        gameId = (long) protocol.ReadLong(buffer);
+        gameId = protocol.ReadLong(buffer);
     }
     protected override void WritePacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
         protocol.WriteLong(buffer, (long) gameId);
@@ -286,7 +286,7 @@ public class OLD_CM_BET_1300 : CM_TEENPATTI_GAME_BASE_PACKET {
     public int amount;
 
     protected override void ReadPacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
-        amount = (int) protocol.ReadInt(buffer);
+        amount = protocol.ReadInt(buffer);
         base.ReadPacketData(protocol, buffer, pf);
     }
     protected override void WritePacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
@@ -303,9 +303,9 @@ public class PotAction : Packet {
 
     protected override void ReadPacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
         type = (TeenPatti.Table.PotActionType) protocol.ReadEnum(buffer, typeof(TeenPatti.Table.PotActionType));
-        source = (byte) protocol.ReadByte(buffer);
-        target = (byte) protocol.ReadByte(buffer);
-        amount = (long) protocol.ReadLong(buffer);
+        source = protocol.ReadByte(buffer);
+        target = protocol.ReadByte(buffer);
+        amount = protocol.ReadLong(buffer);
     }
     protected override void WritePacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
         protocol.WriteByte(buffer, (byte) type);
@@ -320,8 +320,8 @@ public class PotInfo : Packet {
     public long chipsInPot;
 
     protected override void ReadPacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
-        potId = (byte) protocol.ReadByte(buffer);
-        chipsInPot = (long) protocol.ReadLong(buffer);
+        potId = protocol.ReadByte(buffer);
+        chipsInPot = protocol.ReadLong(buffer);
     }
     protected override void WritePacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
         protocol.WriteByte(buffer, (byte) potId);
@@ -336,19 +336,19 @@ public class PotResultPacketData : Packet {
     public long chipsInThisPot;
 
     protected override void ReadPacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
-        potId = (byte) protocol.ReadByte(buffer);
+        potId = protocol.ReadByte(buffer);
         // Array counts are read with buffer.getShort directly rather than through protocol, while
         // the writer uses protocol.WriteShort; both sides must agree on the short's byte order for
         // the count to round-trip. A count of 0 gives an empty array and the loop body never runs.
         involvedSeats = (System.Byte[]) new System.Byte[(System.Int32) ((int) buffer.getShort())];
         for(int involvedSeats_i = (int) 0; involvedSeats_i < involvedSeats.Length; involvedSeats_i++) {
-            involvedSeats[involvedSeats_i] = (byte) protocol.ReadByte(buffer);
+            involvedSeats[involvedSeats_i] = protocol.ReadByte(buffer);
         }
         winnerSeats = (System.Byte[]) new System.Byte[(System.Int32) ((int) buffer.getShort())];
         for(int winnerSeats_i = (int) 0; winnerSeats_i < winnerSeats.Length; winnerSeats_i++) {
-            winnerSeats[winnerSeats_i] = (byte) protocol.ReadByte(buffer);
+            winnerSeats[winnerSeats_i] = protocol.ReadByte(buffer);
         }
-        chipsInThisPot = (long) protocol.ReadLong(buffer);
+        chipsInThisPot = protocol.ReadLong(buffer);
     }
     protected override void WritePacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
         protocol.WriteByte(buffer, (byte) potId);
@@ -379,11 +379,11 @@ public class SM_BET : Packet {
     public PotAction[] potActions;
 
     protected override void ReadPacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
-        gameId = (long) protocol.ReadLong(buffer);
-        seatId = (byte) protocol.ReadByte(buffer);
-        removed_bet = (int) protocol.ReadInt(buffer);
-        bet = (long) protocol.ReadLong(buffer);
-        allIn = (bool) protocol.ReadBool(buffer);
+        gameId = protocol.ReadLong(buffer);
+        seatId = protocol.ReadByte(buffer);
+        removed_bet = protocol.ReadInt(buffer);
+        bet = protocol.ReadLong(buffer);
+        allIn = protocol.ReadBool(buffer);
         // Each element carries its own length prefix, so the seek after every element keeps the
         // next element aligned even if one PotAction body is longer or shorter than its parser
         // reads.
@@ -417,7 +417,7 @@ public class SM_CREATE_BOOT : Packet {
     public PotAction[] potActions;
 
     protected override void ReadPacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
-        gameId = (long) protocol.ReadLong(buffer);
+        gameId = protocol.ReadLong(buffer);
         potActions = (PotAction[]) new PotAction[(System.Int32) ((int) buffer.getShort())];
         for(int potActions_i = (int) 0; potActions_i < potActions.Length; potActions_i++) {
             int potActionsLength = (int) protocol.ReadShort(buffer);
@@ -441,7 +441,7 @@ public class SM_END_OF_BLINDS : Packet {
     public long gameId;
 
     protected override void ReadPacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
-        gameId = (long) protocol.ReadLong(buffer);
+        gameId = protocol.ReadLong(buffer);
     }
     protected override void WritePacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
         protocol.WriteLong(buffer, (long) gameId);
@@ -475,8 +475,8 @@ public class SM_FOLDED : Packet {
     public byte seatId;
 
     protected override void ReadPacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
-        gameId = (long) protocol.ReadLong(buffer);
-        seatId = (byte) protocol.ReadByte(buffer);
+        gameId = protocol.ReadLong(buffer);
+        seatId = protocol.ReadByte(buffer);
     }
     protected override void WritePacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
         protocol.WriteLong(buffer, (long) gameId);
@@ -505,8 +505,8 @@ public class SM_FULL_GAME_STATE : Packet {
     public PotInfo[] pots;
 
     protected override void ReadPacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
-        gameId = (long) protocol.ReadLong(buffer);
-        dealerSeat = (byte) protocol.ReadByte(buffer);
+        gameId = protocol.ReadLong(buffer);
+        dealerSeat = protocol.ReadByte(buffer);
         gamers = (GamerInfo[]) new GamerInfo[(System.Int32) ((int) buffer.getShort())];
         for(int gamers_i = (int) 0; gamers_i < gamers.Length; gamers_i++) {
             int gamersLength = (int) protocol.ReadShort(buffer);
@@ -514,12 +514,12 @@ public class SM_FULL_GAME_STATE : Packet {
             gamers[gamers_i] = (GamerInfo) ((GamerInfo) pf.CreatePacket(buffer, null));
             buffer.position((int) (gamersOffset + gamersLength));
         }
-        currentGamerSeat = (byte) protocol.ReadByte(buffer);
-        totalChipsInAllPots = (long) protocol.ReadLong(buffer);
-        removed_currentStake = (int) protocol.ReadInt(buffer);
-        betAllowed = (bool) protocol.ReadBool(buffer);
-        sideShowAllowed = (bool) protocol.ReadBool(buffer);
-        showAllowed = (bool) protocol.ReadBool(buffer);
+        currentGamerSeat = protocol.ReadByte(buffer);
+        totalChipsInAllPots = protocol.ReadLong(buffer);
+        removed_currentStake = protocol.ReadInt(buffer);
+        betAllowed = protocol.ReadBool(buffer);
+        sideShowAllowed = protocol.ReadBool(buffer);
+        showAllowed = protocol.ReadBool(buffer);
         // sideShow is read as SideShowData, but the factory may return a subclass such as
         // ActiveSideShowData based on the nested packet id; the length prefix lets the reader skip
         // whatever that subclass wrote.
@@ -527,9 +527,9 @@ public class SM_FULL_GAME_STATE : Packet {
         int sideShowOffset = (int) buffer.Position;
         sideShow = (SideShowData) ((SideShowData) pf.CreatePacket(buffer, null));
         buffer.position((int) (sideShowOffset + sideShowLength));
-        timeOutDelay = (long) protocol.ReadLong(buffer);
+        timeOutDelay = protocol.ReadLong(buffer);
         gameType = (TeenPatti.Game.TeenPattiGameType) protocol.ReadEnum(buffer, typeof(TeenPatti.Game.TeenPattiGameType));
-        currentStake = (long) protocol.ReadLong(buffer);
+        currentStake = protocol.ReadLong(buffer);
         pots = (PotInfo[]) new PotInfo[(System.Int32) ((int) buffer.getShort())];
         for(int pots_i = (int) 0; pots_i < pots.Length; pots_i++) {
             int potsLength = (int) protocol.ReadShort(buffer);
@@ -576,8 +576,8 @@ public class SM_GAMER_STATUS_CHANGED : Packet {
     public TeenPatti.Game.GamerStatus status;
 
     protected override void ReadPacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
-        gameId = (long) protocol.ReadLong(buffer);
-        seatId = (byte) protocol.ReadByte(buffer);
+        gameId = protocol.ReadLong(buffer);
+        seatId = protocol.ReadByte(buffer);
         status = (TeenPatti.Game.GamerStatus) protocol.ReadEnum(buffer, typeof(TeenPatti.Game.GamerStatus));
     }
     protected override void WritePacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
@@ -597,8 +597,8 @@ public class SM_GAMER_STATUS_CHANGED_REMOVED_IN_1400 : Packet {
     public TeenPatti.Game.GamerStatus status;
 
     protected override void ReadPacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
-        gameId = (long) protocol.ReadLong(buffer);
-        seatId = (byte) protocol.ReadByte(buffer);
+        gameId = protocol.ReadLong(buffer);
+        seatId = protocol.ReadByte(buffer);
         status = (TeenPatti.Game.GamerStatus) protocol.ReadEnum(buffer, typeof(TeenPatti.Game.GamerStatus));
     }
     protected override void WritePacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
