@@ -117,14 +117,14 @@ public class ProfilePopupView : PopupView {
 		base.gameObject.SetActive(true);
 		// True when the profile shown is the local player's own: this enables editing and money
 		// display, and shows hidden stats.
-		bool flag1 = profile.UniqueId == gameModel.ThisPlayer.PlayerInfo.uniqueId;
+		bool isThisPlayer = profile.UniqueId == gameModel.ThisPlayer.PlayerInfo.uniqueId;
 		// Only the fields later read by buttons and level display are kept; gift and report
 		// actions use this copy, not the event's object.
 		currentProfileData = new ProfileData(profile.DisplayName, profile.AvatarId, profile.GiftId, profile.UniqueId, profile.Experience);
 		// IsBlocked is not in the short constructor, so it is copied separately before
 		// UpdateBlockedButton reads it.
 		currentProfileData.IsBlocked = profile.IsBlocked;
-		if (flag1) {
+		if (isThisPlayer) {
 			editButton.gameObject.SetActive(true);
 			group_playerMoney.gameObject.SetActive(true);
 			label_chips.text = NumberUtil.FormatChips(gameModel.ThisPlayer.PlayerInfo.chips);
@@ -149,8 +149,8 @@ public class ProfilePopupView : PopupView {
 		handsWonLabel.text = string.Format("{0:N0}/{1:N0}", profile.PlayerStats.potsWon, profile.PlayerStats.gamesPlayed);
 		// -1 from the server means the value is hidden; the owner still sees it, formatted as "-1
 		// Chips".
-		largestPotLabel.text = ((profile.PlayerStats.biggestPotWon == -1L)&&(!flag1)) ? "Not Shown" : string.Format("{0:N0} Chips", profile.PlayerStats.biggestPotWon);
-		highestChipLabel.text = ((profile.BiggestChipsLevel == -1L)&&(!flag1)) ? "Not Shown" : string.Format("{0:N0} Chips", profile.BiggestChipsLevel);
+		largestPotLabel.text = ((profile.PlayerStats.biggestPotWon == -1L)&&(!isThisPlayer)) ? "Not Shown" : string.Format("{0:N0} Chips", profile.PlayerStats.biggestPotWon);
+		highestChipLabel.text = ((profile.BiggestChipsLevel == -1L)&&(!isThisPlayer)) ? "Not Shown" : string.Format("{0:N0} Chips", profile.BiggestChipsLevel);
 		nameLabel.text = profile.DisplayName;
 		nickNameLabel.text = string.Format("\"{0}\"", dataManager.AvatarManager.GetAvatarNicknameById(profile.AvatarId));
 		// Must follow the copy to currentProfileData, since it reads Experience from there.
