@@ -127,15 +127,20 @@ public class LeaderboardPopupView : PopupView
 
 	private void ClickedTab(int tabIndex)
 	{
-		TabInfo tab = this.leaderboardTabs[tabIndex];
 		// Clicking the already active tab sends no request.
-		if (this.currentType != tab.LeaderBoardType)
+		if (this.currentType != this.leaderboardTabs[tabIndex].LeaderBoardType)
 		{
-			this.currentType = tab.LeaderBoardType;
-			this.dataTypeLabel.text = tab.Name;
-			HighlightTabButton(tabIndex);
-			DoLeaderboardRequest();
+			SelectTab(tabIndex);
 		}
+	}
+
+	private void SelectTab(int tabIndex)
+	{
+		TabInfo tab = this.leaderboardTabs[tabIndex];
+		this.currentType = tab.LeaderBoardType;
+		this.dataTypeLabel.text = tab.Name;
+		HighlightTabButton(tabIndex);
+		DoLeaderboardRequest();
 	}
 
 	private void Update()
@@ -158,11 +163,7 @@ public class LeaderboardPopupView : PopupView
         this.gameObject.SetActive(true);
         this.eventDispatcher.LeaderboardEvent += this.UpdateLeaderboard;
         // Always selects tab 0 and requests its data, even when that tab's type is already active.
-        TabInfo firstTab = this.leaderboardTabs[0];
-        this.currentType = firstTab.LeaderBoardType;
-        this.dataTypeLabel.text = firstTab.Name;
-        HighlightTabButton(0);
-        DoLeaderboardRequest();
+        SelectTab(0);
     }
 
 	public override void Hide()
