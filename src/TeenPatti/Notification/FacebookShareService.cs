@@ -69,14 +69,12 @@ namespace TeenPatti.Notification {
 			//update current win streak count
 			if (gameModel.ThisPlayer.SeatId == seatId) {
 				UpdateWinStreakCount();
+				
+				//validate if we want to show the facebook share option
+				CheckForSharePopup();
 			} else {
 				// Any other seat winning breaks the streak.
 				winStreakCount = 0;
-			}
-			
-			//validate if we want to show the facebook share option
-			if (gameModel.ThisPlayer.SeatId == seatId) {
-				CheckForSharePopup();
 			}
 		}
 
