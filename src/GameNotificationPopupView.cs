@@ -18,7 +18,6 @@ public class GameNotificationPopupView : MonoBehaviour
 	private UILabel label_clientMessage = null;
 	private UILabel label_serverTitle = null;
 	private UILabel label_serverMessage = null;
-	private ButtonEventHandler button_click = null;
 
 	private List<string> messageQueue = new List<string>();
 	private bool isShowingMessage = false;
@@ -63,7 +62,6 @@ public class GameNotificationPopupView : MonoBehaviour
 
 		// A new handler is added for each pop-up and destroyed on tap or when the pop-up closes.
 		ButtonEventHandler handler = this.transform.FindChild( "Group_"+(style == NotificationStyle.ADMIN ? "Server" : "Client")+"/Sprite_Background" ).gameObject.AddComponent<ButtonEventHandler>();
-		this.button_click = handler;
 		handler.Clicked += delegate {
 			if (link != null) {
 				this.gameView.GetClientAction( link ).Invoke();
