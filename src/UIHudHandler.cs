@@ -144,7 +144,6 @@ public class UIHudHandler : MonoBehaviour
     {
         activeGroup.SetActive(false);
         var showInviteFriendsForLimited = gameModel.Table != null && gameModel.Table.GameConfig.isLimited;
-        // This reads gameModel.Table with the same null check used on the line above.
         var showInviteFriendsForNoLimit = (gameModel.CurrentSngTemplateId <= 0 && gameModel.Table != null && !gameModel.Table.GameConfig.isLimited && gameModel.IsNoLimitInvitationEnabled)
                                      || showInviteFriendsForLimited;
         inactiveGroup.SetActive(showInviteFriendsForNoLimit);
