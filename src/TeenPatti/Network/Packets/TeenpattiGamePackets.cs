@@ -34,7 +34,7 @@ public class TableSeatPacketData : Packet {
 
     protected override void ReadPacketData(IProtocol protocol, BranoVex.Network.Buffer.ByteBuffer buffer, IPacketFactory pf) {
         seatIndex = protocol.ReadByte(buffer);
-        displayName = (System.String) protocol.ReadString(buffer);
+        displayName = protocol.ReadString(buffer);
         // Each nested packet is preceded by a short length; after the factory parses the body, the
         // position is forced to offset + length, so a nested packet whose parser reads fewer or
         // more bytes than declared does not shift the fields that follow. Example: length 12 at
