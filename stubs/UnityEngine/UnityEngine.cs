@@ -101,7 +101,8 @@ namespace UnityEngine
 		public static bool ready { get { return true; } }
 	}
 
-	// The device's screen keyboard: the one typing sets its text and finishes it (done) or cancels it (done and wasCanceled).
+	// The device's screen keyboard: the one typing sets its text and finishes it (done) or cancels
+	// it (done and wasCanceled).
 	public class TouchScreenKeyboard
 	{
 		public string text { get; set; }
