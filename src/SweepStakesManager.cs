@@ -147,15 +147,15 @@ public class SweepStakesManager : MonoBehaviour
 		if (sweepStakeInfoCache.ContainsKey(stakeId)) 
 		{
 			// When a ranking is waiting, the details go with it to the ranking event instead of
-			// the info event; the pending state is cleared only if a listener was there.
+			// the info event; the pending state is cleared whether or not a listener was there.
 			if (gettingInfoFromRanking && currentRankingToDisplay != null) 
 			{
 				if (OnSweepStakeRankingReceived != null) 
 				{
 					OnSweepStakeRankingReceived(sweepStakeInfoCache[stakeId].info, currentRankingToDisplay.playerRanking, currentRankingToDisplay.ranking);
-					gettingInfoFromRanking = false;
-					currentRankingToDisplay = null;
 				}
+				gettingInfoFromRanking = false;
+				currentRankingToDisplay = null;
 			}
 			else if (OnSweepStakeInfoReceived != null) 
 			{
@@ -203,9 +203,9 @@ public class SweepStakesManager : MonoBehaviour
 			if (OnSweepStakeRankingReceived != null) 
 			{
 				OnSweepStakeRankingReceived(stake, currentRankingToDisplay.playerRanking, currentRankingToDisplay.ranking);
-				gettingInfoFromRanking = false;
-				currentRankingToDisplay = null;
 			}
+			gettingInfoFromRanking = false;
+			currentRankingToDisplay = null;
 		}
 		else if (OnSweepStakeInfoReceived != null) 
 		{
