@@ -628,6 +628,8 @@ public class PlayNowScreenView : MonoBehaviour
                 this.loadingCircle.gameObject.SetActive(false);
                 GameView.Instance.AudioPlayer.PlayThemeMusic();
                 this.eventDispatcher.CancelJoinGame();
+                isCurrentlyJoiningAGame = false;
+                cancelButtonTimer = 0f;
             }
             else if (gameView.GetCurrentErrorPopupName() != ErrorPopupView.ErrorPopupType.QuitApplication && !gameView.IsPopupShowing())
             {
