@@ -131,6 +131,12 @@ namespace BranoVex.Toolbox.Network
                     // Later receives append after Limit so a partly received packet stays in front
                     // of the new bytes.
                     socket.BeginReceive(readBuffer.array(), readBuffer.Limit, readBuffer.Capacity - readBuffer.Limit, SocketFlags.None, out errorCode, ReceiveCallback, readStateObject);
+                    // A receive that fails to start ends reading as a closed connection does.
+                    if (errorCode != SocketError.Success)
+                    {
+                        Debug.LogWarning("Receive failed: " + errorCode);
+                        Disconnect();
+                    }
                 }
                 catch (Exception ex)
                 {
